@@ -1,0 +1,140 @@
+namespace Storage.Caching
+{
+    public class BucketCache : Disposal2.DisposableBase
+    {
+        private ObjectStorage.IObjectStorage dataStore;
+
+        private System.Collections.Generic.List<fr.Crate2> crates;
+
+        private object syncRoot = new object();
+
+        public BucketCache(ObjectStorage.IObjectStorage dataStore)
+        {
+            this.dataStore = dataStore;
+        }
+
+        public fr.Crate2[] GetAllBuckets()
+        {
+            ThrowIfDisposed();
+            return GetCrates().ToArray();
+        }
+
+        public fr.Crate2 FindBucket(string bucketName)
+        {
+            ThrowIfDisposed();
+            return FindCrate(bucketName);
+        }
+
+        public fr.Crate2 GetOrCreateBucket(string bucketName)
+        {
+            ThrowIfDisposed();
+            fr.Crate2 crate = FindCrate(bucketName);
+            if (crate == null)
+            {
+                Buckets2.IBucket bucket = dataStore.CreateBucket(bucketName);
+                crate = new fr.Crate2(this, bucket);
+                AddCrate(crate);
+            }
+
+            return crate;
+        }
+
+        public ObjectStorage.IObjectStorage GetDataStore()
+        {
+            return dataStore;
+        }
+
+        private void AddCrate(fr.Crate2 crate)
+        {
+            object syncObject;
+            System.Threading.Monitor.Enter(syncObject = syncRoot);
+            try
+            {
+                GetCrates().Add(crate);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(syncObject);
+            }
+
+            crate.Deleted += new System.EventHandler(OnCrateDeleted);
+        }
+
+        private void OnCrateDeleted(object sender, System.EventArgs e)
+        {
+            object syncObject;
+            System.Threading.Monitor.Enter(syncObject = syncRoot);
+            try
+            {
+                GetCrates().Remove(sender as fr.Crate2);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(syncObject);
+            }
+        }
+
+        private void LoadBuckets()
+        {
+            fr.Crate2 crate;
+            foreach (Buckets2.IBucket bucket in dataStore.GetBuckets())
+            {
+                crate = new fr.Crate2(this, bucket);
+                AddCrate(crate);
+            }
+        }
+
+        private fr.Crate2 FindCrate(string bucketName)
+        {
+            object syncObject;
+            System.Threading.Monitor.Enter(syncObject = syncRoot);
+            try
+            {
+                foreach (fr.Crate2 crate in GetCrates())
+                {
+                    if (string.Compare(bucketName, crate.azn(), true) == 0)
+                    {
+                        return crate;
+                    }
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(syncObject);
+            }
+
+            return null;
+        }
+
+        private System.Collections.Generic.List<fr.Crate2> GetCrates()
+        {
+            if (crates == null)
+            {
+                object syncObject;
+                System.Threading.Monitor.Enter(syncObject = syncRoot);
+                try
+                {
+                    if (crates == null)
+                    {
+                        try
+                        {
+                            crates = new System.Collections.Generic.List<fr.Crate2>();
+                            LoadBuckets();
+                        }
+                        catch (System.Exception ex)
+                        {
+                            crates = null;
+                            throw ex;
+                        }
+                    }
+                }
+                finally
+                {
+                    System.Threading.Monitor.Exit(syncObject);
+                }
+            }
+
+            return crates;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+
+namespace JobSelections {
+    partial class SelectionDataSet {
+    }
+}

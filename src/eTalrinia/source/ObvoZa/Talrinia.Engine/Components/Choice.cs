@@ -1,0 +1,8 @@
+namespace Choices
+{
+    public enum Choice
+    {
+        First = 0,
+        Second = 1
+    }
+}

@@ -1,0 +1,11 @@
+namespace Grades
+{
+    public enum Grade
+    {
+        Band0 = 0,
+        Band1 = 1,
+        Band2 = 2,
+        Band3 = 3,
+        Band4 = 4
+    }
+}

@@ -1,0 +1,7 @@
+namespace Cancellation
+{
+    public interface ICancellable
+    {
+        bool IsCancelled { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Jobs4
+{
+    using es;
+    using Execution;
+
+    internal interface IJobHost
+    {
+        Talrinia.Shared.IJobSpecs JobSpecs { get; }
+        void Reinitialize();
+        IJobRunner ResolveJob(JobContext context);
+    }
+}

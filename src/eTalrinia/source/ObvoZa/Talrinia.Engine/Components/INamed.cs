@@ -1,0 +1,7 @@
+namespace Naming
+{
+    public interface INamed
+    {
+        string DisplayName { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Tasks
+{
+    using Cancellation;
+
+    public interface ITask : ICancellable
+    {
+        void Start();
+        void Stop();
+    }
+}

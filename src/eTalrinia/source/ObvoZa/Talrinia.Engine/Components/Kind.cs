@@ -1,0 +1,9 @@
+namespace Categories
+{
+    public enum Kind
+    {
+        Kind0 = 0,
+        Kind1 = 1,
+        Kind2 = 2
+    }
+}

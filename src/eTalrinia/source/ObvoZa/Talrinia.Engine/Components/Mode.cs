@@ -1,0 +1,9 @@
+namespace Modes
+{
+    public enum Mode
+    {
+        First = 0,
+        Second = 1,
+        Third = 2
+    }
+}

@@ -1,0 +1,14 @@
+namespace Phases
+{
+    public enum Phase
+    {
+        Step0 = 0,
+        Step1 = 1,
+        Step2 = 2,
+        Step3 = 3,
+        Step4 = 4,
+        Step5 = 5,
+        Step6 = 6,
+        Step7 = 7
+    }
+}

@@ -1,0 +1,8 @@
+namespace Power
+{
+    public enum PowerState
+    {
+        On = 1,
+        Off = 0
+    }
+}

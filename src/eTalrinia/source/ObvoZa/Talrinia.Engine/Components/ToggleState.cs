@@ -1,0 +1,8 @@
+namespace Toggles
+{
+    public enum ToggleState : short
+    {
+        On = 1,
+        Off = 0
+    }
+}

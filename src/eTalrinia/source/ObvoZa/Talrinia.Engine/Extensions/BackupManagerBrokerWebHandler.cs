@@ -1,0 +1,22 @@
+namespace Responses
+{
+    using Buffering2;
+    using ew;
+    using Streams.Chunked;
+    using Uploads;
+
+    public class ResponseStreamBuffer : UploadRequestBase
+    {
+        public ResponseStreamBuffer(int maxBufferSize, RequestHandler requestHandler) :
+            base(maxBufferSize, requestHandler)
+        {
+        }
+
+        protected override BufferedMemoryStream CreateBuffer()
+        {
+            ChunkedMemoryStream rr = new ChunkedMemoryStream(this.MaxBufferSize);
+
+            return rr;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+namespace Jobs
+{
+	using Talrinia.Shared;
+	using SettingsData;
+	using Storage;
+	using Execution;
+	using es;
+	using Jobs4;
+	using Stores;
+	using System;
+
+	internal sealed class BackupJob : IJobHost
+	{
+		private BackupJobSpecs jobSpecs;
+		public BackupJob(BackupJobSpecs jobSpecs)
+			: base()
+		{
+			this.jobSpecs = jobSpecs;
+		}
+
+        public IJobSpecs JobSpecs
+        {
+            get
+            {
+                return this.jobSpecs;
+            }
+        }
+
+        public void Reinitialize()
+        {
+			GlobalSettingsDataSet cs = StoreHolder.GetStore();
+			GlobalSettingsDataSet.JobEntry conn = cs.FindActiveSchedule(jobSpecs.JobSpecId);
+			conn.LastRunTime = GlobalSettingsDataSet.GetNextRunTime(conn);
+			cs.SaveMerge();
+        }
+
+        public IJobRunner ResolveJob(JobContext jobCtx)
+        {
+			return new Jobs2.BackupJob(Guid.NewGuid(), this.jobSpecs, 0);
+        }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Faults
+{
+	public class DefaultFault : Exceptions.AppException
+	{
+		public DefaultFault() : base(string.Empty)
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace EventPayloads
+{
+    using System;
+
+    public class EmptyEventArgs : EventArgs
+    {
+        public EmptyEventArgs()
+        {
+        }
+    }
+}
