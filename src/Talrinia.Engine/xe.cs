@@ -184,12 +184,12 @@ namespace FileCatalog
                 throw new ArgumentNullException(NativeLoader.DecodeBase64Unicode("YwBhAG4A"));
 
             if (path == null)
-                throw new ArgumentNullException(NativeLoader.DecodeBase64Unicode("\x70\x00\x61\x00\x74\x00\x68"));
+                throw new ArgumentNullException(NativeLoader.DecodeBase64Unicode("cABhAHQAaAA="));
 
             string trimmed = path.Trim();
 
             if (trimmed.Length == 0)
-                throw new ArgumentException(NativeLoader.DecodeBase64Unicode("\x70\x00\x61\x00\x74\x00\x68"));
+                throw new ArgumentException(NativeLoader.DecodeBase64Unicode("cABhAHQAaAA="));
 
             if (!Path.IsPathRooted(trimmed))
                 throw new ArgumentException(NativeLoader.DecodeBase64Unicode("UgBlAGwAYQB0AGkAdgBlACAAcABhAHQAaABzACAAYQByAGUAIABuAG8AdAAgAHMAdQBwAHAAbwByAHQAZQBkAA=="));
@@ -209,13 +209,13 @@ namespace FileCatalog
                 if (parts.Length < 3)
                     throw new ArgumentException(NativeLoader.DecodeBase64Unicode("ZgB1AGwAbABQAGEAdABoACAAaQBzACAAbgBvAHQAIABhACAAdgBhAGwAaQBkACAAVQBOAEMAIABuAGEAbQBlAA=="));
 
-                rt = parentCrate.GetChildrenOrCreate(string.Format(NativeLoader.DecodeBase64Unicode(@"\x31\x00\x7B\x00\x30\x00\x7D\x00\x5C\x00\x7B\x00\x31\x00\x7D\x00\x5C\x00\x7B\x00\x32\x00\x7D\x00"), parts[0], parts[1]), Lookup.ChildLookupMode.DriveRoot);
+                rt = parentCrate.GetChildrenOrCreate(string.Format(NativeLoader.DecodeBase64Unicode("XABcAHsAMAB9AFwAewAxAH0A"), parts[0], parts[1]), Lookup.ChildLookupMode.DriveRoot);
                 idx = 2;
             }
             else
             {
                 if (parts.Length < 2)
-                    throw new ArgumentException(NativeLoader.DecodeBase64Unicode("\x70\x00\x61\x00\x74\x00\x68"));
+                    throw new ArgumentException(NativeLoader.DecodeBase64Unicode("cABhAHQAaAA="));
 
                 rt = parentCrate.GetChildrenOrCreate(parts[0], Lookup.ChildLookupMode.DriveLetter);
                 idx = 1;
@@ -228,7 +228,7 @@ namespace FileCatalog
 
             for (int i = idx; i < parts.Length - 1; i++)
             {
-                var children = folder.GetChildrenOrCreate(parts[i], Lookup.ChildLookupMode.DataBlockFile);
+                var children = folder.GetChildrenOrCreate(parts[i], Lookup.ChildLookupMode.Folder);
 
                 if (children.Length != 1)
                     throw new ArgumentException(String.Format(NativeLoader.DecodeBase64Unicode("RQB4AHAAZQBjAHQAZQBkACAAdABvACAAZgBpAG4AZAAvAGMAcgBlAGEAdABlACAAMQAgAGYAbwBsAGQAZQByACAAYgB1AHQAIABmAG8AdQBuAGQAIAB7ADAAfQA="), children.Length));

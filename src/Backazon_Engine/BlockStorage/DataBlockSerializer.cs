@@ -1,6 +1,6 @@
 namespace BlockStorage {
     using App.Blocks.Object;
-    using Backazon.DataBlock;
+    using Talrinia.DataBlock;
     using System;
     using System.IO;
 

@@ -78,6 +78,10 @@ namespace App.Transfers
 
         private void OnDownloadCompleted(object sender, DownloadStatusEventArgs e)
         {
+            if (e.Error == null)
+            {
+                return;
+            }
             error = e.Error;
             cancelled = true;
             threadPool.ClearWorkItems();

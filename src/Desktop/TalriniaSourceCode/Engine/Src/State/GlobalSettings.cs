@@ -13,6 +13,7 @@ using System.Threading;
 
 using AppPaths;
 using Validation4; using Pricing;
+using Modes;
 using Tracing;
 using Talrinia.Properties;
 
@@ -37,6 +38,8 @@ namespace SettingsData {
       private static object fileLock;
 
       private static byte[] entropy;
+
+      private static string SettingsFilePath { get { return Path.Combine( AppPaths2.GetDataFolder(), "GlobalSettings.xml" ); } }
 
       private CredentialsTable profileTable;
 
@@ -88,18 +91,18 @@ namespace SettingsData {
             this.Relations.CollectionChanged += schemaChangedHandler1;
             return;
          }
-         string strSchema = ((string)(info.GetValue(NativeLoader.DecodeBase64Unicode(""), typeof(string))));
+         string strSchema = ((string)(info.GetValue(NativeLoader.DecodeBase64Unicode("WABtAGwAUwBjAGgAZQBtAGEA"), typeof(string))));
          if ((this.DetermineSchemaSerializationMode(info, context) == global::System.Data.SchemaSerializationMode.IncludeSchema)) {
             global::System.Data.DataSet ds = new global::System.Data.DataSet();
             ds.ReadXmlSchema(new global::System.Xml.XmlTextReader(new global::System.IO.StringReader(strSchema)));
-            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("QQBhTDYXfsMyKF5PCNKxSRIEqcO0FE8EdOOHDAWHoSPnIMGRRJDqZBcJBWO=")] != null)) {
-               this.Tables.Add(new CredentialsTable(ds.Tables[NativeLoader.DecodeBase64Unicode("QQBhTDYXfsMyKF5PCNKxSRIEqcO0FE8EdOOHDAWHoSPnIMGRRJDqZBcJBWO=")]));
+            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("QQBtAGEAegBvAG4AQwByAGUAZABlAG4AdABpAGEAbABzAA==")] != null)) {
+               this.Tables.Add(new CredentialsTable(ds.Tables[NativeLoader.DecodeBase64Unicode("QQBtAGEAegBvAG4AQwByAGUAZABlAG4AdABpAGEAbABzAA==")]));
             }
-            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("")] != null)) {
-               this.Tables.Add(new SettingsTable(ds.Tables[NativeLoader.DecodeBase64Unicode("")]));
+            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("UwBjAGgAZQBkAHUAbABlAA==")] != null)) {
+               this.Tables.Add(new SettingsTable(ds.Tables[NativeLoader.DecodeBase64Unicode("UwBjAGgAZQBkAHUAbABlAA==")]));
             }
-            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("")] != null)) {
-               this.Tables.Add(new JobSelectionTable(ds.Tables[NativeLoader.DecodeBase64Unicode("")]));
+            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("SgBvAGIAUwBlAGwAZQBjAHQAaQBvAG4A")] != null)) {
+               this.Tables.Add(new JobSelectionTable(ds.Tables[NativeLoader.DecodeBase64Unicode("SgBvAGIAUwBlAGwAZQBjAHQAaQBvAG4A")]));
             }
             if ((ds.Tables[NativeLoader.DecodeBase64Unicode("QgBhAGMAawB1AHAARQBuAGcAaQBuAGUA")] != null)) {
                this.Tables.Add(new ChangeTable(ds.Tables[NativeLoader.DecodeBase64Unicode("QgBhAGMAawB1AHAARQBuAGcAaQBuAGUA")]));
@@ -110,8 +113,8 @@ namespace SettingsData {
             if ((ds.Tables[NativeLoader.DecodeBase64Unicode("TABhAHMAdABKAG8AYgA=")] != null)) {
                this.Tables.Add(new AccountTable(ds.Tables[NativeLoader.DecodeBase64Unicode("TABhAHMAdABKAG8AYgA=")]));
             }
-            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("")] != null)) {
-               this.Tables.Add(new ConfigTable(ds.Tables[NativeLoader.DecodeBase64Unicode("")]));
+            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("UAByAGkAYwBpAG4AZwA=")] != null)) {
+               this.Tables.Add(new ConfigTable(ds.Tables[NativeLoader.DecodeBase64Unicode("UAByAGkAYwBpAG4AZwA=")]));
             }
             if ((ds.Tables[NativeLoader.DecodeBase64Unicode("TABpAGMAZQBuAHMAZQA=")] != null)) {
                this.Tables.Add(new ClientTable(ds.Tables[NativeLoader.DecodeBase64Unicode("TABpAGMAZQBuAHMAZQA=")]));
@@ -140,7 +143,7 @@ namespace SettingsData {
 
       public void LoadIfPresent() {
          lock (fileLock) {
-            if (File.Exists(AppPaths2.GetDataFolderWithSeparator())) {
+            if (File.Exists(SettingsFilePath)) {
                LoadWithRetry();
             }
          }
@@ -288,7 +291,7 @@ namespace SettingsData {
 
       private void SaveMerged() {
          if ( !HasChanges() ) return;
-         if ( File.Exists( AppPaths2.GetDataFolderWithSeparator() ) ) {
+         if ( File.Exists( SettingsFilePath ) ) {
             GlobalSettingsDataSet gs2 = new GlobalSettingsDataSet();
             gs2.LoadWithRetry();
             gs2.Merge( GetChanges() );
@@ -317,7 +320,7 @@ namespace SettingsData {
 
       private void ReadFromFile() {
          Clear();
-         using ( XmlReader reader = XmlReader.Create( AppPaths2.GetDataFolderWithSeparator(), CreateSafeReaderSettings() ) ) {
+         using ( XmlReader reader = XmlReader.Create( SettingsFilePath, CreateSafeReaderSettings() ) ) {
             ReadXml( reader, XmlReadMode.IgnoreSchema );
          }
       }
@@ -331,12 +334,12 @@ namespace SettingsData {
       }
 
       private void WritePlain() {
-         WriteXml( AppPaths2.GetDataFolderWithSeparator(), XmlWriteMode.IgnoreSchema );
+         WriteXml( SettingsFilePath, XmlWriteMode.IgnoreSchema );
          RestrictFileAccess();
       }
 
       private void LoadEncrypted() {
-         byte[] entireFileEncrypted = File.ReadAllBytes( AppPaths2.GetDataFolderWithSeparator() );
+         byte[] entireFileEncrypted = File.ReadAllBytes( SettingsFilePath );
          byte[] entireFileDecrypted = ProtectedData.Unprotect( entireFileEncrypted, entropy, GetProtectionScope() );
          Clear();
          using ( XmlReader reader = XmlReader.Create( new MemoryStream( entireFileDecrypted ), CreateSafeReaderSettings() ) ) {
@@ -355,16 +358,18 @@ namespace SettingsData {
       private void WriteEncrypted() {
          byte[] xmlTables = Encoding.UTF8.GetBytes( GetXml() );
          byte[] encryptedData = ProtectedData.Protect( xmlTables, entropy, GetProtectionScope() );
-         File.WriteAllBytes( AppPaths2.GetDataFolderWithSeparator(), encryptedData );
+         File.WriteAllBytes( SettingsFilePath, encryptedData );
          RestrictFileAccess();
       }
 
       private void RestrictFileAccess() {
          try {
-            FileSecurity fsec = File.GetAccessControl( AppPaths2.GetDataFolderWithSeparator() );
+            FileSecurity fsec = File.GetAccessControl( SettingsFilePath );
             fsec.AddAccessRule( new FileSystemAccessRule( NativeLoader.DecodeBase64Unicode( "RQB2AGUAcgB5AG8AbgBlAA==" ), FileSystemRights.Modify, AccessControlType.Allow ) );
-            File.SetAccessControl( AppPaths2.GetDataFolderWithSeparator(), fsec );
+            File.SetAccessControl( SettingsFilePath, fsec );
          } catch ( UnauthorizedAccessException ) {
+         }
+         catch ( PlatformNotSupportedException ) {
          }
       }
 

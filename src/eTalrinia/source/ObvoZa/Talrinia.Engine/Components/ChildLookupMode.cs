@@ -2,9 +2,9 @@ namespace Lookup
 {
     public enum ChildLookupMode
     {
-        Lookup0 = 0,
-        Lookup1 = 1,
-        Lookup2 = 2,
-        Lookup3 = 3
+        DriveLetter = 0,
+        DriveRoot = 1,
+        Folder = 2,
+        DataBlock = 3
     }
 }

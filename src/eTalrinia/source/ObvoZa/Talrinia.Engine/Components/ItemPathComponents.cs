@@ -119,7 +119,7 @@ namespace Locations
 
             if (parentItemLocalPath.Length > 0)
             {
-                this.itemDrive = Directory.GetDirectoryRoot(this.parentItemLocalPath).Substring(0, 2);
+                this.itemDrive = Directory.GetDirectoryRoot(this.parentItemLocalPath);
 
                 var subdirectory = Path.GetDirectoryName(parentItemLocalPath);
 
@@ -128,9 +128,9 @@ namespace Locations
                     this.itemRelativeSubdirectpry = backslash;
                 }
 
-                else if (subdirectory.Length > 2)
+                else if (subdirectory.Length > this.itemDrive.Length)
                 {
-                    this.itemRelativeSubdirectpry = subdirectory.Substring(2);
+                    this.itemRelativeSubdirectpry = subdirectory.Substring(this.itemDrive.Length);
 
                     if (!this.itemRelativeSubdirectpry.EndsWith(backslash))
                     {
@@ -147,8 +147,8 @@ namespace Locations
 
             else if (item is BucketFolderItem)
             {
-                var parts = this.parentItemLocalPath.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
-                this.parentItemLocalSubdirectory = string.Join(backslash, parts, 0, parts.Length - 1) + backslash;
+                var parts = this.parentItemLocalPath.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.None);
+                this.parentItemLocalSubdirectory = string.Join(backslash, parts, 0, parts.Length - 2) + backslash;
             }
 
             else if (item is FileRecord)
@@ -176,7 +176,7 @@ namespace Locations
 
             if (this.parentItemLocalSubdirectory.Length > 0 && !(item is DriveItem))
             {
-                this.itemRemotePath = this.itemRemotePath + backslash + this.parentItemLocalSubdirectory.Substring(0, this.parentItemLocalSubdirectory.Length - 1);
+                this.itemRemotePath = this.itemRemotePath + backslash + this.parentItemLocalSubdirectory.Trim(Path.DirectorySeparatorChar);
             }
 
             this.itemRemotePath = this.itemRemotePath + backslash + item.Name;

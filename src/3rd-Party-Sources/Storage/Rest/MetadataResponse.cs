@@ -1,0 +1,55 @@
+namespace ResponseMetadata
+{
+    using System.IO;
+    using System.Net;
+
+    public class MetadataResponse : dp.RestResponse
+    {
+        private BinaryPayloads.MetadataBlob content;
+
+        public MetadataResponse(WebResponse response) : base(response)
+        {
+            using (Stream stream = response.GetResponseStream())
+            {
+                using (MemoryStream data = new MemoryStream())
+                {
+                    stream.CopyTo(data);
+                    content = new BinaryPayloads.MetadataBlob(data.ToArray(), null);
+                }
+            }
+        }
+
+        public BinaryPayloads.MetadataBlob GetContent()
+        {
+            return content;
+        }
+    }
+}
+
+namespace BinaryPayloads
+{
+    using System.Collections;
+
+    public class MetadataBlob
+    {
+        private byte[] data;
+
+        private IDictionary metadata;
+
+        public MetadataBlob(byte[] data, IDictionary metadata)
+        {
+            this.data = data;
+            this.metadata = metadata;
+        }
+
+        public byte[] GetData()
+        {
+            return data;
+        }
+
+        public IDictionary GetMetadata()
+        {
+            return metadata;
+        }
+    }
+}

@@ -1,0 +1,44 @@
+namespace XmlResponses
+{
+    using System.Collections;
+    using System.Net;
+    using System.Xml;
+
+    public class XmlQueryResponse : dp.RestResponse
+    {
+        private ArrayList entries = new ArrayList();
+
+        public XmlQueryResponse(WebResponse response) : base(response)
+        {
+            foreach (XmlNode node in LoadXml().GetElementsByTagName("Bucket"))
+            {
+                entries.Add(new Snapshots.SnapshotInfo(node));
+            }
+        }
+
+        public ArrayList Entries()
+        {
+            return entries;
+        }
+    }
+}
+
+namespace XmlResponses2
+{
+    using System.Net;
+
+    public class XmlTextResponse : dp.RestResponse
+    {
+        private string text;
+
+        public XmlTextResponse(WebResponse response) : base(response)
+        {
+            text = bf.HttpHelpers.GetNodeStringValue(LoadXml().DocumentElement);
+        }
+
+        public string GetText()
+        {
+            return text;
+        }
+    }
+}

@@ -1,0 +1,182 @@
+namespace dp
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Net;
+    using System.Security.Cryptography;
+    using System.Text;
+
+    public class rd
+    {
+        private string accessKeyId;
+
+        private string secretAccessKey;
+
+        private bool isSecure;
+
+        public rd(string accessKeyId, string secretAccessKey, bool isSecure)
+        {
+            this.accessKeyId = accessKeyId;
+            this.secretAccessKey = secretAccessKey;
+            this.isSecure = isSecure;
+        }
+
+        public RestResponse dil(string bucketName, string location, IDictionary headers)
+        {
+            byte[] body = null;
+            if (location != null)
+            {
+                body = Encoding.UTF8.GetBytes("<CreateBucketConfiguration><LocationConstraint>" + location + "</LocationConstraint></CreateBucketConfiguration>");
+            }
+
+            return new RestResponse(Send("PUT", "/" + bucketName, null, headers, body));
+        }
+
+        public Storage.Results.ObjectListingResult dio(string bucketName, string prefix, string marker, int maxKeys, string delimiter, IDictionary headers)
+        {
+            StringBuilder query = new StringBuilder();
+            AppendParameter(query, "prefix", prefix);
+            AppendParameter(query, "marker", marker);
+            AppendParameter(query, "max-keys", maxKeys > 0 ? maxKeys.ToString() : null);
+            AppendParameter(query, "delimiter", delimiter);
+            return new Storage.Results.ObjectListingResult(Send("GET", "/" + bucketName, query.ToString(), headers, null));
+        }
+
+        public WebResponse dir(string bucketName, string key, IDictionary headers)
+        {
+            return Send("GET", ObjectResource(bucketName, key), null, headers, null);
+        }
+
+        public RestResponse diq(string bucketName, string key, BinaryPayloads.MetadataBlob blob, IDictionary headers)
+        {
+            Hashtable allHeaders = headers == null ? new Hashtable() : new Hashtable(headers);
+            if (blob.GetMetadata() != null)
+            {
+                foreach (DictionaryEntry entry in blob.GetMetadata())
+                {
+                    allHeaders["x-amz-meta-" + entry.Key] = entry.Value;
+                }
+            }
+
+            return new RestResponse(Send("PUT", ObjectResource(bucketName, key), null, allHeaders, blob.GetData()));
+        }
+
+        public RestResponse diu(string bucketName, string key, IDictionary headers)
+        {
+            return new RestResponse(Send("DELETE", ObjectResource(bucketName, key), null, headers, null));
+        }
+
+        public ResponseMetadata.MetadataResponse dit(string bucketName, string key, IDictionary headers)
+        {
+            return new ResponseMetadata.MetadataResponse(Send("GET", ObjectResource(bucketName, key), null, headers, null));
+        }
+
+        public XmlResponses.XmlQueryResponse djc(IDictionary headers)
+        {
+            return new XmlResponses.XmlQueryResponse(Send("GET", "/", null, headers, null));
+        }
+
+        public XmlResponses2.XmlTextResponse div(string bucketName)
+        {
+            return new XmlResponses2.XmlTextResponse(Send("GET", "/" + bucketName + "?location", null, null, null));
+        }
+
+        public RestResponse dip(string bucketName, IDictionary headers)
+        {
+            return new RestResponse(Send("DELETE", "/" + bucketName, null, headers, null));
+        }
+
+        private static string ObjectResource(string bucketName, string key)
+        {
+            return "/" + bucketName + "/" + Uri.EscapeDataString(key).Replace("%2F", "/");
+        }
+
+        private static void AppendParameter(StringBuilder query, string name, string value)
+        {
+            if (value != null)
+            {
+                query.Append(query.Length == 0 ? "?" : "&").Append(name).Append('=').Append(Uri.EscapeDataString(value));
+            }
+        }
+
+        private WebResponse Send(string method, string resource, string query, IDictionary headers, byte[] body)
+        {
+            UriBuilder uri = new UriBuilder(isSecure ? "https" : "http", Talrinia.Properties.Settings.Default.S3Host);
+            if (Talrinia.Properties.Settings.Default.S3Port != 0)
+            {
+                uri.Port = Talrinia.Properties.Settings.Default.S3Port;
+            }
+
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri.Uri.GetLeftPart(UriPartial.Authority) + resource + query);
+            request.Method = method;
+            request.Headers.Add("x-amz-date", DateTime.UtcNow.ToString("r"));
+            if (headers != null)
+            {
+                foreach (DictionaryEntry entry in headers)
+                {
+                    request.Headers.Add((string)entry.Key, (string)entry.Value);
+                }
+            }
+
+            if (method == "PUT")
+            {
+                request.ContentType = "application/octet-stream";
+                request.ContentLength = body == null ? 0 : body.Length;
+            }
+
+            request.Headers.Add("Authorization", "AWS " + accessKeyId + ":" + Sign(request, resource));
+            if (body != null)
+            {
+                using (Stream requestStream = request.GetRequestStream())
+                {
+                    requestStream.Write(body, 0, body.Length);
+                }
+            }
+
+            try
+            {
+                return request.GetResponse();
+            }
+            catch (WebException ex)
+            {
+                if (ex.Response != null)
+                {
+                    ex.Response.Close();
+                }
+
+                throw;
+            }
+        }
+
+        private string Sign(HttpWebRequest request, string resource)
+        {
+            StringBuilder canonical = new StringBuilder();
+            canonical.Append(request.Method).Append('\n');
+            canonical.Append(request.Headers["Content-MD5"]).Append('\n');
+            canonical.Append(request.ContentType).Append('\n');
+            canonical.Append('\n');
+            List<string> amzHeaders = new List<string>();
+            foreach (string name in request.Headers.AllKeys)
+            {
+                if (name.ToLowerInvariant().StartsWith("x-amz-"))
+                {
+                    amzHeaders.Add(name.ToLowerInvariant() + ":" + request.Headers[name].Trim());
+                }
+            }
+
+            amzHeaders.Sort(StringComparer.Ordinal);
+            foreach (string header in amzHeaders)
+            {
+                canonical.Append(header).Append('\n');
+            }
+
+            canonical.Append(resource);
+            using (HMACSHA1 hmac = new HMACSHA1(Encoding.UTF8.GetBytes(secretAccessKey)))
+            {
+                return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(canonical.ToString())));
+            }
+        }
+    }
+}

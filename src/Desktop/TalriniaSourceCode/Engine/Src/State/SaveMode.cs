@@ -1,0 +1,7 @@
+namespace SettingsData {
+
+   public enum SaveMode {
+      Merge,
+      Overwrite
+   }
+}

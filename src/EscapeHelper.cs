@@ -1,0 +1,10 @@
+namespace Filters {
+    
+    
+    public class EscapeHelper {
+        
+        public static string EscapeQuotes(string value) {
+            return value.Replace("'", "''");
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace ew
+{
+    public delegate void RequestHandler(byte[] data);
+}

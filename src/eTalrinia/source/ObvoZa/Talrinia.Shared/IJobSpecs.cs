@@ -1,0 +1,9 @@
+namespace Talrinia.Shared
+{
+    using System;
+
+    public interface IJobSpecs
+    {
+        Guid JobSpecId { get; }
+    }
+}

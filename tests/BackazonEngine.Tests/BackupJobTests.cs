@@ -1,0 +1,187 @@
+namespace BackazonEngine.Tests
+{
+    using System;
+    using System.IO;
+    using System.Reflection;
+    using System.Threading;
+    using an;
+    using App.FileStorage;
+    using App.Jobs;
+    using App.Transfers;
+    using AppPaths;
+    using FileCatalog;
+    using SettingsData;
+    using Storage;
+    using Storage.Buckets;
+    using Storage.Caching;
+    using Stores;
+    using Talrinia.Properties;
+    using Talrinia.Shared;
+    using Xunit;
+
+    public class BackupJobTests : IDisposable
+    {
+        private static readonly string SettingsFile = Path.Combine(AppPaths2.GetDataFolder(), "GlobalSettings.xml");
+        private readonly byte[] before = File.Exists(SettingsFile) ? File.ReadAllBytes(SettingsFile) : null;
+        private readonly string root = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N"));
+        private readonly Guid id = Guid.NewGuid();
+
+        public BackupJobTests()
+        {
+            foreach (string name in new[] { "a.txt", "sub/b.txt", "skip/c.txt" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Src(name)));
+                File.WriteAllText(Src(name), "content of " + name);
+            }
+        }
+
+        public void Dispose()
+        {
+            File.Delete(AppPaths2.GetFolderForId(id));
+            if (before == null) File.Delete(SettingsFile); else File.WriteAllBytes(SettingsFile, before);
+            Directory.Delete(root, true);
+        }
+
+        private string Src(string name)
+        {
+            return Path.Combine(root, "src", name);
+        }
+
+        private void WriteSpecs(string storage)
+        {
+            File.WriteAllText(AppPaths2.GetFolderForId(id), "<BackupJobSpecs><Crate>jobs-crate</Crate><StorageFolder>" + storage + "</StorageFolder>"
+                + "<Selection Source=\"/\" Path=\"" + Src("") + "\" Included=\"true\" /><Selection Source=\"/\" Path=\"" + Src("skip") + "\" Included=\"false\" /></BackupJobSpecs>");
+        }
+
+        private static GlobalSettingsDataSet Load()
+        {
+            var settings = new GlobalSettingsDataSet();
+            settings.LoadIfPresent();
+            return settings;
+        }
+
+        private static void RunEngine(params Guid[] ids)
+        {
+            GlobalSettingsDataSet store = StoreHolder.GetStore();
+            foreach (Guid job in ids)
+            {
+                GlobalSettingsDataSet.JobEntry row = store.ScheduleTableProperty.NewSettingsRow();
+                row.UniqueId = job;
+                row.Title = "job " + job;
+                row.Sequence = Category.Hourly;
+                row.LastRunTime = DateTime.Now.AddMinutes(-1);
+                store.ScheduleTableProperty.Rows.Add(row);
+            }
+            store.SaveMerge();
+            JobStatusMonitor.GetInstance().Start();
+            for (int i = 0; i < 120 && Array.Exists(ids, job => !IsDone(job)); i++)
+                Thread.Sleep(500);
+            JobStatusMonitor.GetInstance().Stop();
+        }
+
+        private static bool IsDone(Guid job)
+        {
+            try { return Load().FindSchedule(job).LastRunTime > DateTime.Now.AddMinutes(50); }
+            catch (Exception) { return false; }
+        }
+
+        private static JobStatusEventArgs Run(BackupJobSpecs specs)
+        {
+            JobStatusEventArgs status = null;
+            using (var job = new Jobs2.BackupJob(Guid.NewGuid(), specs, 0))
+            {
+                job.StatusChanged += (s, e) => status = e;
+                job.RunJob(false);
+            }
+            return status;
+        }
+
+        private BackupJobSpecs Specs(string storage)
+        {
+            var specs = new BackupJobSpecs(id, "jobs-" + id.ToString("N").Substring(0, 10), storage);
+            specs.Selections.UpdateSelection("/", Src(""), false, true);
+            return specs;
+        }
+
+        [Fact]
+        public void EngineRunsADueJobAndReportsItOnTheNextStart()
+        {
+            WriteSpecs(Path.Combine(root, "store"));
+            RunEngine(id);
+            GlobalSettingsDataSet.JobEntry row = Load().FindSchedule(id);
+            Assert.InRange(row.LastRunTime, DateTime.Now.AddMinutes(58), DateTime.Now.AddMinutes(61));
+            Assert.Equal("2 files (36 bytes) backed up", row.Summary);
+            Assert.True(Load().FindNotification().CompletedSuccessfully && Load().FindNotification().Name == "job " + id);
+            using (var store = new FileBucketStore(Path.Combine(root, "store")))
+            {
+                StorageCan can = new BucketCache(store).GetOrCreateBucket("jobs-crate").GetOrCreateCan(Environment.MachineName);
+                Assert.Null(FileRecord.FindLatest(can, Src("skip/c.txt")));
+                using (var downloader = new ItemDownloader(FileRecord.FindLatest(can, Src("sub/b.txt")), Path.Combine(root, "b.txt"), true, false))
+                    downloader.Run();
+                Assert.Equal("content of sub/b.txt", File.ReadAllText(Path.Combine(root, "b.txt")));
+            }
+            typeof(JobStatusMonitor).GetField("context", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Assert.Equal("job " + id, JobStatusMonitor.GetInstance().FinalStatus.JobName);
+        }
+
+        [Fact]
+        public void MissingSpecsOrAFailingStoreEndUnsuccessfullyAndTheEngineGoesOn()
+        {
+            Guid missing = Guid.NewGuid();
+            File.WriteAllText(Path.Combine(root, "file"), "");
+            WriteSpecs(Path.Combine(root, "file", "store"));
+            RunEngine(missing, id);
+            GlobalSettingsDataSet settings = Load();
+            Assert.Contains(missing + ".jobspec", settings.FindSchedule(missing).Summary);
+            Assert.Contains(Path.Combine(root, "file"), settings.FindSchedule(id).Summary);
+            Assert.Contains(settings.FindNotification().Result, new[] { settings.FindSchedule(id).Summary, settings.FindSchedule(missing).Summary });
+            Assert.False(settings.FindNotification().CompletedSuccessfully);
+        }
+
+        [Fact]
+        public void RunnerPausesResumesCancelsAndStoresOnlyNewOrChangedFiles()
+        {
+            BackupJobSpecs specs = Specs(Path.Combine(root, "store"));
+            foreach (bool cancel in new[] { true, false })
+            {
+                JobStatusEventArgs status = null;
+                var job = new Jobs2.BackupJob(id, specs, 0);
+                job.StatusChanged += (s, e) => status = e;
+                job.PauseJob();
+                var thread = new Thread(() => job.RunJob(false));
+                thread.Start();
+                Thread.Sleep(2000);
+                Assert.True(job.IsRunning && !job.IsWorking && status == null);
+                if (cancel) job.CancelJob(); else job.RunJob(true);
+                Assert.True(thread.Join(30000));
+                Assert.Equal(!cancel, status.Successful);
+                Assert.Equal(cancel ? "Cancelled after 0 files (0 bytes)" : "3 files (57 bytes) backed up", status.Message);
+            }
+            Assert.StartsWith("0 files", Run(specs).Message);
+            File.SetLastWriteTime(Src("a.txt"), DateTime.Now.AddDays(-1));
+            Assert.Equal("1 files (16 bytes) backed up", Run(specs).Message);
+        }
+
+        [Fact]
+        public void JobWithoutStorageFolderWritesToS3WithTheCredentialsRow()
+        {
+            Settings.Default["S3Host"] = "127.0.0.1";
+            Settings.Default["S3Port"] = 4568;
+            BackupJobSpecs specs = Specs(null);
+            try
+            {
+                GlobalSettingsDataSet settings = StoreHolder.GetStore();
+                settings.EnsureProfileRow();
+                settings.SessionTableProperty[0].AccessKeyId = settings.SessionTableProperty[0].SecretAccessKey = "S3RVER";
+                Assert.StartsWith("3 files", Run(specs).Message);
+                Assert.NotEmpty(new BucketStore("S3RVER", "S3RVER").GetNameList(specs.CrateName, ""));
+            }
+            finally
+            {
+                new BucketStore("S3RVER", "S3RVER").DeleteBucket(specs.CrateName);
+                Settings.Default["S3Host"] = "s3.amazonaws.com";
+                Settings.Default["S3Port"] = 0;
+            }
+        }
+    }
+}

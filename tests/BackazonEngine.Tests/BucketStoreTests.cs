@@ -1,0 +1,92 @@
+namespace BackazonEngine.Tests
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using Buckets2;
+    using ServerFaults;
+    using Storage.Buckets;
+    using Talrinia.Properties;
+    using Xunit;
+
+    public class BucketStoreTests : IDisposable
+    {
+        private static readonly string[] Keys = { "S3Host", "S3Port", "DataStoreReadRetryCount", "DataStoreReadRetryIntervalInSeconds", "DataStoreWriteRetryCount", "DataStoreWriteRetryIntervalInSeconds" };
+        private readonly object[] saved = Keys.Select(k => Settings.Default[k]).ToArray();
+        private readonly BucketStore store = new BucketStore("S3RVER", "S3RVER");
+        private readonly string name = "bz" + Guid.NewGuid().ToString("N").Substring(0, 12);
+
+        public BucketStoreTests()
+        {
+            object[] values = { "127.0.0.1", 4568, 2, 1, 2, 0 };
+            for (int i = 0; i < Keys.Length; i++)
+            {
+                Settings.Default[Keys[i]] = values[i];
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                foreach (IBucket bucket in store.GetBuckets().Where(b => b.Name.StartsWith(name)))
+                {
+                    store.DeleteBucket(bucket.Name);
+                }
+            }
+            finally
+            {
+                for (int i = 0; i < Keys.Length; i++)
+                {
+                    Settings.Default[Keys[i]] = saved[i];
+                }
+            }
+        }
+
+        [Fact]
+        public void StoresListsReadsAndDeletesObjectsInS3Buckets()
+        {
+            store.CreateBucket(name);
+            Assert.Equal("EU", ((Regions.S3Region)new BucketStore("S3RVER", "S3RVER", "EU").CreateBucket(name + "eu").Location).GetRegionCode());
+            IBucket[] buckets = store.GetBuckets().Where(b => b.Name.StartsWith(name)).OrderBy(b => b.Name).ToArray();
+            Assert.Equal(new[] { name, name + "eu" }, buckets.Select(b => b.Name));
+            Assert.All(buckets, b => Assert.True(Math.Abs((b.CreationDate - DateTime.Now).TotalMinutes) < 5));
+            Assert.All(buckets, b => Assert.Null(((Regions.S3Region)b.Location).GetRegionCode()));
+
+            Assert.True(store.IsEmpty(name));
+            store.ObjectWrite(name, "p/x/1", new byte[] { 1, 2, 3 });
+            store.ObjectWrite(name, "p/x/2 a!(b)", new byte[] { 4 });
+            store.ObjectWrite(name, "p/y/3", new byte[] { 5 });
+            store.ObjectWrite(name, "q", new byte[] { 6 });
+            Assert.False(store.IsEmpty(name));
+            Assert.Equal(new byte[] { 4 }, store.ObjectRead(name, "p/x/2 a!(b)"));
+            using (MemoryStream stream = new MemoryStream())
+            {
+                store.ObjectRead(name, "p/x/1", stream);
+                Assert.Equal(new byte[] { 1, 2, 3 }, stream.ToArray());
+            }
+
+            Assert.Equal(new[] { "x/1", "x/2 a!(b)", "y/3" }, store.GetNameList(name, "p/"));
+            Assert.Equal(new[] { "x", "y" }, store.GetNameList(name, "p/", "/"));
+            Assert.True(store.ObjectExists(name, "p/x/1"));
+            Assert.False(store.ObjectExists(name, "p/x"));
+
+            store.ObjectDelete(name, "p/x/");
+            Assert.Equal(new[] { "p/y/3", "q" }, store.GetNameList(name, ""));
+            store.DeleteBucket(name);
+            Assert.DoesNotContain(store.GetBuckets(), b => b.Name == name);
+        }
+
+        [Fact]
+        public void FailuresBecomeServerFaultsAfterRetries()
+        {
+            store.CreateBucket(name);
+            DateTime start = DateTime.Now;
+            Assert.Contains("404", Assert.Throws<ServerFaultException>(() => store.ObjectRead(name, "missing")).Message);
+            Assert.True(DateTime.Now - start >= TimeSpan.FromSeconds(2));
+
+            Assert.Contains("403", Assert.Throws<ServerFaultException>(() => new BucketStore("S3RVER", "wrong").GetBuckets()).Message);
+            Assert.Throws<ArgumentException>(() => store.CreateBucket("Upper"));
+        }
+    }
+}

@@ -1,0 +1,162 @@
+namespace BackazonEngine.Tests
+{
+    using System;
+    using System.IO;
+    using System.Threading;
+    using App.Files;
+    using Modes;
+    using Pricing;
+    using SettingsData;
+    using Stores;
+    using Talrinia.Properties;
+    using Xunit;
+
+    public class GlobalSettingsTests : IDisposable
+    {
+        private static readonly string File1 = Path.Combine(AppPaths.AppPaths2.GetDataFolder(), "GlobalSettings.xml");
+        private readonly byte[] before = File.Exists(File1) ? File.ReadAllBytes(File1) : null;
+
+        public void Dispose()
+        {
+            if (before == null) File.Delete(File1); else File.WriteAllBytes(File1, before);
+        }
+
+        private static GlobalSettingsDataSet Load()
+        {
+            var settings = new GlobalSettingsDataSet();
+            settings.LoadIfPresent();
+            return settings;
+        }
+
+        [Fact]
+        public void NamedScheduleIsFoundByAFreshLoadPlainAndEncrypted()
+        {
+            foreach (bool encrypt in new[] { false, true })
+            {
+                Settings.Default["EncryptConfigFiles"] = encrypt;
+                try
+                {
+                    GlobalSettingsDataSet settings = Load();
+                    Guid id = settings.CreateSchedule();
+                    settings.FindSchedule(id).Name = "job " + id;
+                    settings.SaveMerge();
+                    Assert.Equal(encrypt, File.ReadAllBytes(File1)[0] != (byte)'<');
+                    Assert.Equal("job " + id, Load().ScheduleTableProperty.FindById(id).Title);
+                }
+                finally
+                {
+                    Settings.Default["EncryptConfigFiles"] = false;
+                }
+            }
+        }
+
+        [Fact]
+        public void StoreHolderSeesAnotherWritersChangeAfterTheFileWatcherReportsIt()
+        {
+            StoreHolder.GetStore();
+            var changed = new ManualResetEvent(false);
+            EventHandler onChanged = (s, e) => changed.Set();
+            FileWatcher.Changed += onChanged;
+            try
+            {
+                GlobalSettingsDataSet other = Load();
+                Guid id = other.CreateSchedule();
+                other.FindSchedule(id).Name = "other " + id;
+                other.SaveMerge();
+                Assert.True(changed.WaitOne(10000));
+                Thread.Sleep(500);
+                Assert.Equal("other " + id, StoreHolder.GetStore().FindSchedule(id).Title);
+            }
+            finally
+            {
+                FileWatcher.Changed -= onChanged;
+            }
+        }
+
+        [Fact]
+        public void BlankNamesAreRefusedAndNamesInUseAreFound()
+        {
+            var settings = new GlobalSettingsDataSet();
+            Guid id = settings.CreateSchedule();
+            var error = Assert.Throws<InvalidOperationException>(() => settings.SaveMerge());
+            Assert.Equal("Job names cannot be blank", error.Message);
+            settings.FindSchedule(id).Name = "it's";
+            Assert.False(settings.HasScheduleNamed(id, "it's"));
+            settings.FindSchedule(settings.CreateSchedule()).Name = "it's";
+            Assert.True(settings.HasScheduleNamed(id, "it's"));
+            Assert.False(settings.HasScheduleNamed(id, "other"));
+        }
+
+        [Fact]
+        public void NextRunFollowsTheFrequencyAndSuspensionStopsIt()
+        {
+            var settings = new GlobalSettingsDataSet();
+            var entry = settings.FindSchedule(settings.CreateSchedule());
+            DateTime today = DateTime.Today, noon = today.AddHours(12);
+            Func<DateTime> next = () => GlobalSettingsDataSet.ComputeNextRunAt(entry, noon);
+            Assert.Equal(DateTime.MaxValue, next());
+            entry.Sequence = Category.Hourly;
+            entry.Interval = 3;
+            Assert.Equal(noon.AddHours(3), next());
+            entry.Sequence = Category.Day;
+            entry.StartTime = today.AddHours(18);
+            Assert.Equal(today.AddHours(18), next());
+            entry.StartTime = today.AddHours(6);
+            Assert.Equal(today.AddDays(1).AddHours(6), next());
+            entry.Sequence = Category.Week;
+            Assert.Equal(DateTime.MaxValue, next());
+            entry[today.AddDays(2).DayOfWeek.ToString()] = true;
+            Assert.Equal(today.AddDays(2).AddHours(6), next());
+            entry[today.DayOfWeek.ToString()] = true;
+            Assert.Equal(today.AddDays(2).AddHours(6), next());
+            entry.StartTime = today.AddHours(18);
+            Assert.Equal(today.AddHours(18), next());
+            entry.Sequence = Category.Month;
+            entry.Priority = 1;
+            entry.StartTime = today.AddHours(6);
+            DateTime month = today.AddMonths(1);
+            Assert.Equal(new DateTime(month.Year, month.Month, 1, 6, 0, 0), next());
+            Assert.NotEqual(DateTime.MaxValue, GlobalSettingsDataSet.GetNextRunTime(entry));
+            entry.IsSuspended = true;
+            Assert.Equal(DateTime.MaxValue, GlobalSettingsDataSet.GetNextRunTime(entry));
+        }
+
+        [Fact]
+        public void ReservationNotificationStateAndRatesSurviveSaveAndLoad()
+        {
+            Guid spec = Guid.NewGuid(), job = Guid.NewGuid(), source = Guid.NewGuid();
+            DateTime at = new DateTime(2020, 5, 6, 7, 8, 9);
+            var rates = new PricingRates();
+            GlobalSettingsDataSet settings = Load();
+            settings.SetReservation(job, source, 2);
+            Assert.Equal(5, settings.ReserveSlots(5));
+            settings.SetNotification(spec, job, "nightly", at, "done", true);
+            settings.SetState(Mode.Third);
+            settings.UpdateLicense(rates);
+            settings.LicenseTableProperty[0].Balance = 99m;
+            settings.SaveMerge();
+
+            settings = Load();
+            var reservation = settings.FindActiveReservation();
+            Assert.Equal(new object[] { job, source, 5 }, new object[] { reservation.JobId, reservation.SourceId, reservation.Priority });
+            var note = settings.FindNotification();
+            Assert.Equal(new object[] { spec, job, "nightly", at, "done", true },
+                new object[] { note.Identifier, note.JobId, note.Name, note.CompletedAt, note.Result, note.CompletedSuccessfully });
+            Assert.Equal(Mode.Third, settings.GetState());
+            Assert.Equal(99m, settings.LicenseTableProperty[0].Balance);
+            settings.UpdateLicense(rates);
+            settings.ClearReservations();
+            settings.ClearNotification();
+            settings.SetState(Mode.Second);
+            settings.SaveMerge();
+
+            settings = Load();
+            Assert.Null(settings.FindActiveReservation());
+            Assert.Null(settings.FindNotification());
+            Assert.Equal(Mode.Second, settings.GetState());
+            Assert.Equal(1, settings.StateTableProperty.Rows.Count);
+            var row = settings.LicenseTableProperty[0];
+            Assert.Equal(new[] { rates.GetStorageRate(), rates.GetTransferRate(), rates.GetRequestRate() }, new[] { row.Balance, row.Limit, row.Threshold });
+        }
+    }
+}
