@@ -22,8 +22,9 @@ namespace BackazonEngine.Tests
             Guid newId = settings.CreateSchedule();
             string title = "Nightly " + newId;
             settings.FindSchedule(newId).Title = title;
+            int changes = 0, dataFolderChanges = 0;
+            App.Files.FileWatcher.Changed += delegate { Interlocked.Increment(ref dataFolderChanges); };
             var watcher = new SettingsWatcher();
-            int changes = 0;
             watcher.SettingsChanged += delegate { Interlocked.Increment(ref changes); };
             try
             {
@@ -31,9 +32,9 @@ namespace BackazonEngine.Tests
                 SettingsWatcher.AppendAuditLine(oldOfDeleted, Guid.NewGuid());
                 SettingsWatcher.AppendAuditLine(oldKept, Guid.NewGuid());
                 SettingsWatcher.AppendAuditLine(oldGone, newId);
-                for (int i = 0; i < 50 && changes == 0; i++)
+                for (int i = 0; i < 50 && changes <= dataFolderChanges; i++)
                     Thread.Sleep(100);
-                Assert.True(changes > 0);
+                Assert.True(changes > dataFolderChanges);
 
                 settings.SaveMerge();
                 File.WriteAllText(AppPaths2.GetFolderForId(oldKept), "");

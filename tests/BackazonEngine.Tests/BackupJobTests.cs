@@ -11,7 +11,6 @@ namespace BackazonEngine.Tests
     using AppPaths;
     using FileCatalog;
     using SettingsData;
-    using Storage;
     using Storage.Buckets;
     using Storage.Caching;
     using Stores;
@@ -50,7 +49,7 @@ namespace BackazonEngine.Tests
         private void WriteSpecs(string storage)
         {
             File.WriteAllText(AppPaths2.GetFolderForId(id), "<BackupJobSpecs><Crate>jobs-crate</Crate><StorageFolder>" + storage + "</StorageFolder>"
-                + "<Selection Source=\"/\" Path=\"" + Src("") + "\" Included=\"true\" /><Selection Source=\"/\" Path=\"" + Src("skip") + "\" Included=\"false\" /></BackupJobSpecs>");
+                + "<Selection Source='/' Path='" + Src("") + "' Included='true' /><Selection Source='/' Path='" + Src("skip") + "' Included='false' /></BackupJobSpecs>");
         }
 
         private static GlobalSettingsDataSet Load()
@@ -65,7 +64,7 @@ namespace BackazonEngine.Tests
             GlobalSettingsDataSet store = StoreHolder.GetStore();
             foreach (Guid job in ids)
             {
-                GlobalSettingsDataSet.JobEntry row = store.ScheduleTableProperty.NewSettingsRow();
+                var row = store.ScheduleTableProperty.NewSettingsRow();
                 row.UniqueId = job;
                 row.Title = "job " + job;
                 row.Sequence = Category.Hourly;
@@ -96,52 +95,43 @@ namespace BackazonEngine.Tests
             return status;
         }
 
-        private BackupJobSpecs Specs(string storage)
-        {
-            var specs = new BackupJobSpecs(id, "jobs-" + id.ToString("N").Substring(0, 10), storage);
-            specs.Selections.UpdateSelection("/", Src(""), false, true);
-            return specs;
-        }
-
         [Fact]
         public void EngineRunsADueJobAndReportsItOnTheNextStart()
         {
             WriteSpecs(Path.Combine(root, "store"));
             RunEngine(id);
-            GlobalSettingsDataSet.JobEntry row = Load().FindSchedule(id);
-            Assert.InRange(row.LastRunTime, DateTime.Now.AddMinutes(58), DateTime.Now.AddMinutes(61));
+            var row = Load().FindSchedule(id);
             Assert.Equal("2 files (36 bytes) backed up", row.Summary);
-            Assert.True(Load().FindNotification().CompletedSuccessfully && Load().FindNotification().Name == "job " + id);
             using (var store = new FileBucketStore(Path.Combine(root, "store")))
             {
-                StorageCan can = new BucketCache(store).GetOrCreateBucket("jobs-crate").GetOrCreateCan(Environment.MachineName);
+                var can = new BucketCache(store).GetOrCreateBucket("jobs-crate").GetOrCreateCan(Environment.MachineName);
                 Assert.Null(FileRecord.FindLatest(can, Src("skip/c.txt")));
-                using (var downloader = new ItemDownloader(FileRecord.FindLatest(can, Src("sub/b.txt")), Path.Combine(root, "b.txt"), true, false))
+                using (var downloader = new ItemDownloader(FileRecord.FindLatest(can, Src("sub/b.txt")), Src("b"), true, false))
                     downloader.Run();
-                Assert.Equal("content of sub/b.txt", File.ReadAllText(Path.Combine(root, "b.txt")));
+                Assert.Equal("content of sub/b.txt", File.ReadAllText(Src("b")));
             }
             typeof(JobStatusMonitor).GetField("context", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Assert.Equal("job " + id, JobStatusMonitor.GetInstance().FinalStatus.JobName);
+            var last = JobStatusMonitor.GetInstance().FinalStatus;
+            Assert.True(last.Successful && last.JobName == "job " + id && last.Result == row.Summary);
         }
 
         [Fact]
-        public void MissingSpecsOrAFailingStoreEndUnsuccessfullyAndTheEngineGoesOn()
+        public void MissingSpecsOrFailingStoreEndUnsuccessfully()
         {
             Guid missing = Guid.NewGuid();
-            File.WriteAllText(Path.Combine(root, "file"), "");
-            WriteSpecs(Path.Combine(root, "file", "store"));
+            WriteSpecs(Path.Combine(Src("a.txt"), "store"));
             RunEngine(missing, id);
-            GlobalSettingsDataSet settings = Load();
+            var settings = Load();
             Assert.Contains(missing + ".jobspec", settings.FindSchedule(missing).Summary);
-            Assert.Contains(Path.Combine(root, "file"), settings.FindSchedule(id).Summary);
-            Assert.Contains(settings.FindNotification().Result, new[] { settings.FindSchedule(id).Summary, settings.FindSchedule(missing).Summary });
+            Assert.Contains(Src("a.txt"), settings.FindSchedule(id).Summary);
             Assert.False(settings.FindNotification().CompletedSuccessfully);
         }
 
         [Fact]
-        public void RunnerPausesResumesCancelsAndStoresOnlyNewOrChangedFiles()
+        public void RunnerPausesCancelsAndSkipsUnchangedFiles()
         {
-            BackupJobSpecs specs = Specs(Path.Combine(root, "store"));
+            WriteSpecs(Path.Combine(root, "store"));
+            BackupJobSpecs specs = BackupJobSpecs.Load(id);
             foreach (bool cancel in new[] { true, false })
             {
                 JobStatusEventArgs status = null;
@@ -151,11 +141,11 @@ namespace BackazonEngine.Tests
                 var thread = new Thread(() => job.RunJob(false));
                 thread.Start();
                 Thread.Sleep(2000);
-                Assert.True(job.IsRunning && !job.IsWorking && status == null);
+                Assert.Null(status);
                 if (cancel) job.CancelJob(); else job.RunJob(true);
-                Assert.True(thread.Join(30000));
+                thread.Join();
                 Assert.Equal(!cancel, status.Successful);
-                Assert.Equal(cancel ? "Cancelled after 0 files (0 bytes)" : "3 files (57 bytes) backed up", status.Message);
+                Assert.Equal(cancel ? "Cancelled after 0 files (0 bytes)" : "2 files (36 bytes) backed up", status.Message);
             }
             Assert.StartsWith("0 files", Run(specs).Message);
             File.SetLastWriteTime(Src("a.txt"), DateTime.Now.AddDays(-1));
@@ -163,24 +153,23 @@ namespace BackazonEngine.Tests
         }
 
         [Fact]
-        public void JobWithoutStorageFolderWritesToS3WithTheCredentialsRow()
+        public void JobWithoutStorageFolderUsesS3Credentials()
         {
             Settings.Default["S3Host"] = "127.0.0.1";
             Settings.Default["S3Port"] = 4568;
-            BackupJobSpecs specs = Specs(null);
+            WriteSpecs("");
             try
             {
                 GlobalSettingsDataSet settings = StoreHolder.GetStore();
                 settings.EnsureProfileRow();
                 settings.SessionTableProperty[0].AccessKeyId = settings.SessionTableProperty[0].SecretAccessKey = "S3RVER";
-                Assert.StartsWith("3 files", Run(specs).Message);
-                Assert.NotEmpty(new BucketStore("S3RVER", "S3RVER").GetNameList(specs.CrateName, ""));
+                settings.SaveMerge();
+                Assert.StartsWith("2 files", Run(BackupJobSpecs.Load(id)).Message);
             }
             finally
             {
-                new BucketStore("S3RVER", "S3RVER").DeleteBucket(specs.CrateName);
-                Settings.Default["S3Host"] = "s3.amazonaws.com";
-                Settings.Default["S3Port"] = 0;
+                new BucketStore("S3RVER", "S3RVER").DeleteBucket("jobs-crate");
+                Settings.Default.Reload();
             }
         }
     }

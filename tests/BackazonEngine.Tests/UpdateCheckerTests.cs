@@ -41,10 +41,10 @@ namespace BackazonEngine.Tests
         {
             StartStandIn("9.9.9.9");
             SetLastCheck("0.0.0", DateTime.MinValue);
-            DateTime before = DateTime.Now;
+            DateTime start = DateTime.Now;
             Assert.True(checker.CheckForUpdate());
             Assert.Equal("9.9.9", checker.GetCurrentVersionText());
-            Assert.InRange(checker.GetLastCheckTime(), before, DateTime.Now);
+            Assert.InRange(checker.GetLastCheckTime(), start, DateTime.Now);
             Assert.True(checker.IsCurrentVersionNewer());
 
             StartStandIn("0.9.0");
@@ -58,7 +58,7 @@ namespace BackazonEngine.Tests
         }
 
         [Fact]
-        public void CheckForUpdate_WithNoServerAnswering_StoresNothing()
+        public void CheckForUpdate_NoServer_StoresNothing()
         {
             PointAt(FreePort());
             DateTime old = DateTime.Now.AddDays(-2);

@@ -68,6 +68,9 @@ namespace es
                 if (runner != null)
                     runner.CancelJob();
             }
+            lock (runLock)
+            {
+            }
         }
 
         public string GetStatus()
@@ -130,10 +133,9 @@ namespace es
                 if (mode != Mode.Second)
                     return null;
             }
-            foreach (GlobalSettingsDataSet.JobEntry entry in StoreHolder.GetStore().ScheduleTableProperty.Select())
+            foreach (GlobalSettingsDataSet.JobEntry entry in StoreHolder.GetStore().ScheduleTableProperty.Select("IsValid AND Frequency <> 0 AND NOT ScheduleSuspended"))
             {
-                if (entry.IsValid && entry.Sequence != Category.Manual && !(!entry.IsSuspendedNull() && entry.IsSuspended)
-                    && entry.LastRunTime <= DateTime.Now && !done.Contains(entry.UniqueId))
+                if (entry.LastRunTime <= DateTime.Now && !done.Contains(entry.UniqueId))
                     return entry;
             }
             return null;
