@@ -52,14 +52,13 @@ namespace BackazonEngine.Tests
             var channel = new BufferedChannel(100, data => { });
             MemoryPool pool = channel.GetMemoryManager();
             int total = SizeLimits.MaxMemoryBufferBytes();
-            pool.Acquire(total - 10);
+            Assert.True(Task.Run(() => pool.Acquire(total - 10)).Wait(5000));
             Task write = Task.Run(() => channel.Write(Data(50), 0, 50));
             Assert.False(write.Wait(300));
             pool.Release(total - 10);
             Assert.True(write.Wait(5000));
             channel.Close();
-            Task all = Task.Run(() => pool.Acquire(total));
-            Assert.True(all.Wait(5000));
+            Assert.True(Task.Run(() => pool.Acquire(total)).Wait(5000));
             pool.Release(total);
 
             var e = Assert.Throws<MemoryLimitException>(() => new MemoryPool(100).Acquire(101));

@@ -8,8 +8,8 @@ namespace Uploads
     using ew;
     using Memory.Pooling;
 
-    // A write-only stream that fills buffers from CreateBuffer() and hands each full buffer,
-    // and the last one when it is closed, to its request handler.
+    // A write-only stream that fills buffers from CreateBuffer() and hands the contents of each full
+    // buffer, and of the last one when it is closed, to its request handler.
     public abstract class UploadRequestBase : Stream
     {
         private static MemoryPool memoryManager = new MemoryPool(SizeLimits.MaxMemoryBufferBytes());
