@@ -69,7 +69,7 @@ namespace BackazonEngine.Tests
         public void ServiceAnswersItsStatusOverIpc()
         {
             string lockFile = Path.Combine(Path.GetTempPath(), "backazon-test-" + Guid.NewGuid() + ".lock");
-            Process service = Start("mono-service", "-l:" + lockFile + " " + Exe);
+            Start("mono-service", "-l:" + lockFile + " " + Exe).WaitForExit();
             ChannelServices.RegisterChannel(new IpcClientChannel(), false);
             try
             {
@@ -95,7 +95,8 @@ namespace BackazonEngine.Tests
                 if (File.Exists(lockFile))
                     Process.Start("kill", File.ReadAllText(lockFile).Trim()).WaitForExit();
             }
-            Assert.True(service.WaitForExit(30000));
+            for (int i = 0; i < 60 && File.Exists(lockFile); i++)
+                Thread.Sleep(500);
             Assert.False(File.Exists(lockFile));
         }
     }

@@ -97,9 +97,7 @@ namespace es
         private void SetMode(Mode newMode)
         {
             mode = newMode;
-            GlobalSettingsDataSet store = StoreHolder.GetStore();
-            store.SetState(newMode);
-            store.SaveMerge();
+            StoreHolder.GetStore().SetState(newMode);
         }
 
         private void CheckSchedules(object state)
