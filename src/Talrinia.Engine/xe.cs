@@ -170,6 +170,7 @@ namespace FileCatalog
 
         public void VerifyFileAgainstMetadata(string filepath)
         {
+            EnsureLoaded();
             FileInfo fi = new FileInfo(filepath);
             if (fi.Length != header.Length)
                 throw new System.ArgumentException(string.Format(NativeLoader.DecodeBase64Unicode("RQB4AHAAZQBjAHQAZQBkACAAZgBpAGwAZQAgAHMAaQB6AGUAIAAoAHsAMAA6AE4AMAB9ACkAIABkAG8AZQBzACAAbgBvAHQAIABtAGEAdABjAGgAIABhAGMAdAB1AGEAbAAgAHMAaQB6AGUAIAAoAHsAMQA6AE4AMAB9ACkA"), header.Length, fi.Length));

@@ -14,10 +14,10 @@ namespace BackazonEngine.Tests
     using Storage.Buckets;
     using Storage.Caching;
     using Stores;
-    using Talrinia.Properties;
     using Talrinia.Shared;
     using Xunit;
 
+    [Collection("S3")]
     public class BackupJobTests : IDisposable
     {
         private static readonly string SettingsFile = Path.Combine(AppPaths2.GetDataFolder(), "GlobalSettings.xml");
@@ -148,15 +148,17 @@ namespace BackazonEngine.Tests
                 Assert.Equal(cancel ? "Cancelled after 0 files (0 bytes)" : "2 files (36 bytes) backed up", status.Message);
             }
             Assert.StartsWith("0 files", Run(specs).Message);
-            File.SetLastWriteTime(Src("a.txt"), DateTime.Now.AddDays(-1));
-            Assert.Equal("1 files (16 bytes) backed up", Run(specs).Message);
+            File.WriteAllText(Src("a.txt"), "changed content of a.txt");
+            Assert.Equal("1 files (24 bytes) backed up", Run(specs).Message);
+            using (var store = new FileBucketStore(Path.Combine(root, "store")))
+            using (var downloader = new ItemDownloader(FileRecord.ResolveParentFolder(new BucketCache(store).GetOrCreateBucket("jobs-crate").GetOrCreateCan(Environment.MachineName), Src("a.txt")), Path.Combine(root, "restored"), false, true))
+                downloader.Run();
+            Assert.Equal("changed content of a.txt", File.ReadAllText(Path.Combine(root, "restored", "src", "a.txt")));
         }
 
         [Fact]
         public void JobWithoutStorageFolderUsesS3Credentials()
         {
-            Settings.Default["S3Host"] = "127.0.0.1";
-            Settings.Default["S3Port"] = 4568;
             WriteSpecs("");
             try
             {
@@ -169,7 +171,6 @@ namespace BackazonEngine.Tests
             finally
             {
                 new BucketStore("S3RVER", "S3RVER").DeleteBucket("jobs-crate");
-                Settings.Default.Reload();
             }
         }
     }

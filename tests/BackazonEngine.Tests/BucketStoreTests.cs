@@ -9,16 +9,17 @@ namespace BackazonEngine.Tests
     using Talrinia.Properties;
     using Xunit;
 
+    [Collection("S3")]
     public class BucketStoreTests : IDisposable
     {
-        private static readonly string[] Keys = { "S3Host", "S3Port", "DataStoreReadRetryCount", "DataStoreReadRetryIntervalInSeconds", "DataStoreWriteRetryCount", "DataStoreWriteRetryIntervalInSeconds" };
+        private static readonly string[] Keys = { "DataStoreReadRetryCount", "DataStoreReadRetryIntervalInSeconds", "DataStoreWriteRetryCount", "DataStoreWriteRetryIntervalInSeconds" };
         private readonly object[] saved = Keys.Select(k => Settings.Default[k]).ToArray();
         private readonly BucketStore store = new BucketStore("S3RVER", "S3RVER");
         private readonly string name = "bz" + Guid.NewGuid().ToString("N").Substring(0, 12);
 
         public BucketStoreTests()
         {
-            object[] values = { "127.0.0.1", 4568, 2, 1, 2, 0 };
+            object[] values = { 2, 1, 2, 0 };
             for (int i = 0; i < Keys.Length; i++)
             {
                 Settings.Default[Keys[i]] = values[i];
@@ -73,6 +74,13 @@ namespace BackazonEngine.Tests
 
             store.ObjectDelete(name, "p/x/");
             Assert.Equal(new[] { "p/y/3", "q" }, store.GetNameList(name, ""));
+            string[] many = Enumerable.Range(0, 1005).Select(i => i.ToString("D4")).ToArray();
+            foreach (string key in many)
+            {
+                store.ObjectWrite(name, "m/" + key, new byte[] { 7 });
+            }
+
+            Assert.Equal(many, store.GetNameList(name, "m/"));
             store.DeleteBucket(name);
             Assert.DoesNotContain(store.GetBuckets(), b => b.Name == name);
         }

@@ -9,7 +9,6 @@ using FileCatalog;
 using Locations;
 using Lookup;
 using ObjectStorage;
-using Storage.Buckets;
 using Storage.Caching;
 using Xunit;
 
@@ -67,6 +66,12 @@ namespace BackazonEngine.Tests
                 AssertFound(Record(store, DateTime.UtcNow.AddHours(1)), store);
                 FileRecord.FindLatest(Can(store), file).DeleteOtherVersions();
                 var latest = FileRecord.FindLatest(Can(store), file);
+                string copy = Path.Combine(root, "copy.txt");
+                File.WriteAllText(copy, "hello catalog");
+                latest.VerifyFileAgainstMetadata(copy);
+                Assert.Equal(new FileInfo(file).LastWriteTime, File.GetLastWriteTime(copy), TimeSpan.FromMilliseconds(1));
+                File.WriteAllText(copy, "hello");
+                Assert.Contains("does not match", Assert.Throws<ArgumentException>(() => latest.VerifyFileAgainstMetadata(copy)).Message);
                 Assert.Single(latest.Parent.GetChildren("secret-name.txt", ChildLookupMode.DataBlock));
 
                 var latin = Encoding.GetEncoding(28591);
@@ -94,17 +99,6 @@ namespace BackazonEngine.Tests
                 Assert.Null(cache.FindBucket("catalog-test"));
                 Assert.Empty(new BucketCache(store).GetAllBuckets());
             }
-        }
-
-        [Fact]
-        public void RecordsAndFindsInS3rver()
-        {
-            var settings = Talrinia.Properties.Settings.Default;
-            settings["S3Host"] = "127.0.0.1";
-            settings["S3Port"] = 4568;
-            var store = new BucketStore("S3RVER", "S3RVER");
-            AssertFound(Record(store, DateTime.UtcNow), store);
-            new BucketCache(store).GetOrCreateBucket("catalog-test").Delete();
         }
 
         [Fact]

@@ -3,8 +3,6 @@ namespace BackazonEngine.Tests
     using System;
     using System.Diagnostics;
     using System.IO;
-    using System.Net;
-    using System.Net.Sockets;
     using System.Runtime.CompilerServices;
     using System.Threading;
     using Talrinia.Properties;
@@ -60,7 +58,7 @@ namespace BackazonEngine.Tests
         [Fact]
         public void CheckForUpdate_NoServer_StoresNothing()
         {
-            PointAt(FreePort());
+            PointAt(StandIn.FreePort());
             DateTime old = DateTime.Now.AddDays(-2);
             SetLastCheck("1.2.3", old);
             Assert.False(checker.CheckForUpdate());
@@ -105,34 +103,13 @@ namespace BackazonEngine.Tests
             Settings.Default["VersionServiceUrl"] = "http://127.0.0.1:" + port + "/Services/Versions.asmx";
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private void StartStandIn(string version, [CallerFilePath] string here = "")
         {
             StopStandIn();
-            int port = FreePort();
+            int port = StandIn.FreePort();
             string script = Path.GetDirectoryName(here) + "/../../stubs/VersionService/version_service.py";
-            standIn = Process.Start("python3", script + " --port " + port + " BackazonSetup.msi=" + version);
+            standIn = StandIn.Start("python3", script + " --port " + port + " BackazonSetup.msi=" + version, port);
             PointAt(port);
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    new TcpClient("127.0.0.1", port).Close();
-                    return;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
         }
 
         private void StopStandIn()

@@ -34,22 +34,14 @@ namespace BinaryPayloads
     {
         private byte[] data;
 
-        private IDictionary metadata;
-
         public MetadataBlob(byte[] data, IDictionary metadata)
         {
             this.data = data;
-            this.metadata = metadata;
         }
 
         public byte[] GetData()
         {
             return data;
-        }
-
-        public IDictionary GetMetadata()
-        {
-            return metadata;
         }
     }
 }

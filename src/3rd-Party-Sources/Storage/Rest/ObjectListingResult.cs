@@ -10,6 +10,10 @@ namespace Storage.Results
 
         private ArrayList commonPrefixes = new ArrayList();
 
+        private bool truncated;
+
+        private string nextMarker;
+
         public ObjectListingResult(WebResponse response) : base(response)
         {
             XmlDocument document = LoadXml();
@@ -23,6 +27,14 @@ namespace Storage.Results
                 {
                     commonPrefixes.Add(new Xml.Prefixes.NamePrefix(node));
                 }
+                else if (node.LocalName == "IsTruncated")
+                {
+                    truncated = bf.HttpHelpers.GetNodeStringValue(node) == "true";
+                }
+                else if (node.LocalName == "NextMarker")
+                {
+                    nextMarker = bf.HttpHelpers.GetNodeStringValue(node);
+                }
             }
         }
 
@@ -34,6 +46,25 @@ namespace Storage.Results
         public ArrayList GetCommonPrefixes()
         {
             return commonPrefixes;
+        }
+
+        public bool IsTruncated()
+        {
+            return truncated;
+        }
+
+        // S3 gives NextMarker only with a delimiter; otherwise the next page starts after the last key.
+        public string GetNextMarker()
+        {
+            return nextMarker ?? ((Storage.Objects.ObjectSummary)contents[contents.Count - 1]).GetKey();
+        }
+
+        public void Append(ObjectListingResult page)
+        {
+            contents.AddRange(page.contents);
+            commonPrefixes.AddRange(page.commonPrefixes);
+            truncated = page.truncated;
+            nextMarker = page.nextMarker;
         }
     }
 }

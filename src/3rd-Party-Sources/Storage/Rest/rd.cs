@@ -36,6 +36,20 @@ namespace dp
 
         public Storage.Results.ObjectListingResult dio(string bucketName, string prefix, string marker, int maxKeys, string delimiter, IDictionary headers)
         {
+            Storage.Results.ObjectListingResult result = ListPage(bucketName, prefix, marker, maxKeys, delimiter, headers);
+            while (maxKeys <= 0 && result.IsTruncated())
+            {
+                using (Storage.Results.ObjectListingResult page = ListPage(bucketName, prefix, result.GetNextMarker(), maxKeys, delimiter, headers))
+                {
+                    result.Append(page);
+                }
+            }
+
+            return result;
+        }
+
+        private Storage.Results.ObjectListingResult ListPage(string bucketName, string prefix, string marker, int maxKeys, string delimiter, IDictionary headers)
+        {
             StringBuilder query = new StringBuilder();
             AppendParameter(query, "prefix", prefix);
             AppendParameter(query, "marker", marker);
@@ -51,16 +65,7 @@ namespace dp
 
         public RestResponse diq(string bucketName, string key, BinaryPayloads.MetadataBlob blob, IDictionary headers)
         {
-            Hashtable allHeaders = headers == null ? new Hashtable() : new Hashtable(headers);
-            if (blob.GetMetadata() != null)
-            {
-                foreach (DictionaryEntry entry in blob.GetMetadata())
-                {
-                    allHeaders["x-amz-meta-" + entry.Key] = entry.Value;
-                }
-            }
-
-            return new RestResponse(Send("PUT", ObjectResource(bucketName, key), null, allHeaders, blob.GetData()));
+            return new RestResponse(Send("PUT", ObjectResource(bucketName, key), null, headers, blob.GetData()));
         }
 
         public RestResponse diu(string bucketName, string key, IDictionary headers)
@@ -112,14 +117,6 @@ namespace dp
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri.Uri.GetLeftPart(UriPartial.Authority) + resource + query);
             request.Method = method;
             request.Headers.Add("x-amz-date", DateTime.UtcNow.ToString("r"));
-            if (headers != null)
-            {
-                foreach (DictionaryEntry entry in headers)
-                {
-                    request.Headers.Add((string)entry.Key, (string)entry.Value);
-                }
-            }
-
             if (method == "PUT")
             {
                 request.ContentType = "application/octet-stream";

@@ -201,6 +201,7 @@ namespace Jobs2
 			header.Duration = DateTime.Now - started;
 			header.Info = ToggleState.On;
 			record.SaveMetadata();
+			record.DeleteOtherVersions();
 			fileCount++;
 			byteCount += sent;
 		}
