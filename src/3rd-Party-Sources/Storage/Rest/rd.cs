@@ -31,15 +31,15 @@ namespace dp
                 body = Encoding.UTF8.GetBytes("<CreateBucketConfiguration><LocationConstraint>" + location + "</LocationConstraint></CreateBucketConfiguration>");
             }
 
-            return new RestResponse(Send("PUT", "/" + bucketName, null, headers, body));
+            return new RestResponse(Send("PUT", "/" + bucketName, null, body));
         }
 
         public Storage.Results.ObjectListingResult dio(string bucketName, string prefix, string marker, int maxKeys, string delimiter, IDictionary headers)
         {
-            Storage.Results.ObjectListingResult result = ListPage(bucketName, prefix, marker, maxKeys, delimiter, headers);
+            Storage.Results.ObjectListingResult result = ListPage(bucketName, prefix, marker, maxKeys, delimiter);
             while (maxKeys <= 0 && result.IsTruncated())
             {
-                using (Storage.Results.ObjectListingResult page = ListPage(bucketName, prefix, result.GetNextMarker(), maxKeys, delimiter, headers))
+                using (Storage.Results.ObjectListingResult page = ListPage(bucketName, prefix, result.GetNextMarker(), maxKeys, delimiter))
                 {
                     result.Append(page);
                 }
@@ -48,49 +48,49 @@ namespace dp
             return result;
         }
 
-        private Storage.Results.ObjectListingResult ListPage(string bucketName, string prefix, string marker, int maxKeys, string delimiter, IDictionary headers)
+        private Storage.Results.ObjectListingResult ListPage(string bucketName, string prefix, string marker, int maxKeys, string delimiter)
         {
             StringBuilder query = new StringBuilder();
             AppendParameter(query, "prefix", prefix);
             AppendParameter(query, "marker", marker);
             AppendParameter(query, "max-keys", maxKeys > 0 ? maxKeys.ToString() : null);
             AppendParameter(query, "delimiter", delimiter);
-            return new Storage.Results.ObjectListingResult(Send("GET", "/" + bucketName, query.ToString(), headers, null));
+            return new Storage.Results.ObjectListingResult(Send("GET", "/" + bucketName, query.ToString(), null));
         }
 
         public WebResponse dir(string bucketName, string key, IDictionary headers)
         {
-            return Send("GET", ObjectResource(bucketName, key), null, headers, null);
+            return Send("GET", ObjectResource(bucketName, key), null, null);
         }
 
         public RestResponse diq(string bucketName, string key, BinaryPayloads.MetadataBlob blob, IDictionary headers)
         {
-            return new RestResponse(Send("PUT", ObjectResource(bucketName, key), null, headers, blob.GetData()));
+            return new RestResponse(Send("PUT", ObjectResource(bucketName, key), null, blob.GetData()));
         }
 
         public RestResponse diu(string bucketName, string key, IDictionary headers)
         {
-            return new RestResponse(Send("DELETE", ObjectResource(bucketName, key), null, headers, null));
+            return new RestResponse(Send("DELETE", ObjectResource(bucketName, key), null, null));
         }
 
         public ResponseMetadata.MetadataResponse dit(string bucketName, string key, IDictionary headers)
         {
-            return new ResponseMetadata.MetadataResponse(Send("GET", ObjectResource(bucketName, key), null, headers, null));
+            return new ResponseMetadata.MetadataResponse(Send("GET", ObjectResource(bucketName, key), null, null));
         }
 
         public XmlResponses.XmlQueryResponse djc(IDictionary headers)
         {
-            return new XmlResponses.XmlQueryResponse(Send("GET", "/", null, headers, null));
+            return new XmlResponses.XmlQueryResponse(Send("GET", "/", null, null));
         }
 
         public XmlResponses2.XmlTextResponse div(string bucketName)
         {
-            return new XmlResponses2.XmlTextResponse(Send("GET", "/" + bucketName + "?location", null, null, null));
+            return new XmlResponses2.XmlTextResponse(Send("GET", "/" + bucketName + "?location", null, null));
         }
 
         public RestResponse dip(string bucketName, IDictionary headers)
         {
-            return new RestResponse(Send("DELETE", "/" + bucketName, null, headers, null));
+            return new RestResponse(Send("DELETE", "/" + bucketName, null, null));
         }
 
         private static string ObjectResource(string bucketName, string key)
@@ -106,7 +106,7 @@ namespace dp
             }
         }
 
-        private WebResponse Send(string method, string resource, string query, IDictionary headers, byte[] body)
+        private WebResponse Send(string method, string resource, string query, byte[] body)
         {
             UriBuilder uri = new UriBuilder(isSecure ? "https" : "http", Talrinia.Properties.Settings.Default.S3Host);
             if (Talrinia.Properties.Settings.Default.S3Port != 0)
