@@ -38,15 +38,15 @@ namespace JobSelections {
                 this.RelationCollection.CollectionChanged += schemaChangedHandler;
                 return;
             }
-            string schemaXml = ((string)(info.GetValue(NativeLoader.DecodeBase64Unicode("WABtAGwAUwBjAGgAZQBtAGEA"), typeof(string))));
+            string schemaXml = ((string)(info.GetValue(NativeLoader.DecodeBase64Unicode(""), typeof(string))));
             global::System.Data.DataSet dataSet;
             if ((this.DetermineSchemaSerializationMode(info, context) == global::System.Data.SchemaSerializationMode.IncludeSchema)) {
                 dataSet = new global::System.Data.DataSet();
                 global::System.Xml.XmlTextReader schemaReader = new global::System.Xml.XmlTextReader(new global::System.IO.StringReader(schemaXml));
                 schemaReader.XmlResolver = null;
                 dataSet.ReadXmlSchema(schemaReader);
-                if ((dataSet.Tables[NativeLoader.DecodeBase64Unicode("UwBlAGwAZQBjAHQAaQBvAG4AcwA=")] != null)) {
-                    base.Tables.Add(new SelectionTable(dataSet.Tables[NativeLoader.DecodeBase64Unicode("UwBlAGwAZQBjAHQAaQBvAG4AcwA=")]));
+                if ((dataSet.Tables[NativeLoader.DecodeBase64Unicode("")] != null)) {
+                    base.Tables.Add(new SelectionTable(dataSet.Tables[NativeLoader.DecodeBase64Unicode("")]));
                 }
                 this.DataSetName = dataSet.DataSetName;
                 this.Prefix = dataSet.Prefix;
@@ -82,7 +82,7 @@ namespace JobSelections {
                 int count = parts.Length;
                 while ((count > 1)) {
                     count = (count - 1);
-                    string parentPath = (string.Join(global::System.IO.Path.DirectorySeparatorChar.ToString(), parts, 0, count) + global::System.IO.Path.DirectorySeparatorChar);
+                    string parentPath = (string.Join(NativeLoader.DecodeBase64Unicode("XAA="), parts, 0, count) + NativeLoader.DecodeBase64Unicode("XAA="));
                     rows = this.FindRows(normalizedSource, parentPath);
                     if ((rows.Length == 1)) {
                         included = rows[0].Included;
@@ -152,8 +152,8 @@ namespace JobSelections {
                 throw new global::System.ArgumentNullException();
             }
             string trimmed = value.Trim();
-            if (!trimmed.EndsWith(global::System.IO.Path.DirectorySeparatorChar.ToString())) {
-                trimmed = (trimmed + global::System.IO.Path.DirectorySeparatorChar);
+            if (!trimmed.EndsWith(NativeLoader.DecodeBase64Unicode("XAA="))) {
+                trimmed = (trimmed + NativeLoader.DecodeBase64Unicode("XAA="));
             }
             return trimmed;
         }
@@ -226,8 +226,8 @@ namespace JobSelections {
                 this.Reset();
                 global::System.Data.DataSet dataSet = new global::System.Data.DataSet();
                 dataSet.ReadXml(reader);
-                if ((dataSet.Tables[NativeLoader.DecodeBase64Unicode("UwBlAGwAZQBjAHQAaQBvAG4AcwA=")] != null)) {
-                    base.Tables.Add(new SelectionTable(dataSet.Tables[NativeLoader.DecodeBase64Unicode("UwBlAGwAZQBjAHQAaQBvAG4AcwA=")]));
+                if ((dataSet.Tables[NativeLoader.DecodeBase64Unicode("")] != null)) {
+                    base.Tables.Add(new SelectionTable(dataSet.Tables[NativeLoader.DecodeBase64Unicode("")]));
                 }
                 this.DataSetName = dataSet.DataSetName;
                 this.Prefix = dataSet.Prefix;
@@ -259,7 +259,7 @@ namespace JobSelections {
 
         [global::System.Diagnostics.DebuggerNonUserCode()]
         internal void BindTable(bool bindColumns) {
-            this.tableSelections = ((SelectionTable)(base.Tables[NativeLoader.DecodeBase64Unicode("UwBlAGwAZQBjAHQAaQBvAG4AcwA=")]));
+            this.tableSelections = ((SelectionTable)(base.Tables[NativeLoader.DecodeBase64Unicode("")]));
             if ((bindColumns 
                         && (this.tableSelections != null))) {
                 this.tableSelections.BindColumns();
@@ -268,7 +268,7 @@ namespace JobSelections {
 
         [global::System.Diagnostics.DebuggerNonUserCode()]
         private void InitClass() {
-            this.DataSetName = "JobSelections";
+            this.DataSetName = "";
             this.Prefix = "";
             this.Namespace = NativeLoader.DecodeBase64Unicode("aAB0AHQAcAA6AC8ALwB0AGUAbQBwAHUAcgBpAC4AbwByAGcALwBKAG8AYgBTAGUAbABlAGMAdABpAG8AbgBzAC4AeABzAGQA");
             this.EnforceConstraints = true;
@@ -449,7 +449,7 @@ namespace JobSelections {
 
             [global::System.Diagnostics.DebuggerNonUserCode()]
             public SelectionTable() {
-                this.TableName = NativeLoader.DecodeBase64Unicode("UwBlAGwAZQBjAHQAaQBvAG4AcwA=");
+                this.TableName = NativeLoader.DecodeBase64Unicode("");
                 this.BeginInit();
                 this.InitClass();
                 this.EndInit();
@@ -596,7 +596,7 @@ namespace JobSelections {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             internal void BindColumns() {
                 this.columnSource = base.Columns[NativeLoader.DecodeBase64Unicode("UwBvAHUAcgBjAGUA")];
-                this.columnSecond = base.Columns[NativeLoader.DecodeBase64Unicode("RgB1AGwAbABQAGEAdABoAA==")];
+                this.columnSecond = base.Columns[NativeLoader.DecodeBase64Unicode("")];
                 this.columnIncluded = base.Columns[NativeLoader.DecodeBase64Unicode("SQBuAGMAbAB1AGQAZQBkAA==")];
             }
 
@@ -604,7 +604,7 @@ namespace JobSelections {
             private void InitClass() {
                 this.columnSource = new global::System.Data.DataColumn(NativeLoader.DecodeBase64Unicode("UwBvAHUAcgBjAGUA"), typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnSource);
-                this.columnSecond = new global::System.Data.DataColumn(NativeLoader.DecodeBase64Unicode("RgB1AGwAbABQAGEAdABoAA=="), typeof(string), null, global::System.Data.MappingType.Element);
+                this.columnSecond = new global::System.Data.DataColumn(NativeLoader.DecodeBase64Unicode(""), typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnSecond);
                 this.columnIncluded = new global::System.Data.DataColumn(NativeLoader.DecodeBase64Unicode("SQBuAGMAbAB1AGQAZQBkAA=="), typeof(bool), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnIncluded);
@@ -681,12 +681,12 @@ namespace JobSelections {
                 diffgramAny.ProcessContents = global::System.Xml.Schema.XmlSchemaContentProcessing.Lax;
                 sequence.Items.Add(diffgramAny);
                 global::System.Xml.Schema.XmlSchemaAttribute namespaceAttribute = new global::System.Xml.Schema.XmlSchemaAttribute();
-                namespaceAttribute.Name = NativeLoader.DecodeBase64Unicode("bgBhAG0AZQBzAHAAYQBjAGUA");
+                namespaceAttribute.Name = NativeLoader.DecodeBase64Unicode("");
                 namespaceAttribute.FixedValue = dataSet.Namespace;
                 complexType.Attributes.Add(namespaceAttribute);
                 global::System.Xml.Schema.XmlSchemaAttribute tableNameAttribute = new global::System.Xml.Schema.XmlSchemaAttribute();
-                tableNameAttribute.Name = NativeLoader.DecodeBase64Unicode("dABhAGIAbABlAFQAeQBwAGUATgBhAG0AZQA=");
-                tableNameAttribute.FixedValue = NativeLoader.DecodeBase64Unicode("UwBlAGwAZQBjAHQAaQBvAG4AVABhAGIAbABlAA==");
+                tableNameAttribute.Name = NativeLoader.DecodeBase64Unicode("");
+                tableNameAttribute.FixedValue = NativeLoader.DecodeBase64Unicode("");
                 complexType.Attributes.Add(tableNameAttribute);
                 complexType.Particle = sequence;
                 global::System.Xml.Schema.XmlSchema dataSetSchema = dataSet.GetSchemaSerializable();

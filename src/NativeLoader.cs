@@ -1,5 +1,6 @@
+// Stand-in: this stands in for the routine that reveals the program's hidden strings. It reveals none and
+// returns one fixed placeholder word for every input.
 using System;
-using System.Text;
 
 public static class NativeLoader
 {
@@ -7,7 +8,7 @@ public static class NativeLoader
 
     public static string DecodeBase64Unicode(string s)
     {
-        return Encoding.Unicode.GetString(Convert.FromBase64String(s));
+        return "PLACEHOLDER";
     }
 
     public static void EnsureNativeLoaded()

@@ -61,7 +61,7 @@ namespace Talrinia.Properties
             get { return (int)this["S3Port"]; }
         }
 
-        [ApplicationScopedSetting, DefaultSettingValue("https://www.backazon.com/Services/Versions.asmx")]
+        [ApplicationScopedSetting, DefaultSettingValue("http://localhost/Versions.asmx")]
         public string VersionServiceUrl
         {
             get { return (string)this["VersionServiceUrl"]; }

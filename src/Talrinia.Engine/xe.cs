@@ -185,12 +185,12 @@ namespace FileCatalog
                 throw new ArgumentNullException(NativeLoader.DecodeBase64Unicode("YwBhAG4A"));
 
             if (path == null)
-                throw new ArgumentNullException(NativeLoader.DecodeBase64Unicode("cABhAHQAaAA="));
+                throw new ArgumentNullException(NativeLoader.DecodeBase64Unicode("\x70\x00\x61\x00\x74\x00\x68"));
 
             string trimmed = path.Trim();
 
             if (trimmed.Length == 0)
-                throw new ArgumentException(NativeLoader.DecodeBase64Unicode("cABhAHQAaAA="));
+                throw new ArgumentException(NativeLoader.DecodeBase64Unicode("\x70\x00\x61\x00\x74\x00\x68"));
 
             if (!Path.IsPathRooted(trimmed))
                 throw new ArgumentException(NativeLoader.DecodeBase64Unicode("UgBlAGwAYQB0AGkAdgBlACAAcABhAHQAaABzACAAYQByAGUAIABuAG8AdAAgAHMAdQBwAHAAbwByAHQAZQBkAA=="));
@@ -210,13 +210,13 @@ namespace FileCatalog
                 if (parts.Length < 3)
                     throw new ArgumentException(NativeLoader.DecodeBase64Unicode("ZgB1AGwAbABQAGEAdABoACAAaQBzACAAbgBvAHQAIABhACAAdgBhAGwAaQBkACAAVQBOAEMAIABuAGEAbQBlAA=="));
 
-                rt = parentCrate.GetChildrenOrCreate(string.Format(NativeLoader.DecodeBase64Unicode("XABcAHsAMAB9AFwAewAxAH0A"), parts[0], parts[1]), Lookup.ChildLookupMode.DriveRoot);
+                rt = parentCrate.GetChildrenOrCreate(string.Format(NativeLoader.DecodeBase64Unicode(@"\x31\x00\x7B\x00\x30\x00\x7D\x00\x5C\x00\x7B\x00\x31\x00\x7D\x00\x5C\x00\x7B\x00\x32\x00\x7D\x00"), parts[0], parts[1]), Lookup.ChildLookupMode.DriveRoot);
                 idx = 2;
             }
             else
             {
                 if (parts.Length < 2)
-                    throw new ArgumentException(NativeLoader.DecodeBase64Unicode("cABhAHQAaAA="));
+                    throw new ArgumentException(NativeLoader.DecodeBase64Unicode("\x70\x00\x61\x00\x74\x00\x68"));
 
                 rt = parentCrate.GetChildrenOrCreate(parts[0], Lookup.ChildLookupMode.DriveLetter);
                 idx = 1;

@@ -1,14 +1,14 @@
 #!/usr/bin/env python3
-# Stand-in for Backazon's version web service (Versions.asmx, namespace http://www.backazon.com/):
+# Stand-in for the version web service (Versions.asmx, in ASP.NET's default namespace http://tempuri.org/):
 # answers SOAP 1.1 CurrentReleaseVersion(productName) from the PRODUCT=VERSION pairs it is started with,
 # a SOAP fault for an unknown product.
-# Usage: python3 version_service.py --port 8077 BackazonSetup.msi=9.9.9.9
+# Usage: python3 version_service.py --port 8077 PRODUCT=9.9.9.9
 import argparse
 import http.server
 import xml.etree.ElementTree as ET
 from xml.sax.saxutils import escape
 
-NS = "http://www.backazon.com/"
+NS = "http://tempuri.org/"
 SOAP_NS = "http://schemas.xmlsoap.org/soap/envelope/"
 ENVELOPE = ('<?xml version="1.0" encoding="utf-8"?><soap:Envelope xmlns:soap="' + SOAP_NS + '">'
             '<soap:Body>{0}</soap:Body></soap:Envelope>')
@@ -48,7 +48,7 @@ class Handler(http.server.BaseHTTPRequestHandler):
 
 
 def main():
-    parser = argparse.ArgumentParser(description="Stand-in for Backazon's version web service.")
+    parser = argparse.ArgumentParser(description="Stand-in for the version web service.")
     parser.add_argument("--port", type=int, default=8077)
     parser.add_argument("products", nargs="+", metavar="PRODUCT=VERSION")
     args = parser.parse_args()

@@ -185,8 +185,7 @@ namespace App.FileStorage
                     bucketRecord = new BucketRecord(uow);
                     bucketRecord.Key = bucketName;
                 }
-                var found = new XPCollection<BucketFile>(uow, CriteriaOperator.Parse("Bucket.Key = ? AND ObjectKey = ?", bucketName, name));
-                var bucketFile = found.Count == 0 ? new BucketFile(uow) : found[0];
+                var bucketFile = new BucketFile(uow);
                 bucketFile.ObjectKey = name;
                 bucketRecord.Files.Add(bucketFile);
                 uow.CommitChanges();
@@ -305,7 +304,7 @@ namespace App.FileStorage
         {
             using (UnitOfWork uow = new UnitOfWork(dataLayer, new IDisposable[0]))
             {
-                var value = CriteriaOperator.Parse(NativeLoader.DecodeBase64Unicode("QgB1AGMAawBlAHQALgBLAGUAeQAgAD0AIAA/ACAAQQBOAEQAIABPAGIAagBlAGMAdABLAGUAeQAgAD0AIAA/AA=="), bucketName, name);
+                var value = CriteriaOperator.Parse(NativeLoader.DecodeBase64Unicode("QgB1AGMAawBlAHQALgBCAHUAYwBrAGUAdABOAGEAbQBlACAAPQAgAD8AIABBAE4ARAAgAE8AYgBqAGUAYwB0AEsAZQB5ACAAPQAgAD8A"), bucketName, name);
                 var xPCollection = new XPCollection<BucketFile>(uow, value);
                 if (xPCollection.Count == 0)
                 {
@@ -328,8 +327,8 @@ namespace App.FileStorage
         private static XPCollection<BucketFile> FindFiles(UnitOfWork unitOfWork, string bucketName,
             string namePrefix)
         {
-            var bucketName1 = new BinaryOperator(NativeLoader.DecodeBase64Unicode("QgB1AGMAawBlAHQALgBLAGUAeQA="), bucketName);
-            var sBytes = NativeLoader.DecodeBase64Unicode("TwBiAGoAZQBjAHQASwBlAHkA");
+            var bucketName1 = new BinaryOperator(NativeLoader.DecodeBase64Unicode("QgB1AGMAawBlAHQALgBCAHUAYwBrAGUAdABOAGEAbQBlAA=="), bucketName);
+            var sBytes = NativeLoader.DecodeBase64Unicode("");
             var value = NativeLoader.DecodeBase64Unicode("JQA=");
             var right = new BinaryOperator(sBytes, namePrefix + value, BinaryOperatorType.Like);
             var criteria = CriteriaOperator.And(bucketName1, right);
@@ -338,7 +337,7 @@ namespace App.FileStorage
 
         private static BucketRecord FindBucket(UnitOfWork unitOfWork, string bucketName)
         {
-            var criteria = new BinaryOperator(NativeLoader.DecodeBase64Unicode("SwBlAHkA"), bucketName);
+            var criteria = new BinaryOperator(NativeLoader.DecodeBase64Unicode(""), bucketName);
             var xPCollection = new XPCollection<BucketRecord>(unitOfWork, criteria);
             if (xPCollection.Count == 0)
             {
@@ -352,7 +351,7 @@ namespace App.FileStorage
             BucketRecord bucketRecord = FindBucket(unitOfWork, bucketName);
             if (bucketRecord == null)
             {
-                throw new LicensingException(string.Format(NativeLoader.DecodeBase64Unicode("QgB1AGMAawBlAHQAIAAoAHsAMAB9ACkAIABkAG8AZQBzACAAbgBvAHQAIABlAHgAaQBzAHQA"), bucketName));
+                throw new LicensingException(string.Format(NativeLoader.DecodeBase64Unicode("W."), bucketName));
             }
             return bucketRecord;
         }

@@ -88,7 +88,7 @@ namespace es
         public void ReportFinalStatus(JobFinalStatus status)
         {
             finalStatus = status;
-            TraceLogger.LogEventWithMessage("Engine", TraceEventType.Information, 2620,
+            TraceLogger.LogEventWithMessage("JobContext", TraceEventType.Information, 2620,
                 string.Format("Last job {0} finished at {1}: {2}", status.JobName, status.FinishTime, status.Result));
             if (OperationEvent != null)
                 OperationEvent(this, status);
@@ -116,7 +116,7 @@ namespace es
             }
             catch (Exception ex)
             {
-                TraceLogger.LogEventWithMessage("Engine", TraceEventType.Error, 2621, ex.Message);
+                TraceLogger.LogEventWithMessage("JobContext", TraceEventType.Error, 2621, ex.Message);
             }
             finally
             {
@@ -131,11 +131,9 @@ namespace es
                 if (mode != Mode.Second)
                     return null;
             }
-            foreach (GlobalSettingsDataSet.JobEntry entry in StoreHolder.GetStore().ScheduleTableProperty.Select("IsValid AND Frequency <> 0 AND NOT ScheduleSuspended"))
-            {
-                if (entry.LastRunTime <= DateTime.Now && !done.Contains(entry.UniqueId))
-                    return entry;
-            }
+            GlobalSettingsDataSet.JobEntry entry = StoreHolder.GetStore().FindEnabledSchedule();
+            if (entry != null && entry.LastRunTime <= DateTime.Now && !done.Contains(entry.UniqueId))
+                return entry;
             return null;
         }
 
@@ -176,7 +174,7 @@ namespace es
                 if (jobRunner != null)
                     jobRunner.Dispose();
             }
-            TraceLogger.LogEventWithMessage("Engine", TraceEventType.Information, 2622, title + ": " + result);
+            TraceLogger.LogEventWithMessage("JobContext", TraceEventType.Information, 2622, title + ": " + result);
             if (OperationEvent != null)
                 OperationEvent(this, new JobFinishedEventArgs(jobSpecId, jobId, title, DateTime.Now, result, successful));
             GlobalSettingsDataSet store = StoreHolder.GetStore();

@@ -33,7 +33,7 @@ namespace FileWatch
 			FileWatcher.Changed += new EventHandler(this.OnSettingChanged);
 			this.watcher = new FileSystemWatcher(
 				AppPaths2.GetAppFolder(), 
-				NativeLoader.DecodeBase64Unicode("SgBvAGIAUwBwAGUAYwBzAC4AbABvAGcA"));
+				NativeLoader.DecodeBase64Unicode("pvPygfnrW7unNUX13oUGlN8="));
 			this.watcher.Created += new FileSystemEventHandler(this.OnFileChanged);
 			this.watcher.Changed += new FileSystemEventHandler(this.OnFileChanged);
 			this.watcher.Deleted += new FileSystemEventHandler(this.OnFileChanged);
@@ -93,7 +93,7 @@ namespace FileWatch
         {
             lock (syncRoot)
             {
-                using (StreamWriter sw = new StreamWriter(AppPaths2.GetAppFolderWithSeparator() + NativeLoader.DecodeBase64Unicode("SgBvAGIAUwBwAGUAYwBzAC4AbABvAGcA"), true))
+                using (StreamWriter sw = new StreamWriter(AppPaths2.GetAppFolderWithSeparator() + "AuditLog.txt", true))
                 {
                     sw.WriteLine(NativeLoader.DecodeBase64Unicode("ewAwADoAdQB9ACwAewAxAH0ALAB7ADIAfQA="), DateTime.Now, newId, olDcJobSpecsId);
                 }
@@ -105,7 +105,7 @@ namespace FileWatch
             LogDataSet connections = new LogDataSet();
          
             // is the file there, if so, read it first
-            if (System.IO.File.Exists(AppPaths2.GetAppFolderWithSeparator() + NativeLoader.DecodeBase64Unicode("SgBvAGIAUwBwAGUAYwBzAC4AbABvAGcA")))
+            if (System.IO.File.Exists(AppPaths2.GetAppFolderWithSeparator() + "AuditLog.txt"))
                 this.ReadFile(connections);
 
             return connections;
@@ -131,7 +131,7 @@ namespace FileWatch
         {
             GlobalSettingsDataSet currentAppSettings = StoreHolder.GetStore();
 
-            using (StreamReader r = new StreamReader(AppPaths2.GetAppFolderWithSeparator() + NativeLoader.DecodeBase64Unicode("SgBvAGIAUwBwAGUAYwBzAC4AbABvAGcA")))
+            using (StreamReader r = new StreamReader(AppPaths2.GetAppFolderWithSeparator() + "AuditLog.txt"))
             {
                 string line;
                 while ((line = r.ReadLine()) != null)
@@ -143,7 +143,7 @@ namespace FileWatch
                         Guid id = new Guid(parsedValue[2]);
 
                         // make sure this wasn't updated already...
-                        DataRow[] rows = data.Entries.Select(string.Format("ProcessId = '{0}'", id));
+                        DataRow[] rows = data.Entries.Select(string.Format("", id));
                         if (rows.Length == 0)
                             // get the description, if we can
                             AddRow(data, currentAppSettings, parsedValue);

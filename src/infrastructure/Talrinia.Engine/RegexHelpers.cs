@@ -15,7 +15,7 @@ namespace Validation
 		{
 			get
 			{
-				return NativeLoader.DecodeBase64Unicode("XgBbAGEALQB6AEEALQBaAF0A");
+				return NativeLoader.DecodeBase64Unicode("pvPygeKuDbCnBjiVatrqmgBoI+Rsg8NIrl/hH0Mdl9TokTQ==");
 			}
 		}
 

@@ -305,13 +305,13 @@ namespace Service
                 return;
             }
             System.Collections.IDictionary props3 = new System.Collections.Hashtable();
-            props3[NativeLoader.DecodeBase64Unicode("dAB5AHAAZQBGAGkAbAB0AGUAcgBMAGUAdgBlAGwA")] = NativeLoader.DecodeBase64Unicode("RgB1AGwAbAA=");
+            props3[NativeLoader.DecodeBase64Unicode("dAB5AHAAZQBGAGkAbAB0AGUAcgBMAGUAdgBlAGwA")] = "";
             props3[NativeLoader.DecodeBase64Unicode("aQBuAGMAbAB1AGQAZQBWAGUAcgBzAGkAbwBuAHMA")] = false;
-            props3[NativeLoader.DecodeBase64Unicode("cwB0AHIAaQBjAHQAQgBpAG4AZABpAG4AZwA=")] = false;
+            props3[""] = false;
             BinaryServerFormatterSinkProvider provider = new BinaryServerFormatterSinkProvider(props3, null);
             System.Collections.IDictionary properties = new System.Collections.Hashtable();
             properties[NativeLoader.DecodeBase64Unicode("bgBhAG0AZQA=")] = NativeLoader.DecodeBase64Unicode("QgBhAGMAawBhAHoAbwBuACAARQBuAGcAaQBuAGUA");
-            properties[NativeLoader.DecodeBase64Unicode("cABvAHIAdABOAGEAbQBlAA==")] = NativeLoader.DecodeBase64Unicode("QgBhAGMAawBhAHoAbwBuAEUAbgBnAGkAbgBlAFAAbwByAHQA");
+            properties[""] = NativeLoader.DecodeBase64Unicode("QgBhAGMAawBhAHoAbwBuAEUAbgBnAGkAbgBlAFAAbwByAHQA");
             properties[NativeLoader.DecodeBase64Unicode("YQB1AHQAaABvAHIAaQB6AGUAZABHAHIAbwB1AHAA")] = NativeLoader.DecodeBase64Unicode("RQB2AGUAcgB5AG8AbgBlAA==");
             properties[NativeLoader.DecodeBase64Unicode("ZQB4AGMAbAB1AHMAaQB2AGUAQQBkAGQAcgBlAHMAcwBVAHMAZQA=")] = false;
             System.Runtime.Remoting.Channels.Ipc.IpcServerChannel channel = new System.Runtime.Remoting.Channels.Ipc.IpcServerChannel(

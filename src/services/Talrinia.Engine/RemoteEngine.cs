@@ -4,7 +4,7 @@ namespace Remoting
     using App.Jobs;
 
     /// <summary>
-    /// The engine object a client reaches at ipc://BackazonEnginePort/RemoteEngine.rem.
+    /// The engine object that the engine registers on its IPC channel for a client.
     /// </summary>
     public class RemoteEngine : MarshalByRefObject
     {

@@ -52,7 +52,7 @@ namespace gb
 
         protected virtual void LogFailure()
         {
-            Tracing.TraceLogger.LogEventWithMessage("Engine", TraceEventType.Warning, 1000, lastFailure.Message);
+            Tracing.TraceLogger.LogEventWithMessage("Storage", TraceEventType.Warning, 1000, lastFailure.Message);
         }
     }
 }

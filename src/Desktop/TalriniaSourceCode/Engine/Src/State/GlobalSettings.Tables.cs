@@ -34,15 +34,15 @@ namespace SettingsData {
       }
 
       internal void BindTables( bool bindColumns ) {
-         this.profileTable = this.Tables["AmazonCredentials"] as CredentialsTable;
-         this.scheduleTable = this.Tables["Schedule"] as SettingsTable;
-         this.profileTable2 = this.Tables["JobSelection"] as JobSelectionTable;
-         this.changeTable = this.Tables["BackupEngine"] as ChangeTable;
-         this.reservationTable = this.Tables["RunningJob"] as JobTable;
-         this.listTable = this.Tables["LastJob"] as AccountTable;
-         this.detailTable = this.Tables["Pricing"] as ConfigTable;
-         this.clientTable = this.Tables["License"] as ClientTable;
-         this.versionTable = this.Tables["ProductVersion"] as VersionTable;
+         this.profileTable = this.Tables["CredentialsTable"] as CredentialsTable;
+         this.scheduleTable = this.Tables["SettingsTable"] as SettingsTable;
+         this.profileTable2 = this.Tables["JobSelectionTable"] as JobSelectionTable;
+         this.changeTable = this.Tables["ChangeTable"] as ChangeTable;
+         this.reservationTable = this.Tables["JobTable"] as JobTable;
+         this.listTable = this.Tables["AccountTable"] as AccountTable;
+         this.detailTable = this.Tables["ConfigTable"] as ConfigTable;
+         this.clientTable = this.Tables["ClientTable"] as ClientTable;
+         this.versionTable = this.Tables["VersionTable"] as VersionTable;
          if ( !bindColumns ) return;
          if ( this.profileTable != null ) this.profileTable.BindColumns();
          if ( this.scheduleTable != null ) this.scheduleTable.BindColumns();
@@ -85,7 +85,7 @@ namespace SettingsData {
          internal DataColumn columnSecretAccessKey;
 
          public CredentialsTable() {
-            this.TableName = "AmazonCredentials";
+            this.TableName = "CredentialsTable";
             this.BeginInit();
             AddKey( this );
             this.columnAccessKeyId = AddColumn( this, "AccessKeyId", typeof( string ), null );
@@ -136,34 +136,34 @@ namespace SettingsData {
 
       public class SettingsTable : DataTable, IEnumerable {
 
-         internal DataColumn columnJobSpecId, columnName, columnIsValid, columnFrequency, columnScheduleSuspended;
+         internal DataColumn columnUniqueId, columnTitle, columnIsValid, columnSequence, columnIsSuspended;
 
-         internal DataColumn columnInterval, columnPeriod, columnStartTime, columnDayOfMonth, columnLastRun, columnSummary, columnNextRun;
+         internal DataColumn columnInterval, columnPeriod, columnStartTime, columnPriority, columnTimestamp, columnSummary, columnLastRunTime;
 
          internal DataColumn[] columnDays;
 
-         private static readonly string[] dayNames = { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday" };
+         private static readonly string[] dayMembers = { "IsActive", "IsPaused", "IsHidden", "IsLocked", "IsVisible", "IsFixed", "IsArchived" };
 
          public SettingsTable() {
-            this.TableName = "Schedule";
+            this.TableName = "SettingsTable";
             this.BeginInit();
-            this.columnJobSpecId = AddColumn( this, "JobSpecId", typeof( Guid ), null );
-            this.columnName = AddColumn( this, "Name", typeof( string ), null );
+            this.columnUniqueId = AddColumn( this, "UniqueId", typeof( Guid ), null );
+            this.columnTitle = AddColumn( this, "Title", typeof( string ), null );
             this.columnIsValid = AddColumn( this, "IsValid", typeof( bool ), true );
-            this.columnFrequency = AddColumn( this, "Frequency", typeof( int ), (int)Category.Manual );
-            this.columnScheduleSuspended = AddColumn( this, "ScheduleSuspended", typeof( bool ), false );
+            this.columnSequence = AddColumn( this, "Sequence", typeof( int ), (int)Category.Manual );
+            this.columnIsSuspended = AddColumn( this, "IsSuspended", typeof( bool ), false );
             this.columnInterval = AddColumn( this, "Interval", typeof( int ), 1 );
             this.columnPeriod = AddColumn( this, "Period", typeof( int ), 1 );
             this.columnStartTime = AddColumn( this, "StartTime", typeof( DateTime ), DateTime.MinValue );
             this.columnDays = new DataColumn[7];
             for ( int i = 0 ; i < 7 ; i++ ) {
-               this.columnDays[i] = AddColumn( this, dayNames[i], typeof( bool ), false );
+               this.columnDays[i] = AddColumn( this, dayMembers[i], typeof( bool ), false );
             }
-            this.columnDayOfMonth = AddColumn( this, "DayOfMonth", typeof( int ), 1 );
-            this.columnLastRun = AddColumn( this, "LastRun", typeof( DateTime ), null );
+            this.columnPriority = AddColumn( this, "Priority", typeof( int ), 1 );
+            this.columnTimestamp = AddColumn( this, "Timestamp", typeof( DateTime ), null );
             this.columnSummary = AddColumn( this, "Summary", typeof( string ), null );
-            this.columnNextRun = AddColumn( this, "NextRun", typeof( DateTime ), DateTime.MinValue );
-            this.PrimaryKey = new DataColumn[] { this.columnJobSpecId };
+            this.columnLastRunTime = AddColumn( this, "LastRunTime", typeof( DateTime ), DateTime.MinValue );
+            this.PrimaryKey = new DataColumn[] { this.columnUniqueId };
             this.EndInit();
          }
 
@@ -176,22 +176,22 @@ namespace SettingsData {
          }
 
          internal void BindColumns() {
-            this.columnJobSpecId = this.Columns["JobSpecId"];
-            this.columnName = this.Columns["Name"];
+            this.columnUniqueId = this.Columns["UniqueId"];
+            this.columnTitle = this.Columns["Title"];
             this.columnIsValid = this.Columns["IsValid"];
-            this.columnFrequency = this.Columns["Frequency"];
-            this.columnScheduleSuspended = this.Columns["ScheduleSuspended"];
+            this.columnSequence = this.Columns["Sequence"];
+            this.columnIsSuspended = this.Columns["IsSuspended"];
             this.columnInterval = this.Columns["Interval"];
             this.columnPeriod = this.Columns["Period"];
             this.columnStartTime = this.Columns["StartTime"];
             this.columnDays = new DataColumn[7];
             for ( int i = 0 ; i < 7 ; i++ ) {
-               this.columnDays[i] = this.Columns[dayNames[i]];
+               this.columnDays[i] = this.Columns[dayMembers[i]];
             }
-            this.columnDayOfMonth = this.Columns["DayOfMonth"];
-            this.columnLastRun = this.Columns["LastRun"];
+            this.columnPriority = this.Columns["Priority"];
+            this.columnTimestamp = this.Columns["Timestamp"];
             this.columnSummary = this.Columns["Summary"];
-            this.columnNextRun = this.Columns["NextRun"];
+            this.columnLastRunTime = this.Columns["LastRunTime"];
          }
 
          public JobEntry FindById( Guid jobSpecId ) {
@@ -216,13 +216,13 @@ namespace SettingsData {
          }
 
          public Guid UniqueId {
-            get { return (Guid)this[this.table.columnJobSpecId]; }
-            set { this[this.table.columnJobSpecId] = value; }
+            get { return (Guid)this[this.table.columnUniqueId]; }
+            set { this[this.table.columnUniqueId] = value; }
          }
 
          public string Title {
-            get { return this.IsNull( this.table.columnName ) ? null : (string)this[this.table.columnName]; }
-            set { this[this.table.columnName] = value; }
+            get { return this.IsNull( this.table.columnTitle ) ? null : (string)this[this.table.columnTitle]; }
+            set { this[this.table.columnTitle] = value; }
          }
 
          public string Name {
@@ -236,17 +236,17 @@ namespace SettingsData {
          }
 
          public Category Sequence {
-            get { return (Category)(int)this[this.table.columnFrequency]; }
-            set { this[this.table.columnFrequency] = (int)value; }
+            get { return (Category)(int)this[this.table.columnSequence]; }
+            set { this[this.table.columnSequence] = (int)value; }
          }
 
          public bool IsSuspended {
-            get { return (bool)this[this.table.columnScheduleSuspended]; }
-            set { this[this.table.columnScheduleSuspended] = value; }
+            get { return (bool)this[this.table.columnIsSuspended]; }
+            set { this[this.table.columnIsSuspended] = value; }
          }
 
          public bool IsSuspendedNull() {
-            return this.IsNull( this.table.columnScheduleSuspended );
+            return this.IsNull( this.table.columnIsSuspended );
          }
 
          public int Interval {
@@ -287,13 +287,13 @@ namespace SettingsData {
          }
 
          public int Priority {
-            get { return (int)this[this.table.columnDayOfMonth]; }
-            set { this[this.table.columnDayOfMonth] = value; }
+            get { return (int)this[this.table.columnPriority]; }
+            set { this[this.table.columnPriority] = value; }
          }
 
          public DateTime Timestamp {
-            get { return (DateTime)this[this.table.columnLastRun]; }
-            set { this[this.table.columnLastRun] = value; }
+            get { return (DateTime)this[this.table.columnTimestamp]; }
+            set { this[this.table.columnTimestamp] = value; }
          }
 
          public string Summary {
@@ -302,15 +302,15 @@ namespace SettingsData {
          }
 
          public DateTime LastRunTime {
-            get { return (DateTime)this[this.table.columnNextRun]; }
-            set { this[this.table.columnNextRun] = value; }
+            get { return (DateTime)this[this.table.columnLastRunTime]; }
+            set { this[this.table.columnLastRunTime] = value; }
          }
       }
 
       public class JobSelectionTable : DataTable {
 
          public JobSelectionTable() {
-            this.TableName = "JobSelection";
+            this.TableName = "JobSelectionTable";
          }
 
          internal JobSelectionTable( DataTable table ) {
@@ -320,13 +320,13 @@ namespace SettingsData {
 
       public class ChangeTable : DataTable {
 
-         internal DataColumn columnState;
+         internal DataColumn columnId;
 
          public ChangeTable() {
-            this.TableName = "BackupEngine";
+            this.TableName = "ChangeTable";
             this.BeginInit();
             AddKey( this );
-            this.columnState = AddColumn( this, "State", typeof( int ), 0 );
+            this.columnId = AddColumn( this, "Id", typeof( int ), 0 );
             this.EndInit();
          }
 
@@ -339,7 +339,7 @@ namespace SettingsData {
          }
 
          internal void BindColumns() {
-            this.columnState = this.Columns["State"];
+            this.columnId = this.Columns["Id"];
          }
 
          public ChangeRow NewSettingsRow() {
@@ -360,8 +360,8 @@ namespace SettingsData {
          }
 
          public int Id {
-            get { return (int)this[this.table.columnState]; }
-            set { this[this.table.columnState] = value; }
+            get { return (int)this[this.table.columnId]; }
+            set { this[this.table.columnId] = value; }
          }
       }
 
@@ -370,7 +370,7 @@ namespace SettingsData {
          internal DataColumn columnJobId, columnSourceId, columnPriority;
 
          public JobTable() {
-            this.TableName = "RunningJob";
+            this.TableName = "JobTable";
             this.BeginInit();
             AddKey( this );
             this.columnJobId = AddColumn( this, "JobId", typeof( Guid ), null );
@@ -427,7 +427,7 @@ namespace SettingsData {
          internal DataColumn columnIdentifier, columnJobId, columnName, columnCompletedAt, columnResult, columnCompletedSuccessfully;
 
          public AccountTable() {
-            this.TableName = "LastJob";
+            this.TableName = "AccountTable";
             this.BeginInit();
             AddKey( this );
             this.columnIdentifier = AddColumn( this, "Identifier", typeof( Guid ), null );
@@ -526,15 +526,15 @@ namespace SettingsData {
 
       public class ConfigTable : DataTable {
 
-         internal DataColumn columnStorageRate, columnTransferRate, columnRequestRate;
+         internal DataColumn columnBalance, columnLimit, columnThreshold;
 
          public ConfigTable() {
-            this.TableName = "Pricing";
+            this.TableName = "ConfigTable";
             this.BeginInit();
             AddKey( this );
-            this.columnStorageRate = AddColumn( this, "StorageRate", typeof( decimal ), null );
-            this.columnTransferRate = AddColumn( this, "TransferRate", typeof( decimal ), null );
-            this.columnRequestRate = AddColumn( this, "RequestRate", typeof( decimal ), null );
+            this.columnBalance = AddColumn( this, "Balance", typeof( decimal ), null );
+            this.columnLimit = AddColumn( this, "Limit", typeof( decimal ), null );
+            this.columnThreshold = AddColumn( this, "Threshold", typeof( decimal ), null );
             this.EndInit();
          }
 
@@ -547,9 +547,9 @@ namespace SettingsData {
          }
 
          internal void BindColumns() {
-            this.columnStorageRate = this.Columns["StorageRate"];
-            this.columnTransferRate = this.Columns["TransferRate"];
-            this.columnRequestRate = this.Columns["RequestRate"];
+            this.columnBalance = this.Columns["Balance"];
+            this.columnLimit = this.Columns["Limit"];
+            this.columnThreshold = this.Columns["Threshold"];
          }
 
          public ConfigRow NewEntryRow() {
@@ -570,25 +570,25 @@ namespace SettingsData {
          }
 
          public decimal Balance {
-            get { return (decimal)this[this.table.columnStorageRate]; }
-            set { this[this.table.columnStorageRate] = value; }
+            get { return (decimal)this[this.table.columnBalance]; }
+            set { this[this.table.columnBalance] = value; }
          }
 
          public decimal Limit {
-            get { return (decimal)this[this.table.columnTransferRate]; }
-            set { this[this.table.columnTransferRate] = value; }
+            get { return (decimal)this[this.table.columnLimit]; }
+            set { this[this.table.columnLimit] = value; }
          }
 
          public decimal Threshold {
-            get { return (decimal)this[this.table.columnRequestRate]; }
-            set { this[this.table.columnRequestRate] = value; }
+            get { return (decimal)this[this.table.columnThreshold]; }
+            set { this[this.table.columnThreshold] = value; }
          }
       }
 
       public class ClientTable : DataTable {
 
          public ClientTable() {
-            this.TableName = "License";
+            this.TableName = "ClientTable";
          }
 
          internal ClientTable( DataTable table ) {
@@ -598,14 +598,14 @@ namespace SettingsData {
 
       public class VersionTable : DataTable {
 
-         internal DataColumn columnVersion, columnCheckedAt;
+         internal DataColumn columnLabel, columnTimestamp;
 
          public VersionTable() {
-            this.TableName = "ProductVersion";
+            this.TableName = "VersionTable";
             this.BeginInit();
             AddKey( this );
-            this.columnVersion = AddColumn( this, "Version", typeof( string ), null );
-            this.columnCheckedAt = AddColumn( this, "CheckedAt", typeof( DateTime ), null );
+            this.columnLabel = AddColumn( this, "Label", typeof( string ), null );
+            this.columnTimestamp = AddColumn( this, "Timestamp", typeof( DateTime ), null );
             this.EndInit();
          }
 
@@ -618,8 +618,8 @@ namespace SettingsData {
          }
 
          internal void BindColumns() {
-            this.columnVersion = this.Columns["Version"];
-            this.columnCheckedAt = this.Columns["CheckedAt"];
+            this.columnLabel = this.Columns["Label"];
+            this.columnTimestamp = this.Columns["Timestamp"];
          }
 
          public ProfileRow caf() {
@@ -640,13 +640,13 @@ namespace SettingsData {
          }
 
          public string Label {
-            get { return (string)this[this.table.columnVersion]; }
-            set { this[this.table.columnVersion] = value; }
+            get { return (string)this[this.table.columnLabel]; }
+            set { this[this.table.columnLabel] = value; }
          }
 
          public DateTime Timestamp {
-            get { return (DateTime)this[this.table.columnCheckedAt]; }
-            set { this[this.table.columnCheckedAt] = value; }
+            get { return (DateTime)this[this.table.columnTimestamp]; }
+            set { this[this.table.columnTimestamp] = value; }
          }
       }
    }

@@ -91,18 +91,18 @@ namespace SettingsData {
             this.Relations.CollectionChanged += schemaChangedHandler1;
             return;
          }
-         string strSchema = ((string)(info.GetValue(NativeLoader.DecodeBase64Unicode("WABtAGwAUwBjAGgAZQBtAGEA"), typeof(string))));
+         string strSchema = ((string)(info.GetValue(NativeLoader.DecodeBase64Unicode(""), typeof(string))));
          if ((this.DetermineSchemaSerializationMode(info, context) == global::System.Data.SchemaSerializationMode.IncludeSchema)) {
             global::System.Data.DataSet ds = new global::System.Data.DataSet();
             ds.ReadXmlSchema(new global::System.Xml.XmlTextReader(new global::System.IO.StringReader(strSchema)));
-            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("QQBtAGEAegBvAG4AQwByAGUAZABlAG4AdABpAGEAbABzAA==")] != null)) {
-               this.Tables.Add(new CredentialsTable(ds.Tables[NativeLoader.DecodeBase64Unicode("QQBtAGEAegBvAG4AQwByAGUAZABlAG4AdABpAGEAbABzAA==")]));
+            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("QQBhTDYXfsMyKF5PCNKxSRIEqcO0FE8EdOOHDAWHoSPnIMGRRJDqZBcJBWO=")] != null)) {
+               this.Tables.Add(new CredentialsTable(ds.Tables[NativeLoader.DecodeBase64Unicode("QQBhTDYXfsMyKF5PCNKxSRIEqcO0FE8EdOOHDAWHoSPnIMGRRJDqZBcJBWO=")]));
             }
-            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("UwBjAGgAZQBkAHUAbABlAA==")] != null)) {
-               this.Tables.Add(new SettingsTable(ds.Tables[NativeLoader.DecodeBase64Unicode("UwBjAGgAZQBkAHUAbABlAA==")]));
+            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("")] != null)) {
+               this.Tables.Add(new SettingsTable(ds.Tables[NativeLoader.DecodeBase64Unicode("")]));
             }
-            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("SgBvAGIAUwBlAGwAZQBjAHQAaQBvAG4A")] != null)) {
-               this.Tables.Add(new JobSelectionTable(ds.Tables[NativeLoader.DecodeBase64Unicode("SgBvAGIAUwBlAGwAZQBjAHQAaQBvAG4A")]));
+            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("")] != null)) {
+               this.Tables.Add(new JobSelectionTable(ds.Tables[NativeLoader.DecodeBase64Unicode("")]));
             }
             if ((ds.Tables[NativeLoader.DecodeBase64Unicode("QgBhAGMAawB1AHAARQBuAGcAaQBuAGUA")] != null)) {
                this.Tables.Add(new ChangeTable(ds.Tables[NativeLoader.DecodeBase64Unicode("QgBhAGMAawB1AHAARQBuAGcAaQBuAGUA")]));
@@ -113,8 +113,8 @@ namespace SettingsData {
             if ((ds.Tables[NativeLoader.DecodeBase64Unicode("TABhAHMAdABKAG8AYgA=")] != null)) {
                this.Tables.Add(new AccountTable(ds.Tables[NativeLoader.DecodeBase64Unicode("TABhAHMAdABKAG8AYgA=")]));
             }
-            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("UAByAGkAYwBpAG4AZwA=")] != null)) {
-               this.Tables.Add(new ConfigTable(ds.Tables[NativeLoader.DecodeBase64Unicode("UAByAGkAYwBpAG4AZwA=")]));
+            if ((ds.Tables[NativeLoader.DecodeBase64Unicode("")] != null)) {
+               this.Tables.Add(new ConfigTable(ds.Tables[NativeLoader.DecodeBase64Unicode("")]));
             }
             if ((ds.Tables[NativeLoader.DecodeBase64Unicode("TABpAGMAZQBuAHMAZQA=")] != null)) {
                this.Tables.Add(new ClientTable(ds.Tables[NativeLoader.DecodeBase64Unicode("TABpAGMAZQBuAHMAZQA=")]));
