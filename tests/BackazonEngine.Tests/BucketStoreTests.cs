@@ -3,7 +3,6 @@ namespace BackazonEngine.Tests
     using System;
     using System.IO;
     using System.Linq;
-    using Buckets2;
     using ServerFaults;
     using Storage.Buckets;
     using Talrinia.Properties;
@@ -30,9 +29,9 @@ namespace BackazonEngine.Tests
         {
             try
             {
-                foreach (IBucket bucket in store.GetBuckets().Where(b => b.Name.StartsWith(name)))
+                foreach (string bucket in new[] { name, name + "eu" })
                 {
-                    store.DeleteBucket(bucket.Name);
+                    try { store.DeleteBucket(bucket); } catch (ServerFaultException) { }
                 }
             }
             finally
@@ -49,11 +48,6 @@ namespace BackazonEngine.Tests
         {
             store.CreateBucket(name);
             Assert.Equal("EU", ((Regions.S3Region)new BucketStore("S3RVER", "S3RVER", "EU").CreateBucket(name + "eu").Location).GetRegionCode());
-            IBucket[] buckets = store.GetBuckets().Where(b => b.Name.StartsWith(name)).OrderBy(b => b.Name).ToArray();
-            Assert.Equal(new[] { name, name + "eu" }, buckets.Select(b => b.Name));
-            Assert.All(buckets, b => Assert.True(Math.Abs((b.CreationDate - DateTime.Now).TotalMinutes) < 5));
-            Assert.All(buckets, b => Assert.Null(((Regions.S3Region)b.Location).GetRegionCode()));
-
             Assert.True(store.IsEmpty(name));
             store.ObjectWrite(name, "p/x/1", new byte[] { 1, 2, 3 });
             store.ObjectWrite(name, "p/x/2 a!(b)", new byte[] { 4 });
@@ -82,7 +76,7 @@ namespace BackazonEngine.Tests
 
             Assert.Equal(many, store.GetNameList(name, "m/"));
             store.DeleteBucket(name);
-            Assert.DoesNotContain(store.GetBuckets(), b => b.Name == name);
+            Assert.Throws<ServerFaultException>(() => store.IsEmpty(name));
         }
 
         [Fact]

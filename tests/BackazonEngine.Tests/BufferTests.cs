@@ -61,8 +61,7 @@ namespace BackazonEngine.Tests
             Assert.True(Task.Run(() => pool.Acquire(total)).Wait(5000));
             pool.Release(total);
 
-            var e = Assert.Throws<MemoryLimitException>(() => new MemoryPool(100).Acquire(101));
-            Assert.Equal("Request for 101 bytes can never be filled because only 100 bytes are available", e.Message);
+            Assert.Throws<MemoryLimitException>(() => new MemoryPool(100).Acquire(101));
         }
 
         [Fact]

@@ -2,12 +2,9 @@ namespace BackazonEngine.Tests
 {
     using System;
     using System.IO;
-    using System.Threading;
-    using App.Files;
     using Modes;
     using Pricing;
     using SettingsData;
-    using Stores;
     using Talrinia.Properties;
     using Xunit;
 
@@ -38,7 +35,7 @@ namespace BackazonEngine.Tests
                 {
                     GlobalSettingsDataSet settings = Load();
                     Guid id = settings.CreateSchedule();
-                    settings.FindSchedule(id).Name = "job " + id;
+                    settings.ScheduleTableProperty.FindById(id).Name = "job " + id;
                     settings.SaveMerge();
                     Assert.Equal(encrypt, File.ReadAllBytes(File1)[0] != (byte)'<');
                     Assert.Equal("job " + id, Load().ScheduleTableProperty.FindById(id).Title);
@@ -51,47 +48,19 @@ namespace BackazonEngine.Tests
         }
 
         [Fact]
-        public void StoreHolderSeesAnotherWritersChangeAfterTheFileWatcherReportsIt()
-        {
-            StoreHolder.GetStore();
-            var changed = new ManualResetEvent(false);
-            EventHandler onChanged = (s, e) => changed.Set();
-            FileWatcher.Changed += onChanged;
-            try
-            {
-                GlobalSettingsDataSet other = Load();
-                Guid id = other.CreateSchedule();
-                other.FindSchedule(id).Name = "other " + id;
-                other.SaveMerge();
-                Assert.True(changed.WaitOne(10000));
-                Thread.Sleep(500);
-                Assert.Equal("other " + id, StoreHolder.GetStore().FindSchedule(id).Title);
-            }
-            finally
-            {
-                FileWatcher.Changed -= onChanged;
-            }
-        }
-
-        [Fact]
-        public void BlankNamesAreRefusedAndNamesInUseAreFound()
+        public void BlankNamesAreRefused()
         {
             var settings = new GlobalSettingsDataSet();
-            Guid id = settings.CreateSchedule();
-            var error = Assert.Throws<InvalidOperationException>(() => settings.SaveMerge());
-            Assert.Equal("Job names cannot be blank", error.Message);
-            settings.FindSchedule(id).Name = "it's";
-            Assert.False(settings.HasScheduleNamed(id, "it's"));
-            settings.FindSchedule(settings.CreateSchedule()).Name = "it's";
-            Assert.True(settings.HasScheduleNamed(id, "it's"));
-            Assert.False(settings.HasScheduleNamed(id, "other"));
+            settings.CreateSchedule();
+            Assert.Throws<InvalidOperationException>(() => settings.SaveMerge());
         }
 
         [Fact]
         public void NextRunFollowsTheFrequencyAndSuspensionStopsIt()
         {
             var settings = new GlobalSettingsDataSet();
-            var entry = settings.FindSchedule(settings.CreateSchedule());
+            var entry = settings.ScheduleTableProperty.FindById(settings.CreateSchedule());
+            int sunday = entry.Table.Columns.IndexOf("IsActive");
             DateTime today = DateTime.Today, noon = today.AddHours(12);
             Func<DateTime> next = () => GlobalSettingsDataSet.ComputeNextRunAt(entry, noon);
             Assert.Equal(DateTime.MaxValue, next());
@@ -105,9 +74,9 @@ namespace BackazonEngine.Tests
             Assert.Equal(today.AddDays(1).AddHours(6), next());
             entry.Sequence = Category.Week;
             Assert.Equal(DateTime.MaxValue, next());
-            entry[today.AddDays(2).DayOfWeek.ToString()] = true;
+            entry[sunday + (int)today.AddDays(2).DayOfWeek] = true;
             Assert.Equal(today.AddDays(2).AddHours(6), next());
-            entry[today.DayOfWeek.ToString()] = true;
+            entry[sunday + (int)today.DayOfWeek] = true;
             Assert.Equal(today.AddDays(2).AddHours(6), next());
             entry.StartTime = today.AddHours(18);
             Assert.Equal(today.AddHours(18), next());

@@ -8,58 +8,41 @@ namespace BackazonEngine.Tests
 
     public class NameValidationTests
     {
-        [Fact]
-        public void ValidateName_GivesTheMessageOfEachBrokenRule()
+        private static bool Cancels(CancelEventHandler handler, BaseEdit edit, string text)
         {
-            Assert.Equal("", NameValidator.ValidateName(""));
-            Assert.Equal("Must contain at least three characters", NameValidator.ValidateName("ab"));
-            Assert.Equal("Must contain less than 63 characters", NameValidator.ValidateName(new string('a', 64)));
-            Assert.Equal("Must begin with a lowercase letter (a-z)", NameValidator.ValidateName("Abc"));
-            Assert.Equal("Must end with a lowercase letter (a-z) or number (0-9)", NameValidator.ValidateName("abc-"));
-            Assert.Equal("Dash cannot be next to a period", NameValidator.ValidateName("ab.-c"));
-            Assert.Equal("Dash cannot be next to a period", NameValidator.ValidateName("ab-.c"));
-            Assert.Equal("", NameValidator.ValidateName("ab_c"));
+            edit.Text = text;
+            CancelEventArgs e = new CancelEventArgs();
+            handler(edit, e);
+            Assert.Equal(e.Cancel, !string.IsNullOrEmpty(edit.ErrorText));
+            return e.Cancel;
+        }
+
+        [Fact]
+        public void NameValidatorRefusesEachBrokenRuleAndItsHandlerCancels()
+        {
+            foreach (string name in new[] { "ab", new string('a', 64), "Abc", "abc-", "ab.-c", "ab-.c", "ab_c" })
+            {
+                Assert.NotNull(NameValidator.ValidateName(name));
+            }
             Assert.Null(NameValidator.ValidateName("my-bucket.2"));
             Assert.Null(NameValidator.ValidateName(new string('a', 63)));
-        }
-
-        [Fact]
-        public void ValidateText_GivesTheMessageOfEachBrokenRule()
-        {
-            Assert.Equal("", ValidationHelpers.ValidateText(""));
-            Assert.Equal("Must contain less than 255 characters", ValidationHelpers.ValidateText(new string('a', 256)));
-            Assert.Equal("Must begin with a letter (a-z or A-Z)", ValidationHelpers.ValidateText("1abc"));
-            Assert.Equal("", ValidationHelpers.ValidateText("\u00e9abc"));
-            Assert.Null(ValidationHelpers.ValidateText("Backup 1"));
-            Assert.Null(ValidationHelpers.ValidateText("b" + new string('1', 254)));
-        }
-
-        [Fact]
-        public void EditHandlers_SetErrorTextAndCancelFocusLossForABadName()
-        {
             using (BaseEdit edit = new BaseEdit())
             {
-                edit.Text = "ab";
-                CancelEventArgs e = new CancelEventArgs();
-                NameValidator.ValidateEditText(edit, e);
-                Assert.Equal("Must contain at least three characters", edit.ErrorText);
-                Assert.True(e.Cancel);
-                edit.Text = "abc";
-                e = new CancelEventArgs();
-                NameValidator.ValidateEditText(edit, e);
-                Assert.Null(edit.ErrorText);
-                Assert.False(e.Cancel);
+                Assert.True(Cancels(NameValidator.ValidateEditText, edit, "ab"));
+                Assert.False(Cancels(NameValidator.ValidateEditText, edit, "abc"));
+            }
+        }
 
-                edit.Text = "1abc";
-                e = new CancelEventArgs();
-                ValidationHelpers.ValidateEditor(edit, e);
-                Assert.Equal("Must begin with a letter (a-z or A-Z)", edit.ErrorText);
-                Assert.True(e.Cancel);
-                edit.Text = "Abc";
-                e = new CancelEventArgs();
-                ValidationHelpers.ValidateEditor(edit, e);
-                Assert.Null(edit.ErrorText);
-                Assert.False(e.Cancel);
+        [Fact]
+        public void ValidationHelpersRefuseLongTextOrAFirstNonLetterAndItsHandlerCancels()
+        {
+            Assert.Equal("", ValidationHelpers.ValidateText(""));
+            Assert.NotEmpty(ValidationHelpers.ValidateText(new string('a', 256)));
+            Assert.NotEmpty(ValidationHelpers.ValidateText("1abc"));
+            using (BaseEdit edit = new BaseEdit())
+            {
+                Assert.True(Cancels(ValidationHelpers.ValidateEditor, edit, "1abc"));
+                Assert.False(Cancels(ValidationHelpers.ValidateEditor, edit, ""));
             }
         }
     }

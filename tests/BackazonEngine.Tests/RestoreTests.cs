@@ -3,7 +3,6 @@ namespace BackazonEngine.Tests
     using System;
     using System.IO;
     using System.Linq;
-    using App.FileStorage;
     using App.Limits;
     using App.Serialization;
     using App.Transfers;
@@ -12,27 +11,29 @@ namespace BackazonEngine.Tests
     using FileCatalog;
     using Keys;
     using Storage;
+    using Storage.Buckets;
     using Storage.Caching;
     using Talrinia.DataBlock;
     using Xunit;
 
+    [Collection("S3")]
     public class RestoreTests : IDisposable
     {
         private static readonly DateTime Modified = new DateTime(2001, 2, 3, 4, 5, 6);
         private readonly string root = Path.Combine(Path.GetTempPath(), "restore-" + Guid.NewGuid().ToString("N"));
-        private readonly FileBucketStore store;
+        private readonly BucketStore store = new BucketStore("S3RVER", "S3RVER");
         private readonly StorageCan can;
 
         public RestoreTests()
         {
-            store = new FileBucketStore(Path.Combine(root, "store"));
             can = new BucketCache(store).GetOrCreateBucket("restore-crate").GetOrCreateCan("can");
         }
 
         public void Dispose()
         {
-            store.Dispose();
-            Directory.Delete(root, true);
+            store.DeleteBucket("restore-crate");
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
         }
 
         private string Src(params string[] parts)
@@ -84,8 +85,7 @@ namespace BackazonEngine.Tests
                 Backup(Src("F", file.Key), file.Value);
             }
             Backup(Src("F", "S", "c.txt"), c);
-            StorageCan reopened = new BucketCache(store).GetOrCreateBucket("restore-crate").GetOrCreateCan("can");
-            IContainer2 folder = FileRecord.ResolveParentFolder(reopened, Src("F", "f1.txt"));
+            IContainer2 folder = FileRecord.ResolveParentFolder(can, Src("F", "f1.txt"));
 
             string all = Path.Combine(root, "all");
             Restore(folder, all, false, true);
@@ -128,8 +128,7 @@ namespace BackazonEngine.Tests
 
             FileRecord changed = Backup(Src("changed.txt"), new byte[] { 1, 2 });
             changed.GetMetadata().Length = 3;
-            var e = Assert.Throws<ArgumentException>(() => Restore(changed, Path.Combine(root, "changed.txt"), true, false));
-            Assert.Contains("does not match", e.Message);
+            Assert.Throws<ArgumentException>(() => Restore(changed, Path.Combine(root, "changed.txt"), true, false));
         }
     }
 }

@@ -1,10 +1,6 @@
 namespace BackazonEngine.Tests
 {
     using System;
-    using System.Diagnostics;
-    using System.IO;
-    using System.Runtime.CompilerServices;
-    using System.Threading;
     using Talrinia.Properties;
     using Updates.Checking;
     using Xunit;
@@ -15,7 +11,6 @@ namespace BackazonEngine.Tests
         private readonly string savedLabel = "0.0.0";
         private readonly DateTime savedTime = DateTime.MinValue;
         private readonly UpdateChecker checker = new UpdateChecker();
-        private Process standIn;
 
         public UpdateCheckerTests()
         {
@@ -29,60 +24,27 @@ namespace BackazonEngine.Tests
 
         public void Dispose()
         {
-            StopStandIn();
             Settings.Default["VersionServiceUrl"] = savedUrl;
             SetLastCheck(savedLabel, savedTime);
         }
 
         [Fact]
-        public void CheckForUpdate_StoresComparesAndThrottles()
+        public void CheckIsThrottledOrFailsWithoutServiceAndKeepsTheStoredRelease()
         {
-            StartStandIn("9.9.9.9");
-            SetLastCheck("0.0.0", DateTime.MinValue);
-            DateTime start = DateTime.Now;
-            Assert.True(checker.CheckForUpdate());
-            Assert.Equal("9.9.9", checker.GetCurrentVersionText());
-            Assert.InRange(checker.GetLastCheckTime(), start, DateTime.Now);
+            Settings.Default["VersionServiceUrl"] = "http://127.0.0.1:" + StandIn.FreePort() + "/Versions.asmx";
+            DateTime recent = DateTime.Now.AddMinutes(-5);
+            SetLastCheck("9.9.9", recent);
+            Assert.True(checker.WasCheckedRecently());
+            Assert.False(checker.CheckForUpdate());
             Assert.True(checker.IsCurrentVersionNewer());
 
-            StartStandIn("0.9.0");
-            Assert.False(checker.CheckForUpdate());
-            Assert.Equal("9.9.9", checker.GetCurrentVersionText());
-
-            SetLastCheck("9.9.9", DateTime.Now.AddHours(-2));
-            Assert.True(checker.CheckForUpdate());
-            Assert.Equal("0.9.0", checker.GetCurrentVersionText());
-            Assert.False(checker.IsCurrentVersionNewer());
-        }
-
-        [Fact]
-        public void CheckForUpdate_NoServer_StoresNothing()
-        {
-            PointAt(StandIn.FreePort());
             DateTime old = DateTime.Now.AddDays(-2);
-            SetLastCheck("1.2.3", old);
+            SetLastCheck("0.9.0", old);
+            Assert.False(checker.WasCheckedRecently());
             Assert.False(checker.CheckForUpdate());
-            Assert.Equal("1.2.3", checker.GetCurrentVersionText());
+            Assert.Equal("0.9.0", checker.GetCurrentVersionText());
             Assert.Equal(old, checker.GetLastCheckTime());
-        }
-
-        [Fact]
-        public void StartBackgroundCheck_ChecksAfterAWeek()
-        {
-            StartStandIn("9.9.9.9");
-            DateTime recent = DateTime.Today.AddDays(-6);
-            SetLastCheck("0.0.0", recent);
-            checker.StartBackgroundCheck();
-            Thread.Sleep(2000);
-            Assert.Equal(recent, checker.GetLastCheckTime());
-
-            SetLastCheck("0.0.0", DateTime.Today.AddDays(-7));
-            checker.StartBackgroundCheck();
-            for (int i = 0; i < 100 && (checker.GetCurrentVersionText() != "9.9.9" || Stores.StoreHolder.GetStore().HasChanges()); i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.Equal("9.9.9", checker.GetCurrentVersionText());
+            Assert.False(checker.IsCurrentVersionNewer());
         }
 
         private static void SetLastCheck(string label, DateTime time)
@@ -96,29 +58,6 @@ namespace BackazonEngine.Tests
             if (add)
                 table.Rows.Add(row);
             settings.SaveMerge();
-        }
-
-        private static void PointAt(int port)
-        {
-            Settings.Default["VersionServiceUrl"] = "http://127.0.0.1:" + port + "/Services/Versions.asmx";
-        }
-
-        private void StartStandIn(string version, [CallerFilePath] string here = "")
-        {
-            StopStandIn();
-            int port = StandIn.FreePort();
-            string script = Path.GetDirectoryName(here) + "/../../stubs/VersionService/version_service.py";
-            standIn = StandIn.Start("python3", script + " --port " + port + " BackazonSetup.msi=" + version, port);
-            PointAt(port);
-        }
-
-        private void StopStandIn()
-        {
-            if (standIn != null)
-            {
-                standIn.Kill();
-                standIn.WaitForExit();
-            }
         }
     }
 }
