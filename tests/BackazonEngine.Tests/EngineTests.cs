@@ -25,7 +25,7 @@ namespace BackazonEngine.Tests
         [Fact]
         public void AnyOtherArgumentPrintsTheHelpAndExits()
         {
-            Process engine = Start("mono", Exe + " /HELP");
+            Process engine = Start("mono", Exe + " " + Guid.NewGuid().ToString("N"));
             string output = engine.StandardOutput.ReadToEnd();
             Assert.True(engine.WaitForExit(30000), output);
             Assert.Equal(0, engine.ExitCode);
