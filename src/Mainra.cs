@@ -80,10 +80,10 @@ namespace Disposal2
         /// <param name="e">An instance of the <see cref="System.EventArgs"/> class.</param>
         protected void RaiseDisposed(global::System.EventArgs e)
         {
-
-            if (this.disposedHandler != null)
+            global::System.EventHandler handler = this.disposedHandler;
+            if (handler != null)
             {
-                this.disposedHandler(this, e);
+                handler(this, e);
             }
         }
 

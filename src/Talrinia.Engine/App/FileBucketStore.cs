@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using DevExpress.Data.Filtering;
@@ -185,7 +186,7 @@ namespace App.FileStorage
                     bucketRecord = new BucketRecord(uow);
                     bucketRecord.Key = bucketName;
                 }
-                var bucketFile = new BucketFile(uow);
+                var bucketFile = bucketRecord.Files.FirstOrDefault(file => file.ObjectKey == name) ?? new BucketFile(uow);
                 bucketFile.ObjectKey = name;
                 bucketRecord.Files.Add(bucketFile);
                 uow.CommitChanges();

@@ -94,8 +94,8 @@ namespace App.Items
             var directoryInfo = new DirectoryInfo(BuildFullPath());
             if (directoryInfo.Exists)
             {
-                header.CreatedUtc = directoryInfo.CreationTime;
-                header.ModifiedUtc = directoryInfo.LastWriteTime;
+                header.CreatedUtc = directoryInfo.CreationTimeUtc;
+                header.ModifiedUtc = directoryInfo.LastWriteTimeUtc;
             }
         }
     }

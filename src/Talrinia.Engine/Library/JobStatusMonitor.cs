@@ -21,8 +21,9 @@ namespace App.Jobs
                 {
                     if (context == null)
                     {
-                        context = new JobContext();
-                        Initialize();
+                        JobContext created = new JobContext();
+                        Initialize(created);
+                        context = created;
                     }
                 }
                 finally
@@ -33,7 +34,7 @@ namespace App.Jobs
             return context;
         }
 
-        private static void Initialize()
+        private static void Initialize(JobContext context)
         {
             context.OperationEvent += OnOperationEvent;
             var settings = StoreHolder.GetStore();

@@ -71,14 +71,20 @@ namespace ManagedThreading
                     task = workItems.Dequeue();
                     busyCount++;
                 }
-                if (!task.IsCancelled)
+                try
                 {
-                    task.Start();
+                    if (!task.IsCancelled)
+                    {
+                        task.Start();
+                    }
                 }
-                lock (syncRoot)
+                finally
                 {
-                    busyCount--;
-                    Monitor.PulseAll(syncRoot);
+                    lock (syncRoot)
+                    {
+                        busyCount--;
+                        Monitor.PulseAll(syncRoot);
+                    }
                 }
             }
         }

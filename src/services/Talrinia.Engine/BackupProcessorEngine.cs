@@ -82,19 +82,19 @@ namespace Service
                 TraceLogger.LogEventWithMessage(NativeLoader.DecodeBase64Unicode("RQBuAGcAaQBuAGUA"), TraceEventType.Information, 512, NativeLoader.DecodeBase64Unicode("UgB1AG4AbgBpAG4AZwAgAGUAbgBnAGkAbgBlACAAdABoAHIAbwB1AGcAaAAgAGEAbABsACAAcwB0AGEAdABlAHMA"));
 
 				// startup
-				instance.OnStart (args);
+				StartWorker(args);
 
 				// pause
-				instance.OnPause ();
+				PauseWorker(null);
 
 				// continue
-				instance.OnContinue ();
+				ContinueWorker(null);
                    
 				// stop
 				instance.OnStop();
 
 				// start again, but for the sake of this test... it's the same as testing startup
-				instance.OnStart (args);
+				StartWorker(args);
 
 				// shutdown
 				instance.OnShutdown();
@@ -127,7 +127,7 @@ namespace Service
 					JobStatusMonitor.GetInstance().GetStatus()));
                 Console.WriteLine(NativeLoader.DecodeBase64Unicode("VQBzAGUAIAB0AGgAZQBzAGUAIABjAG8AbQBtAGEAbgBkAHMAIAB0AG8AIABzAGkAbQB1AGwAYQB0AGUAIABzAGUAcgB2AGkAYwBlACAAYwBvAG4AdAByAG8AbABsAGUAcgA6AA=="));
                 Console.WriteLine(NativeLoader.DecodeBase64Unicode("MQA9AFMAdABhAHIAdAAgADIAPQBTAHQAbwBwACAAMwA9AFAAYQB1AHMAZQAgADQAPQBDAG8AbgB0AGkAbgB1AGUAIAA1AD0AUwBoAHUAdABkAG8AdwBuACAAbwByACAAagB1AHMAdAAgAHAAcgBlAHMAcwAgAFsARQBuAHQAZQByAF0AIAB0AG8AIABlAHgAaQB0AA=="));
-				string input = Console.ReadLine();
+				string input = Console.ReadLine() ?? "";
 				if (input == "")
 					running = false;
 				else if (input == NativeLoader.DecodeBase64Unicode("MQA="))
@@ -184,7 +184,7 @@ namespace Service
 		/// </summary>
 		protected override void OnStop()
 		{
-			ThreadPool.QueueUserWorkItem(new WaitCallback(StopWorker));
+			StopWorker(null);
 		}
 
 		private void StopWorker(object state)
@@ -316,7 +316,7 @@ namespace Service
             properties[NativeLoader.DecodeBase64Unicode("ZQB4AGMAbAB1AHMAaQB2AGUAQQBkAGQAcgBlAHMAcwBVAHMAZQA=")] = false;
             System.Runtime.Remoting.Channels.Ipc.IpcServerChannel channel = new System.Runtime.Remoting.Channels.Ipc.IpcServerChannel(
                properties, provider);
-            ChannelServices.RegisterChannel(channel, false);
+            ChannelServices.RegisterChannel(channel, true);
             System.Runtime.Remoting.RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemoteEngine),
                 NativeLoader.DecodeBase64Unicode("UgBlAG0AbwB0AGUARQBuAGcAaQBuAGUALgByAGUAbQA="),
                 System.Runtime.Remoting.WellKnownObjectMode.Singleton);

@@ -281,6 +281,8 @@ namespace Storage.Buckets
 
             private System.IO.Stream targetStream;
 
+            private long startPosition;
+
             public ObjectStreamDownload(dp.rd authConnection, string bucketName, string objectKey, System.IO.Stream targetStream) :
                     base(Talrinia.Properties.Settings.Default.DataStoreReadRetryCount, Talrinia.Properties.Settings.Default.DataStoreReadRetryIntervalInSeconds)
             {
@@ -288,10 +290,15 @@ namespace Storage.Buckets
                 this.bucketName = bucketName;
                 this.objectKey = objectKey;
                 this.targetStream = targetStream;
+                startPosition = targetStream.CanSeek ? targetStream.Position : 0;
             }
 
             protected override void ExecuteAttempt()
             {
+                if (targetStream.CanSeek)
+                {
+                    targetStream.Position = startPosition;
+                }
                 using (System.Net.WebResponse response = connection.dir(bucketName, objectKey, null))
                 {
                     using (System.IO.Stream responseStream = response.GetResponseStream())

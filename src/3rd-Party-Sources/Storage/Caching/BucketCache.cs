@@ -16,7 +16,10 @@ namespace Storage.Caching
         public fr.Crate2[] GetAllBuckets()
         {
             ThrowIfDisposed();
-            return GetCrates().ToArray();
+            lock (syncRoot)
+            {
+                return GetCrates().ToArray();
+            }
         }
 
         public fr.Crate2 FindBucket(string bucketName)
@@ -28,15 +31,18 @@ namespace Storage.Caching
         public fr.Crate2 GetOrCreateBucket(string bucketName)
         {
             ThrowIfDisposed();
-            fr.Crate2 crate = FindCrate(bucketName);
-            if (crate == null)
+            lock (syncRoot)
             {
-                Buckets2.IBucket bucket = dataStore.CreateBucket(bucketName);
-                crate = new fr.Crate2(this, bucket);
-                AddCrate(crate);
-            }
+                fr.Crate2 crate = FindCrate(bucketName);
+                if (crate == null)
+                {
+                    Buckets2.IBucket bucket = dataStore.CreateBucket(bucketName);
+                    crate = new fr.Crate2(this, bucket);
+                    AddCrate(crate);
+                }
 
-            return crate;
+                return crate;
+            }
         }
 
         public ObjectStorage.IObjectStorage GetDataStore()

@@ -197,7 +197,7 @@ namespace Jobs2
 				return;
 			BlockHeader header = record.GetMetadata();
 			header.Offset = sent;
-			header.CreatedUtc = DateTime.Now;
+			header.CreatedUtc = DateTime.UtcNow;
 			header.Duration = DateTime.Now - started;
 			header.Info = ToggleState.On;
 			record.SaveMetadata();

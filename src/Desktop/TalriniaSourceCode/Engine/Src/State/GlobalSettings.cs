@@ -274,7 +274,7 @@ namespace SettingsData {
 
       private void LoadWithRetry() {
          DateTime tryDeadlineDt = DateTime.Now.AddSeconds( 10 );
-         while ( tryDeadlineDt > DateTime.Now ) {
+         while ( true ) {
             try {
                if (Talrinia.Properties.Settings.Default.EncryptConfigFiles) { 
                   LoadEncryptedOrPlain();
@@ -282,7 +282,7 @@ namespace SettingsData {
                   LoadPlain();
                }
                break;
-            } catch ( IOException ) {
+            } catch ( IOException ) when ( tryDeadlineDt > DateTime.Now ) {
                System.Threading.Thread.Sleep( 1000 );
             }
          }
@@ -411,9 +411,9 @@ namespace SettingsData {
          ExtraRow row = null;
          lock ( ReservationTableProperty.Rows.SyncRoot ) {
             row = FindActiveReservation();
-         }
-         if ( row == null ) {
-            SetReservation( jobId, sourceId, 0 );
+            if ( row == null ) {
+               SetReservation( jobId, sourceId, 0 );
+            }
          }
       }
 
@@ -448,29 +448,32 @@ namespace SettingsData {
 
       public void SetNotification( Guid identifier, Guid jobId, string name, DateTime completedAt, string result, bool completedSuccessfully ) {
          lock ( NotificationTableProperty.Rows.SyncRoot ) {
-            AccountRow row = NotificationTableProperty.Rows.Count == 0 ? NotificationTableProperty.NewAccountRow() : NotificationTableProperty[0];
+            AccountRow row = FindNotification() ?? NotificationTableProperty.NewAccountRow();
             row.Identifier = identifier;
             row.JobId = jobId;
             row.Name = name;
             row.CompletedAt = completedAt;
             row.Result = result;
             row.CompletedSuccessfully = completedSuccessfully;
-            if ( NotificationTableProperty.Rows.Count == 0 )
+            if ( row.RowState == DataRowState.Detached )
                NotificationTableProperty.Rows.Add( row );
          }
       }
 
       public void ClearNotification() {
          lock ( NotificationTableProperty.Rows.SyncRoot ) {
-            if ( NotificationTableProperty.Rows.Count > 0 )
-               NotificationTableProperty.Rows[0].Delete();
+            AccountRow row = FindNotification();
+            if ( row != null )
+               row.Delete();
          }
       }
 
       public AccountRow FindNotification() {
          lock ( NotificationTableProperty.Rows.SyncRoot ) {
-            if ( NotificationTableProperty.Rows.Count == 0 ) return null;
-            return NotificationTableProperty.Rows[0] as AccountRow;
+            foreach ( AccountRow row in NotificationTableProperty.Rows ) {
+               if ( row.RowState != DataRowState.Deleted ) return row;
+            }
+            return null;
          }
       }
 

@@ -112,12 +112,15 @@ namespace Tracing
         {
             this.ThrowIfDisposed();
 
-            if (!this.traceSources.ContainsKey(name))
+            lock (this.traceSources)
             {
-                this.traceSources.Add(name, new TraceSource(name, SourceLevels.Off));
-            }
+                if (!this.traceSources.ContainsKey(name))
+                {
+                    this.traceSources.Add(name, new TraceSource(name, SourceLevels.Off));
+                }
 
-            return this.traceSources[name];
+                return this.traceSources[name];
+            }
         }
 
         protected override void Dispose(bool disposing)
