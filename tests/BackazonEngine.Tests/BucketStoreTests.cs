@@ -60,6 +60,11 @@ namespace BackazonEngine.Tests
                 store.ObjectRead(name, "p/x/1", stream);
                 Assert.Equal(new byte[] { 1, 2, 3 }, stream.ToArray());
             }
+            using (MemoryStream stream = new FailsOnceStream())
+            {
+                store.ObjectRead(name, "p/x/1", stream);
+                Assert.Equal(new byte[] { 1, 2, 3 }, stream.ToArray());
+            }
 
             Assert.Equal(new[] { "x/1", "x/2 a!(b)", "y/3" }, store.GetNameList(name, "p/"));
             Assert.Equal(new[] { "x", "y" }, store.GetNameList(name, "p/", "/"));
@@ -89,6 +94,22 @@ namespace BackazonEngine.Tests
 
             Assert.Contains("403", Assert.Throws<ServerFaultException>(() => new BucketStore("S3RVER", "wrong").GetBuckets()).Message);
             Assert.Throws<ArgumentException>(() => store.CreateBucket("Upper"));
+        }
+
+        // A download target whose first write breaks off the transfer after taking the bytes, as a lost connection would.
+        private class FailsOnceStream : MemoryStream
+        {
+            private bool failed;
+
+            public override void Write(byte[] buffer, int offset, int count)
+            {
+                base.Write(buffer, offset, count);
+                if (!failed)
+                {
+                    failed = true;
+                    throw new System.Net.WebException("connection lost");
+                }
+            }
         }
     }
 }

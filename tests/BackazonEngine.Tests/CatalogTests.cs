@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Threading;
 using App.Blocks;
 using App.Blocks.Object;
 using App.Serialization;
@@ -75,6 +77,9 @@ namespace BackazonEngine.Tests
             File.WriteAllText(copy, "hello");
             Assert.Throws<ArgumentException>(() => latest.VerifyFileAgainstMetadata(copy));
             Assert.Single(latest.Parent.GetChildren("secret-name.txt", ChildLookupMode.DataBlock));
+            var folder = (App.Items.BucketFolderItem)latest.Parent;
+            Assert.Equal(DateTimeKind.Utc, folder.ModifiedAt().Kind);
+            Assert.Equal(Directory.GetLastWriteTimeUtc(Path.GetDirectoryName(file)), folder.ModifiedAt());
 
             var latin = Encoding.GetEncoding(28591);
             foreach (var key in store.GetNameList("catalog-test", ""))
@@ -99,6 +104,20 @@ namespace BackazonEngine.Tests
             cache.GetOrCreateBucket("catalog-test").Delete();
             Assert.Null(cache.FindBucket("catalog-test"));
             Assert.Empty(cache.GetAllBuckets());
+        }
+
+        [Fact]
+        public void ConcurrentRequestsForOneNewBucketMakeOneCrate()
+        {
+            var crates = new object[8];
+            var threads = crates.Select((_, i) => new Thread(() =>
+            {
+                try { crates[i] = cache.GetOrCreateBucket("catalog-test"); } catch (Exception ex) { crates[i] = ex; }
+            })).ToArray();
+            foreach (var thread in threads) thread.Start();
+            foreach (var thread in threads) thread.Join();
+            Assert.All(crates, crate => Assert.Same(crates[0], crate));
+            Assert.Single(cache.GetAllBuckets());
         }
 
         [Fact]

@@ -3,6 +3,7 @@ namespace BackazonEngine.Tests
     using System;
     using System.Diagnostics;
     using System.IO;
+    using System.Linq;
     using System.Threading;
     using Xunit;
 
@@ -36,7 +37,10 @@ namespace BackazonEngine.Tests
         public void ServiceRunsUnderMonoServiceUntilKilled()
         {
             string lockFile = Path.Combine(Path.GetTempPath(), "backazon-test-" + Guid.NewGuid() + ".lock");
+            string eventLog = Path.Combine(Path.GetTempPath(), "backazon-events-" + Guid.NewGuid());
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + eventLog);
             Start("mono-service", "-l:" + lockFile + " " + Exe).WaitForExit();
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
             for (int i = 0; i < 40 && !File.Exists(lockFile); i++)
                 Thread.Sleep(500);
             Process service = Process.GetProcessById(int.Parse(File.ReadAllText(lockFile).Trim()));
@@ -46,6 +50,10 @@ namespace BackazonEngine.Tests
             for (int i = 0; i < 60 && File.Exists(lockFile); i++)
                 Thread.Sleep(500);
             Assert.False(File.Exists(lockFile));
+            string events = string.Concat(Directory.GetFiles(eventLog, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText));
+            Directory.Delete(eventLog, true);
+            Assert.Contains("InstanceID: 2604", events);
+            Assert.DoesNotContain("InstanceID: 2605", events);
         }
     }
 }

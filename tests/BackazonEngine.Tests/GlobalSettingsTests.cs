@@ -48,6 +48,18 @@ namespace BackazonEngine.Tests
         }
 
         [Fact]
+        public void LoadOfAFileLockedPastTheRetriesFailsInsteadOfComingBackEmpty()
+        {
+            GlobalSettingsDataSet settings = Load();
+            settings.ScheduleTableProperty.FindById(settings.CreateSchedule()).Name = "locked";
+            settings.SaveMerge();
+            using (new FileStream(File1, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.Throws<IOException>(() => Load());
+            }
+        }
+
+        [Fact]
         public void BlankNamesAreRefused()
         {
             var settings = new GlobalSettingsDataSet();
@@ -115,6 +127,10 @@ namespace BackazonEngine.Tests
             Assert.Equal(99m, settings.LicenseTableProperty[0].Balance);
             settings.UpdateLicense(rates);
             settings.ClearReservations();
+            settings.ClearNotification();
+            Assert.Null(settings.FindNotification());
+            settings.SetNotification(spec, job, "again", at, "done", true);
+            Assert.Equal("again", settings.FindNotification().Name);
             settings.ClearNotification();
             settings.SetState(Mode.Second);
             settings.SaveMerge();
