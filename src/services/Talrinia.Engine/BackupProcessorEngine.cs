@@ -316,7 +316,7 @@ namespace Service
             properties[NativeLoader.DecodeBase64Unicode("ZQB4AGMAbAB1AHMAaQB2AGUAQQBkAGQAcgBlAHMAcwBVAHMAZQA=")] = false;
             System.Runtime.Remoting.Channels.Ipc.IpcServerChannel channel = new System.Runtime.Remoting.Channels.Ipc.IpcServerChannel(
                properties, provider);
-            ChannelServices.RegisterChannel(channel, true);
+            ChannelServices.RegisterChannel(channel, false);
             System.Runtime.Remoting.RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemoteEngine),
                 NativeLoader.DecodeBase64Unicode("UgBlAG0AbwB0AGUARQBuAGcAaQBuAGUALgByAGUAbQA="),
                 System.Runtime.Remoting.WellKnownObjectMode.Singleton);
