@@ -2,7 +2,7 @@ namespace Storage.Buckets
 {
     public class BucketStore : ObjectStorage.IObjectStorage
     {
-        private dp.rd connection;
+        private Storage.Rest.S3Connection connection;
 
         private Regions.S3Region region;
 
@@ -13,7 +13,7 @@ namespace Storage.Buckets
 
         public BucketStore(string accessKeyId, string secretAccessKey, string location)
         {
-            connection = new dp.rd(accessKeyId, secretAccessKey, false);
+            connection = new Storage.Rest.S3Connection(accessKeyId, secretAccessKey, false);
             region = new Regions.S3Region(location);
         }
 
@@ -22,7 +22,7 @@ namespace Storage.Buckets
             try
             {
                 BucketStore.BucketListing listing = new BucketStore.BucketListing(connection);
-                listing.djv();
+                listing.Execute();
                 
                 return listing.GetBucketList();
             }
@@ -37,7 +37,7 @@ namespace Storage.Buckets
             App.Validation2.NameValidator.ValidateBucketName(bucketName);
             try
             {
-                using (connection.dil(bucketName, region.GetRegionCode(), null))
+                using (connection.CreateBucket(bucketName, region.GetRegionCode(), null))
                 {
                     return new global::Buckets.BucketInfo(bucketName, region, System.DateTime.Now);
                 }
@@ -54,17 +54,17 @@ namespace Storage.Buckets
             try
             {
                 BucketStore.ObjectListing listing = new BucketStore.ObjectListing(connection, bucketName);
-                listing.djv();
+                listing.Execute();
                 BucketStore.ObjectDeletion deletion;
                 foreach (Storage.Objects.ObjectSummary summary in listing.GetObjects())
                 {
                     deletion = new BucketStore.ObjectDeletion(connection, bucketName, summary.GetKey());
-                    deletion.djv();
+                    deletion.Execute();
                 }
 
                 {
                     BucketStore.BucketDeletion bucketDeletion = new BucketStore.BucketDeletion(connection, bucketName);
-                    bucketDeletion.djv();
+                    bucketDeletion.Execute();
                 }
             }
             catch (System.Net.WebException ex)
@@ -79,7 +79,7 @@ namespace Storage.Buckets
             try
             {
                 BucketStore.ObjectListing listing = new BucketStore.ObjectListing(connection, bucketName, 1);
-                listing.djv();
+                listing.Execute();
                 return listing.GetObjects().Count == 0;
             }
             catch (System.Net.WebException ex)
@@ -98,7 +98,7 @@ namespace Storage.Buckets
             try
             {
                 listing = new BucketStore.ObjectListing(connection, bucketName, prefix);
-                listing.djv();
+                listing.Execute();
                 names = new System.Collections.Generic.List<string>();
                 foreach (Storage.Objects.ObjectSummary summary in listing.GetObjects())
                 {
@@ -126,7 +126,7 @@ namespace Storage.Buckets
             try
             {
                 listing = new BucketStore.ObjectListing(connection, bucketName, prefix, delimiter);
-                listing.djv();
+                listing.Execute();
                 names = new System.Collections.Generic.List<string>();
                 foreach (Xml.Prefixes.NamePrefix commonPrefix in listing.GetCommonPrefixes())
                 {
@@ -152,7 +152,7 @@ namespace Storage.Buckets
             try
             {
                 listing = new BucketStore.ObjectListing(connection, bucketName, objectKey);
-                listing.djv();
+                listing.Execute();
                 foreach (Storage.Objects.ObjectSummary summary in listing.GetObjects())
                 {
                     if (summary.GetKey() == objectKey)
@@ -188,7 +188,7 @@ namespace Storage.Buckets
                 args[2] = objectKey;
                 Tracing.TraceLogger.LogEventWithArgs(source, eventType, eventId, format, args);
                 upload = new BucketStore.ObjectUpload(connection, bucketName, objectKey, blob);
-                upload.djv();
+                upload.Execute();
             }
             catch (System.Net.WebException ex)
             {
@@ -214,7 +214,7 @@ namespace Storage.Buckets
             try
             {
                 download = new BucketStore.ObjectDownload(connection, bucketName, objectKey);
-                download.djv();
+                download.Execute();
                 result = download.GetDownloadedObject().GetData();
             }
             catch (System.Net.WebException ex)
@@ -242,7 +242,7 @@ namespace Storage.Buckets
             try
             {
                 download = new BucketStore.ObjectStreamDownload(connection, bucketName, objectKey, targetStream);
-                download.djv();
+                download.Execute();
             }
             catch (System.Net.WebException ex)
             {
@@ -257,12 +257,12 @@ namespace Storage.Buckets
             try
             {
                 BucketStore.ObjectListing listing = new BucketStore.ObjectListing(connection, bucketName, objectKey);
-                listing.djv();
+                listing.Execute();
                 BucketStore.ObjectDeletion deletion;
                 foreach (Storage.Objects.ObjectSummary summary in listing.GetObjects())
                 {
                     deletion = new BucketStore.ObjectDeletion(connection, bucketName, summary.GetKey());
-                    deletion.djv();
+                    deletion.Execute();
                 }
             }
             catch (System.Net.WebException ex)
@@ -271,9 +271,9 @@ namespace Storage.Buckets
             }
         }
 
-        private class ObjectStreamDownload : gb.rg
+        private class ObjectStreamDownload : Storage.Rest.RetryingRequest
         {
-            private dp.rd connection;
+            private Storage.Rest.S3Connection connection;
 
             private string bucketName;
 
@@ -283,7 +283,7 @@ namespace Storage.Buckets
 
             private long startPosition;
 
-            public ObjectStreamDownload(dp.rd authConnection, string bucketName, string objectKey, System.IO.Stream targetStream) :
+            public ObjectStreamDownload(Storage.Rest.S3Connection authConnection, string bucketName, string objectKey, System.IO.Stream targetStream) :
                     base(Talrinia.Properties.Settings.Default.DataStoreReadRetryCount, Talrinia.Properties.Settings.Default.DataStoreReadRetryIntervalInSeconds)
             {
                 connection = authConnection;
@@ -299,7 +299,7 @@ namespace Storage.Buckets
                 {
                     targetStream.Position = startPosition;
                 }
-                using (System.Net.WebResponse response = connection.dir(bucketName, objectKey, null))
+                using (System.Net.WebResponse response = connection.GetObjectResponse(bucketName, objectKey, null))
                 {
                     using (System.IO.Stream responseStream = response.GetResponseStream())
                     {
@@ -320,14 +320,14 @@ namespace Storage.Buckets
                 System.Diagnostics.TraceEventType eventType = System.Diagnostics.TraceEventType.Information;
                 int eventId = 1006;
                 string format = NativeLoader.DecodeBase64Unicode("UgBlAHQAcgB5ACAAewAwAH0AOgAgAFIAZQBhAGQAaQBuAGcAIABvAGIAagBlAGMAdAA6ACAAewAxAH0AIAA6ACAAewAyAH0A");
-                object[] args = new object[3] { dju(), bucketName, objectKey };
+                object[] args = new object[3] { GetAttempt(), bucketName, objectKey };
                 Tracing.TraceLogger.LogEventWithArgs(source, eventType, eventId, format, args);
             }
         }
 
-        private class ObjectUpload : gb.rg
+        private class ObjectUpload : Storage.Rest.RetryingRequest
         {
-            private dp.rd connection;
+            private Storage.Rest.S3Connection connection;
 
             private string bucketName;
 
@@ -335,7 +335,7 @@ namespace Storage.Buckets
 
             private BinaryPayloads.MetadataBlob payload;
 
-            public ObjectUpload(dp.rd authConnection, string bucketName, string objectKey, BinaryPayloads.MetadataBlob s3ObjectToWrite) : 
+            public ObjectUpload(Storage.Rest.S3Connection authConnection, string bucketName, string objectKey, BinaryPayloads.MetadataBlob s3ObjectToWrite) : 
                     base(Talrinia.Properties.Settings.Default.DataStoreWriteRetryCount, Talrinia.Properties.Settings.Default.DataStoreWriteRetryIntervalInSeconds)
             {
                 connection = authConnection;
@@ -346,7 +346,7 @@ namespace Storage.Buckets
 
             protected override void ExecuteAttempt()
             {
-                using (connection.diq(bucketName, objectKey, payload, null))
+                using (connection.PutObject(bucketName, objectKey, payload, null))
                 {
                 }
             }
@@ -359,14 +359,14 @@ namespace Storage.Buckets
                 int eventId = 1004;
                 string format = NativeLoader.DecodeBase64Unicode("UgBlAHQAcgB5ACAAewAwAH0AOgAgAFcAcgBpAHQAaQBuAGcAIAB7ADEAOgBOADAAfQAgAGIAeQB0AGUAcwAgAHQAbwAgAHsAMgB9ADoAewAzAH0A");
                 object[] args = new object[4]
-                    { dju(), payload.GetData().Length, bucketName, objectKey };
+                    { GetAttempt(), payload.GetData().Length, bucketName, objectKey };
                 Tracing.TraceLogger.LogEventWithArgs(source, eventType, eventId, format, args);
             }
         }
 
-        private class ObjectListing : gb.rg
+        private class ObjectListing : Storage.Rest.RetryingRequest
         {
-            private dp.rd connection;
+            private Storage.Rest.S3Connection connection;
 
             private string bucketName;
 
@@ -380,26 +380,26 @@ namespace Storage.Buckets
 
             private System.Collections.ArrayList commonPrefixes;
 
-            public ObjectListing(dp.rd authConnection, string bucketName) : this(authConnection, bucketName, 0, null, null)
+            public ObjectListing(Storage.Rest.S3Connection authConnection, string bucketName) : this(authConnection, bucketName, 0, null, null)
             {
             }
 
-            public ObjectListing(dp.rd authConnection, string bucketName, int maxToReturn) : 
+            public ObjectListing(Storage.Rest.S3Connection authConnection, string bucketName, int maxToReturn) : 
                     this(authConnection, bucketName, maxToReturn, null, null)
             {
             }
 
-            public ObjectListing(dp.rd authConnection, string bucketName, string objectKeyPrefix) : 
+            public ObjectListing(Storage.Rest.S3Connection authConnection, string bucketName, string objectKeyPrefix) : 
                     this(authConnection, bucketName, 0, objectKeyPrefix, null)
             {
             }
 
-            public ObjectListing(dp.rd authConnection, string bucketName, string objectKeyPrefix, string delimiter) : 
+            public ObjectListing(Storage.Rest.S3Connection authConnection, string bucketName, string objectKeyPrefix, string delimiter) : 
                     this(authConnection, bucketName, 0, objectKeyPrefix, delimiter)
             {
             }
 
-            private ObjectListing(dp.rd authConnection, string bucketName, int maxToReturn, string objectKeyPrefix, string delimiter) : 
+            private ObjectListing(Storage.Rest.S3Connection authConnection, string bucketName, int maxToReturn, string objectKeyPrefix, string delimiter) : 
                     base(Talrinia.Properties.Settings.Default.DataStoreReadRetryCount, Talrinia.Properties.Settings.Default.DataStoreReadRetryIntervalInSeconds)
             {
                 connection = authConnection;
@@ -411,7 +411,7 @@ namespace Storage.Buckets
 
             protected override void ExecuteAttempt()
             {
-                using (Storage.Results.ObjectListingResult result = connection.dio(bucketName, objectKeyPrefix, null, maxToReturn, delimiter, null))
+                using (Storage.Results.ObjectListingResult result = connection.ListBucket(bucketName, objectKeyPrefix, null, maxToReturn, delimiter, null))
                 {
                     objects = result.GetContents();
                     commonPrefixes = result.GetCommonPrefixes();
@@ -425,7 +425,7 @@ namespace Storage.Buckets
                 System.Diagnostics.TraceEventType eventType = System.Diagnostics.TraceEventType.Information;
                 int eventId = 1008;
                 string format = NativeLoader.DecodeBase64Unicode("UgBlAHQAcgB5ACAAewAwAH0AOgAgAFIAZQBhAGQAaQBuAGcAIABsAGkAcwB0ADoAIAB7ADEAfQA=");
-                object[] args = new object[2] { dju(), bucketName };
+                object[] args = new object[2] { GetAttempt(), bucketName };
                 Tracing.TraceLogger.LogEventWithArgs(source, eventType, eventId, format, args);
             }
 
@@ -440,15 +440,15 @@ namespace Storage.Buckets
             }
         }
 
-        private class ObjectDeletion : gb.rg
+        private class ObjectDeletion : Storage.Rest.RetryingRequest
         {
-            private dp.rd connection;
+            private Storage.Rest.S3Connection connection;
 
             private string bucketName;
 
             private string objectKey;
 
-            public ObjectDeletion(dp.rd authConnection, string bucketName, string objectKey) : 
+            public ObjectDeletion(Storage.Rest.S3Connection authConnection, string bucketName, string objectKey) : 
                     base(Talrinia.Properties.Settings.Default.DataStoreWriteRetryCount, Talrinia.Properties.Settings.Default.DataStoreWriteRetryIntervalInSeconds)
             {
                 connection = authConnection;
@@ -458,7 +458,7 @@ namespace Storage.Buckets
 
             protected override void ExecuteAttempt()
             {
-                using (connection.diu(bucketName, objectKey, null))
+                using (connection.DeleteObject(bucketName, objectKey, null))
                 {
                 }
             }
@@ -470,14 +470,14 @@ namespace Storage.Buckets
                 System.Diagnostics.TraceEventType eventType = System.Diagnostics.TraceEventType.Information;
                 int eventId = 1007;
                 string format = NativeLoader.DecodeBase64Unicode("UgBlAHQAcgB5ACAAewAwAH0AOgAgAEQAZQBsAGUAdABpAG4AZwAgAG8AYgBqAGUAYwB0ADoAIAB7ADEAfQA6AHsAMgB9AA==");
-                object[] args = new object[3] { dju(), bucketName, objectKey };
+                object[] args = new object[3] { GetAttempt(), bucketName, objectKey };
                 Tracing.TraceLogger.LogEventWithArgs(source, eventType, eventId, format, args);
             }
         }
 
-        private class ObjectDownload : gb.rg
+        private class ObjectDownload : Storage.Rest.RetryingRequest
         {
-            private dp.rd connection;
+            private Storage.Rest.S3Connection connection;
 
             private string bucketName;
 
@@ -485,7 +485,7 @@ namespace Storage.Buckets
 
             private BinaryPayloads.MetadataBlob downloadedObject;
 
-            public ObjectDownload(dp.rd authConnection, string bucketName, string objectKey) : 
+            public ObjectDownload(Storage.Rest.S3Connection authConnection, string bucketName, string objectKey) : 
                     base(Talrinia.Properties.Settings.Default.DataStoreReadRetryCount, Talrinia.Properties.Settings.Default.DataStoreReadRetryIntervalInSeconds)
             {
                 connection = authConnection;
@@ -495,7 +495,7 @@ namespace Storage.Buckets
 
             protected override void ExecuteAttempt()
             {
-                using (ResponseMetadata.MetadataResponse response = connection.dit(bucketName, objectKey, null))
+                using (ResponseMetadata.MetadataResponse response = connection.GetObject(bucketName, objectKey, null))
                 {
                     downloadedObject = response.GetContent();
                 }
@@ -509,7 +509,7 @@ namespace Storage.Buckets
                 int eventId = 1005;
                 string format = NativeLoader.DecodeBase64Unicode("UgBlAHQAcgB5ACAAewAwAH0AOgAgAFIAZQBhAGQAaQBuAGcAIAB7ADEAfQA6AHsAMgB9AA==");
                 object[] args = new object[3]
-                    { dju(), bucketName, objectKey };
+                    { GetAttempt(), bucketName, objectKey };
                 Tracing.TraceLogger.LogEventWithArgs(source, eventType, eventId, format, args);
             }
 
@@ -519,13 +519,13 @@ namespace Storage.Buckets
             }
         }
 
-        private class BucketListing : gb.rg
+        private class BucketListing : Storage.Rest.RetryingRequest
         {
-            private dp.rd connection;
+            private Storage.Rest.S3Connection connection;
 
             private Buckets2.IBucket[] buckets;
 
-            public BucketListing(dp.rd authConnection) : 
+            public BucketListing(Storage.Rest.S3Connection authConnection) : 
                     base(Talrinia.Properties.Settings.Default.DataStoreReadRetryCount, Talrinia.Properties.Settings.Default.DataStoreReadRetryIntervalInSeconds)
             {
                 connection = authConnection;
@@ -533,7 +533,7 @@ namespace Storage.Buckets
 
             protected override void ExecuteAttempt()
             {
-                using (XmlResponses.XmlQueryResponse response = connection.djc(null))
+                using (XmlResponses.XmlQueryResponse response = connection.ListAllMyBuckets(null))
                 {
                     System.Collections.Generic.List<Buckets2.IBucket> bucketList = new System.Collections.Generic.List<Buckets2.IBucket>();
                     foreach (Snapshots.SnapshotInfo entry in response.Entries())
@@ -550,7 +550,7 @@ namespace Storage.Buckets
 
             private Regions.S3Region GetBucketRegion(string bucketName)
             {
-                using (XmlResponses2.XmlTextResponse response = connection.div(bucketName))
+                using (XmlResponses2.XmlTextResponse response = connection.GetBucketLocation(bucketName))
                 {
                     string source = NativeLoader.DecodeBase64Unicode("RQBuAGcAaQBuAGUA");
                     System.Diagnostics.TraceEventType eventType = System.Diagnostics.TraceEventType.Verbose;
@@ -576,7 +576,7 @@ namespace Storage.Buckets
                 System.Diagnostics.TraceEventType eventType = System.Diagnostics.TraceEventType.Information;
                 int eventId = 1009;
                 string format = NativeLoader.DecodeBase64Unicode("UgBlAHQAcgB5ACAAewAwAH0AOgAgAEcAZQB0AHQAaQBuAGcAIABiAHUAYwBrAGUAdAAgAGwAaQBzAHQA");
-                object[] args = new object[1] { dju() };
+                object[] args = new object[1] { GetAttempt() };
                 Tracing.TraceLogger.LogEventWithArgs(source, eventType, eventId, format, args);
             }
 
@@ -586,13 +586,13 @@ namespace Storage.Buckets
             }
         }
 
-        private class BucketDeletion : gb.rg
+        private class BucketDeletion : Storage.Rest.RetryingRequest
         {
-            private dp.rd connection;
+            private Storage.Rest.S3Connection connection;
 
             private string bucketName;
 
-            public BucketDeletion(dp.rd authConnection, string bucketName) : 
+            public BucketDeletion(Storage.Rest.S3Connection authConnection, string bucketName) : 
                     base(Talrinia.Properties.Settings.Default.DataStoreWriteRetryCount, Talrinia.Properties.Settings.Default.DataStoreWriteRetryIntervalInSeconds)
             {
                 connection = authConnection;
@@ -601,7 +601,7 @@ namespace Storage.Buckets
 
             protected override void ExecuteAttempt()
             {
-                using (connection.dip(bucketName, null))
+                using (connection.DeleteBucket(bucketName, null))
                 {
                 }
             }
@@ -613,7 +613,7 @@ namespace Storage.Buckets
                 System.Diagnostics.TraceEventType eventType = System.Diagnostics.TraceEventType.Information;
                 int eventId = 1010;
                 string format = NativeLoader.DecodeBase64Unicode("UgBlAHQAcgB5ACAAewAwAH0AOgAgAEQAZQBsAGUAdABpAG4AZwAgAGIAdQBjAGsAZQB0ADoAIAB7ADEAfQA=");
-                object[] args = new object[2] { dju(), bucketName };
+                object[] args = new object[2] { GetAttempt(), bucketName };
                 Tracing.TraceLogger.LogEventWithArgs(source, eventType, eventId, format, args);
             }
         }

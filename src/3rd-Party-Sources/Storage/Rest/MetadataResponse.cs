@@ -3,7 +3,7 @@ namespace ResponseMetadata
     using System.IO;
     using System.Net;
 
-    public class MetadataResponse : dp.RestResponse
+    public class MetadataResponse : Storage.Rest.RestResponse
     {
         private BinaryPayloads.MetadataBlob content;
 

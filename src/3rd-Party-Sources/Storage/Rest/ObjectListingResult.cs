@@ -4,7 +4,7 @@ namespace Storage.Results
     using System.Net;
     using System.Xml;
 
-    public class ObjectListingResult : dp.RestResponse
+    public class ObjectListingResult : Storage.Rest.RestResponse
     {
         private ArrayList contents = new ArrayList();
 
@@ -29,11 +29,11 @@ namespace Storage.Results
                 }
                 else if (node.LocalName == "IsTruncated")
                 {
-                    truncated = bf.HttpHelpers.GetNodeStringValue(node) == "true";
+                    truncated = Storage.Rest.HttpHelpers.GetNodeStringValue(node) == "true";
                 }
                 else if (node.LocalName == "NextMarker")
                 {
-                    nextMarker = bf.HttpHelpers.GetNodeStringValue(node);
+                    nextMarker = Storage.Rest.HttpHelpers.GetNodeStringValue(node);
                 }
             }
         }
@@ -79,7 +79,7 @@ namespace Storage.Objects
 
         public ObjectSummary(XmlNode node)
         {
-            key = bf.HttpHelpers.GetNodeStringValue(node["Key"]);
+            key = Storage.Rest.HttpHelpers.GetNodeStringValue(node["Key"]);
         }
 
         public string GetKey()
@@ -99,7 +99,7 @@ namespace Xml.Prefixes
 
         public NamePrefix(XmlNode node)
         {
-            prefix = bf.HttpHelpers.GetNodeStringValue(node["Prefix"]);
+            prefix = Storage.Rest.HttpHelpers.GetNodeStringValue(node["Prefix"]);
         }
 
         public string GetPrefix()

@@ -1,4 +1,4 @@
-namespace dp
+namespace Storage.Rest
 {
     using System;
     using System.Net;

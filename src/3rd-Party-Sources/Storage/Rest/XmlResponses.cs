@@ -4,7 +4,7 @@ namespace XmlResponses
     using System.Net;
     using System.Xml;
 
-    public class XmlQueryResponse : dp.RestResponse
+    public class XmlQueryResponse : Storage.Rest.RestResponse
     {
         private ArrayList entries = new ArrayList();
 
@@ -27,13 +27,13 @@ namespace XmlResponses2
 {
     using System.Net;
 
-    public class XmlTextResponse : dp.RestResponse
+    public class XmlTextResponse : Storage.Rest.RestResponse
     {
         private string text;
 
         public XmlTextResponse(WebResponse response) : base(response)
         {
-            text = bf.HttpHelpers.GetNodeStringValue(LoadXml().DocumentElement);
+            text = Storage.Rest.HttpHelpers.GetNodeStringValue(LoadXml().DocumentElement);
         }
 
         public string GetText()

@@ -1,4 +1,4 @@
-namespace bf
+namespace Storage.Rest
 {
     using System;
     using System.Xml;

@@ -1,7 +1,7 @@
 namespace Snapshots
 {
     using System.Xml;
-    using bf;
+    using Storage.Rest;
 
     public class SnapshotInfo
     {

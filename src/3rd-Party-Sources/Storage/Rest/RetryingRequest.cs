@@ -1,10 +1,10 @@
-namespace gb
+namespace Storage.Rest
 {
     using System.Diagnostics;
     using System.Net;
     using System.Threading;
 
-    public abstract class rg
+    public abstract class RetryingRequest
     {
         private int retryCount;
 
@@ -14,13 +14,13 @@ namespace gb
 
         private WebException lastFailure;
 
-        protected rg(int retryCount, int retryIntervalSeconds)
+        protected RetryingRequest(int retryCount, int retryIntervalSeconds)
         {
             this.retryCount = retryCount;
             this.retryIntervalSeconds = retryIntervalSeconds;
         }
 
-        public void djv()
+        public void Execute()
         {
             for (attempt = 1; ; attempt++)
             {
@@ -43,7 +43,7 @@ namespace gb
             }
         }
 
-        protected int dju()
+        protected int GetAttempt()
         {
             return attempt;
         }

@@ -1,4 +1,4 @@
-namespace dp
+namespace Storage.Rest
 {
     using System;
     using System.Collections;
@@ -8,7 +8,7 @@ namespace dp
     using System.Security.Cryptography;
     using System.Text;
 
-    public class rd
+    public class S3Connection
     {
         private string accessKeyId;
 
@@ -16,14 +16,14 @@ namespace dp
 
         private bool isSecure;
 
-        public rd(string accessKeyId, string secretAccessKey, bool isSecure)
+        public S3Connection(string accessKeyId, string secretAccessKey, bool isSecure)
         {
             this.accessKeyId = accessKeyId;
             this.secretAccessKey = secretAccessKey;
             this.isSecure = isSecure;
         }
 
-        public RestResponse dil(string bucketName, string location, IDictionary headers)
+        public RestResponse CreateBucket(string bucketName, string location, IDictionary headers)
         {
             byte[] body = null;
             if (location != null)
@@ -34,7 +34,7 @@ namespace dp
             return new RestResponse(Send("PUT", "/" + bucketName, null, body));
         }
 
-        public Storage.Results.ObjectListingResult dio(string bucketName, string prefix, string marker, int maxKeys, string delimiter, IDictionary headers)
+        public Storage.Results.ObjectListingResult ListBucket(string bucketName, string prefix, string marker, int maxKeys, string delimiter, IDictionary headers)
         {
             Storage.Results.ObjectListingResult result = ListPage(bucketName, prefix, marker, maxKeys, delimiter);
             while (maxKeys <= 0 && result.IsTruncated())
@@ -58,37 +58,37 @@ namespace dp
             return new Storage.Results.ObjectListingResult(Send("GET", "/" + bucketName, query.ToString(), null));
         }
 
-        public WebResponse dir(string bucketName, string key, IDictionary headers)
+        public WebResponse GetObjectResponse(string bucketName, string key, IDictionary headers)
         {
             return Send("GET", ObjectResource(bucketName, key), null, null);
         }
 
-        public RestResponse diq(string bucketName, string key, BinaryPayloads.MetadataBlob blob, IDictionary headers)
+        public RestResponse PutObject(string bucketName, string key, BinaryPayloads.MetadataBlob blob, IDictionary headers)
         {
             return new RestResponse(Send("PUT", ObjectResource(bucketName, key), null, blob.GetData()));
         }
 
-        public RestResponse diu(string bucketName, string key, IDictionary headers)
+        public RestResponse DeleteObject(string bucketName, string key, IDictionary headers)
         {
             return new RestResponse(Send("DELETE", ObjectResource(bucketName, key), null, null));
         }
 
-        public ResponseMetadata.MetadataResponse dit(string bucketName, string key, IDictionary headers)
+        public ResponseMetadata.MetadataResponse GetObject(string bucketName, string key, IDictionary headers)
         {
             return new ResponseMetadata.MetadataResponse(Send("GET", ObjectResource(bucketName, key), null, null));
         }
 
-        public XmlResponses.XmlQueryResponse djc(IDictionary headers)
+        public XmlResponses.XmlQueryResponse ListAllMyBuckets(IDictionary headers)
         {
             return new XmlResponses.XmlQueryResponse(Send("GET", "/", null, null));
         }
 
-        public XmlResponses2.XmlTextResponse div(string bucketName)
+        public XmlResponses2.XmlTextResponse GetBucketLocation(string bucketName)
         {
             return new XmlResponses2.XmlTextResponse(Send("GET", "/" + bucketName + "?location", null, null));
         }
 
-        public RestResponse dip(string bucketName, IDictionary headers)
+        public RestResponse DeleteBucket(string bucketName, IDictionary headers)
         {
             return new RestResponse(Send("DELETE", "/" + bucketName, null, null));
         }
