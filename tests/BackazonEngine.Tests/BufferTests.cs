@@ -69,10 +69,10 @@ namespace BackazonEngine.Tests
         {
             using (var throttle = new TransferThrottle(200, 100))
             {
-                ef.kc first = throttle.AcquireStream(100);
-                ef.kc second = throttle.AcquireStream(0);
+                ThrottledStream first = throttle.AcquireStream(100);
+                ThrottledStream second = throttle.AcquireStream(0);
                 second.Write(Data(60), 0, 60);
-                Task<ef.kc> third = Task.Run(() => throttle.AcquireStream(100));
+                Task<ThrottledStream> third = Task.Run(() => throttle.AcquireStream(100));
                 Assert.False(third.Wait(300));
                 first.Close();
                 Assert.True(third.Wait(5000));

@@ -6,7 +6,7 @@ namespace Transfers.Throttling
 
         private int maxBytesPerStream;
 
-        private System.Collections.Generic.List<ef.kc> streams;
+        private System.Collections.Generic.List<ThrottledStream> streams;
 
         private System.Threading.ManualResetEvent streamReleased;
 
@@ -16,16 +16,16 @@ namespace Transfers.Throttling
         {
             this.maxTotalBytes = maxTotalBytes;
             this.maxBytesPerStream = maxBytesPerStream;
-            streams = new System.Collections.Generic.List<ef.kc>();
+            streams = new System.Collections.Generic.List<ThrottledStream>();
             streamReleased = new System.Threading.ManualResetEvent(false);
         }
 
-        public ef.kc AcquireStream(int streamArgument)
+        public ThrottledStream AcquireStream(int initialBytes)
         {
             while (true)
             {
                 streamReleased.Reset();
-                ef.kc stream = TryCreateStream(streamArgument);
+                ThrottledStream stream = TryCreateStream(initialBytes);
                 if (stream != null)
                 {
                     return stream;
@@ -35,25 +35,25 @@ namespace Transfers.Throttling
             }
         }
 
-        private ef.kc TryCreateStream(int streamArgument)
+        private ThrottledStream TryCreateStream(int initialBytes)
         {
             int usedBytes;
-            ef.kc stream;
+            ThrottledStream stream;
             object syncObject;
             System.Threading.Monitor.Enter(syncObject = syncRoot);
             try
             {
                 usedBytes = 0;
-                foreach (ef.kc existing in streams)
+                foreach (ThrottledStream existing in streams)
                 {
-                    usedBytes += existing.aqe();
+                    usedBytes += existing.GetHeldBytes();
                 }
 
                 if (usedBytes + maxBytesPerStream <= maxTotalBytes)
                 {
-                    stream = new ef.kc(maxBytesPerStream, streamArgument);
-                    stream.dri += new System.EventHandler<EventPayloads.EmptyEventArgs>(OnStreamChanged);
-                    stream.drj += new System.EventHandler(OnStreamClosed);
+                    stream = new ThrottledStream(maxBytesPerStream, initialBytes);
+                    stream.HeldBytesChanged += new System.EventHandler<EventPayloads.EmptyEventArgs>(OnStreamChanged);
+                    stream.Closed += new System.EventHandler(OnStreamClosed);
                     streams.Add(stream);
                     return stream;
                 }
@@ -74,7 +74,7 @@ namespace Transfers.Throttling
                 System.Threading.Monitor.Enter(syncObject = syncRoot);
                 try
                 {
-                    streams.Remove((ef.kc)sender);
+                    streams.Remove((ThrottledStream)sender);
                 }
                 finally
                 {

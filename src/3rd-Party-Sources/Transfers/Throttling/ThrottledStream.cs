@@ -1,27 +1,27 @@
-namespace ef
+namespace Transfers.Throttling
 {
     using System;
     using Buffers;
     using EventPayloads;
     using Streams.Growing;
 
-    // TransferThrottle's stream: holds up to maxBytes, starting with room for streamArgument bytes.
-    public class kc : AutoGrowMemoryStream
+    // TransferThrottle's stream: holds up to maxBytes, starting with room for initialBytes bytes.
+    public class ThrottledStream : AutoGrowMemoryStream
     {
         private int heldBytes;
 
-        public kc(int maxBytes, int streamArgument)
+        public ThrottledStream(int maxBytes, int initialBytes)
             : base(maxBytes)
         {
             this.CapacityChanged += new EventHandler<MaxBufferSizeChangedEventArgs>(this.OnHeldChanged);
-            this.Reserve(streamArgument);
+            this.Reserve(initialBytes);
         }
 
-        public event EventHandler<EmptyEventArgs> dri;
+        public event EventHandler<EmptyEventArgs> HeldBytesChanged;
 
-        public event EventHandler drj;
+        public event EventHandler Closed;
 
-        public int aqe()
+        public int GetHeldBytes()
         {
             return this.heldBytes;
         }
@@ -29,9 +29,9 @@ namespace ef
         private void OnHeldChanged(object sender, MaxBufferSizeChangedEventArgs e)
         {
             this.heldBytes = e.NewSize;
-            if (this.dri != null)
+            if (this.HeldBytesChanged != null)
             {
-                this.dri(this, new EmptyEventArgs());
+                this.HeldBytesChanged(this, new EmptyEventArgs());
             }
         }
 
@@ -40,9 +40,9 @@ namespace ef
             bool open = this.CanRead;
             base.Dispose(disposing);
 
-            if (disposing && open && this.drj != null)
+            if (disposing && open && this.Closed != null)
             {
-                this.drj(this, EventArgs.Empty);
+                this.Closed(this, EventArgs.Empty);
             }
         }
     }
