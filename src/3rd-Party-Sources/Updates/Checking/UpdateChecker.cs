@@ -35,8 +35,8 @@ namespace Updates.Checking
 
         public bool IsCurrentVersionNewer()
         {
-            bg.lp installed = new bg.lp();
-            return GetCurrentVersion() > installed.aza();
+            InstalledVersion installed = new InstalledVersion();
+            return GetCurrentVersion() > installed.GetVersion();
         }
 
         public string GetDownloadUrl()
@@ -62,7 +62,7 @@ namespace Updates.Checking
             {
                 service = new Talrinia.Shared.Version.Versions();
                 service.UseDefaultCredentials = false;
-                service.Credentials = global::Credentials.DefaultCredentials.GetDefaultCredential();
+                service.Credentials = System.Net.CredentialCache.DefaultCredentials;
                 releaseVersion = service.CurrentReleaseVersion(NativeLoader.DecodeBase64Unicode("QgBhAGMAawBhAHoAbwBuAFMAZQB0AHUAcAAuAG0AcwBpAA=="));
             }
             catch

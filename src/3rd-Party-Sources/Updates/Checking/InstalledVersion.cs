@@ -1,0 +1,10 @@
+namespace Updates.Checking
+{
+    public class InstalledVersion
+    {
+        public System.Version GetVersion()
+        {
+            return typeof(InstalledVersion).Assembly.GetName().Version;
+        }
+    }
+}
