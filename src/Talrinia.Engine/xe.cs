@@ -42,7 +42,7 @@ namespace FileCatalog
         //---------------------------------------------------------------
         protected override void DoLoad()
         {
-            if (CrateSettings().ObjectExists(ParentCrate.azn(), ItemKey.BuildText()))
+            if (GetDataStore().ObjectExists(ParentCrate.GetBucketName(), ItemKey.BuildText()))
             {
                 var reader = new ObjectReaderWriter<BlockHeader>(ParentCan, ItemKey.BuildText(), ParentCan.CreateCipher());
                 var loaded = reader.Read();
@@ -61,8 +61,8 @@ namespace FileCatalog
         protected override void DoDelete()
         {
             Tracing.TraceLogger.LogEventWithArgs(NativeLoader.DecodeBase64Unicode("RwBlAG4AZQByAGEAbAA="), TraceEventType.Information, 2101, NativeLoader.DecodeBase64Unicode("RABlAGwAZQB0AGkAbgBnACAAZgBpAGwAZQA6ACAAewAwAH0AIAB7ADEAfQA="), new object[] { ItemKey.GetPrimaryId(), Name });
-            CrateSettings().ObjectDelete(ParentCrate.azn(), ItemKey.BuildText());
-            CrateSettings().ObjectDelete(ParentCrate.azn(), Keys.ObjectKey.BuildFileItemPrefix(ItemKey));
+            GetDataStore().ObjectDelete(ParentCrate.GetBucketName(), ItemKey.BuildText());
+            GetDataStore().ObjectDelete(ParentCrate.GetBucketName(), Keys.ObjectKey.BuildFileItemPrefix(ItemKey));
         }
 
         //---------------------------------------------------------------
@@ -142,7 +142,7 @@ namespace FileCatalog
                 header = new BlockHeader();
                 header.SourceId = new Guid(ItemKey.GetPrimaryId());
                 header.TargetId = new Guid(ItemKey.GetParentObjectId());
-                header.SourceName = ParentCrate.azn();
+                header.SourceName = ParentCrate.GetBucketName();
                 header.TargetName = ParentCan.Name;
                 header.Hash = Name;
                 header.Label = BuildParentPath();

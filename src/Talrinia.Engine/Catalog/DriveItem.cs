@@ -48,7 +48,7 @@ namespace DriveItems
             {
                 item.Delete();
             }
-            CrateSettings().ObjectDelete(ParentCrate.GetBucketName(), ItemKey.BuildText());
+            GetDataStore().ObjectDelete(ParentCrate.GetBucketName(), ItemKey.BuildText());
         }
     }
 }

@@ -2,7 +2,7 @@ using System.IO;
 using App.Containers;
 using App.Entities;
 using Containers2;
-using fr;
+using Storage.Caching;
 using Keys;
 using ObjectStorage;
 using Projects;
@@ -51,7 +51,7 @@ namespace App.Items2
             this.parent = parent;
         }
 
-        public IObjectStorage CrateSettings()
+        public IObjectStorage GetDataStore()
         {
             return ParentCrate.GetDataStore();
         }
@@ -88,9 +88,9 @@ namespace App.Items2
 
         protected void VerifyCrateName(string crateName)
         {
-            if (string.Compare(crateName, ParentCrate.azn(), true) != 0)
+            if (string.Compare(crateName, ParentCrate.GetBucketName(), true) != 0)
             {
-                throw new ContainerException(ParentCan, string.Format("Item {0} belongs to crate {1}, not {2}", Name, crateName, ParentCrate.azn()));
+                throw new ContainerException(ParentCan, string.Format("Item {0} belongs to crate {1}, not {2}", Name, crateName, ParentCrate.GetBucketName()));
             }
         }
 

@@ -65,7 +65,7 @@ namespace Containers
                 EnsureLoaded();
                 children = new List<IProjectItem>();
                 string prefix = ObjectKey.BuildChildPrefix(new Guid(ParentCan.ItemKey.GetPrimaryId()), new Guid(ItemKey.GetPrimaryId()));
-                foreach (string name in CrateSettings().GetNameList(ParentCrate.azn(), prefix))
+                foreach (string name in GetDataStore().GetNameList(ParentCrate.GetBucketName(), prefix))
                 {
                     NodeFactory.CreateNode(this, ObjectKey.Parse(prefix + name));
                 }

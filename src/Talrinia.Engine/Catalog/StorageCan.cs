@@ -2,7 +2,7 @@ using System;
 using System.Security.Cryptography;
 using App.Blocks.Object;
 using Containers;
-using fr;
+using Storage.Caching;
 using Keys;
 using Projects;
 using Records;
@@ -45,7 +45,7 @@ namespace Storage
             {
                 ObjectId = new Guid(ItemKey.GetPrimaryId()),
                 CrateId = new Guid(ItemKey.GetParentObjectId()),
-                CrateName = crate.azn(),
+                CrateName = crate.GetBucketName(),
                 CanName = Name,
                 ContentType = CanRecord.GetMachineName(),
                 ETag = string.Empty
@@ -66,7 +66,7 @@ namespace Storage
             {
                 item.Delete();
             }
-            CrateSettings().ObjectDelete(crate.azn(), ItemKey.BuildText());
+            GetDataStore().ObjectDelete(crate.GetBucketName(), ItemKey.BuildText());
         }
     }
 }

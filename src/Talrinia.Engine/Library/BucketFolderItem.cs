@@ -50,7 +50,7 @@ namespace App.Items
             {
                 item.Delete();
             }
-            CrateSettings().ObjectDelete(ParentCrate.GetBucketName(), ItemKey.BuildText());
+            GetDataStore().ObjectDelete(ParentCrate.GetBucketName(), ItemKey.BuildText());
         }
 
         [SpecialName]

@@ -21,7 +21,7 @@ namespace Talrinia.DataBlock
 
         public T Read()
         {
-            byte[] data = can.CrateSettings().ObjectRead(can.ParentCrate.azn(), key);
+            byte[] data = can.GetDataStore().ObjectRead(can.ParentCrate.GetBucketName(), key);
             byte[] iv = new byte[cipher.BlockSize / 8];
             Array.Copy(data, iv, iv.Length);
             cipher.IV = iv;
@@ -49,7 +49,7 @@ namespace Talrinia.DataBlock
                 cipher.IV.CopyTo(data, 0);
                 enciphered.CopyTo(data, cipher.IV.Length);
             }
-            can.CrateSettings().ObjectWrite(can.ParentCrate.azn(), key, data);
+            can.GetDataStore().ObjectWrite(can.ParentCrate.GetBucketName(), key, data);
         }
 
         private static BlockReaderWriter<T> CreateSerializer(T obj)

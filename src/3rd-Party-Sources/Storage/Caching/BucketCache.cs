@@ -4,7 +4,7 @@ namespace Storage.Caching
     {
         private ObjectStorage.IObjectStorage dataStore;
 
-        private System.Collections.Generic.List<fr.Crate2> crates;
+        private System.Collections.Generic.List<Crate2> crates;
 
         private object syncRoot = new object();
 
@@ -13,7 +13,7 @@ namespace Storage.Caching
             this.dataStore = dataStore;
         }
 
-        public fr.Crate2[] GetAllBuckets()
+        public Crate2[] GetAllBuckets()
         {
             ThrowIfDisposed();
             lock (syncRoot)
@@ -22,22 +22,22 @@ namespace Storage.Caching
             }
         }
 
-        public fr.Crate2 FindBucket(string bucketName)
+        public Crate2 FindBucket(string bucketName)
         {
             ThrowIfDisposed();
             return FindCrate(bucketName);
         }
 
-        public fr.Crate2 GetOrCreateBucket(string bucketName)
+        public Crate2 GetOrCreateBucket(string bucketName)
         {
             ThrowIfDisposed();
             lock (syncRoot)
             {
-                fr.Crate2 crate = FindCrate(bucketName);
+                Crate2 crate = FindCrate(bucketName);
                 if (crate == null)
                 {
                     Buckets2.IBucket bucket = dataStore.CreateBucket(bucketName);
-                    crate = new fr.Crate2(this, bucket);
+                    crate = new Crate2(this, bucket);
                     AddCrate(crate);
                 }
 
@@ -50,7 +50,7 @@ namespace Storage.Caching
             return dataStore;
         }
 
-        private void AddCrate(fr.Crate2 crate)
+        private void AddCrate(Crate2 crate)
         {
             object syncObject;
             System.Threading.Monitor.Enter(syncObject = syncRoot);
@@ -72,7 +72,7 @@ namespace Storage.Caching
             System.Threading.Monitor.Enter(syncObject = syncRoot);
             try
             {
-                GetCrates().Remove(sender as fr.Crate2);
+                GetCrates().Remove(sender as Crate2);
             }
             finally
             {
@@ -82,23 +82,23 @@ namespace Storage.Caching
 
         private void LoadBuckets()
         {
-            fr.Crate2 crate;
+            Crate2 crate;
             foreach (Buckets2.IBucket bucket in dataStore.GetBuckets())
             {
-                crate = new fr.Crate2(this, bucket);
+                crate = new Crate2(this, bucket);
                 AddCrate(crate);
             }
         }
 
-        private fr.Crate2 FindCrate(string bucketName)
+        private Crate2 FindCrate(string bucketName)
         {
             object syncObject;
             System.Threading.Monitor.Enter(syncObject = syncRoot);
             try
             {
-                foreach (fr.Crate2 crate in GetCrates())
+                foreach (Crate2 crate in GetCrates())
                 {
-                    if (string.Compare(bucketName, crate.azn(), true) == 0)
+                    if (string.Compare(bucketName, crate.GetBucketName(), true) == 0)
                     {
                         return crate;
                     }
@@ -112,7 +112,7 @@ namespace Storage.Caching
             return null;
         }
 
-        private System.Collections.Generic.List<fr.Crate2> GetCrates()
+        private System.Collections.Generic.List<Crate2> GetCrates()
         {
             if (crates == null)
             {
@@ -124,7 +124,7 @@ namespace Storage.Caching
                     {
                         try
                         {
-                            crates = new System.Collections.Generic.List<fr.Crate2>();
+                            crates = new System.Collections.Generic.List<Crate2>();
                             LoadBuckets();
                         }
                         catch (System.Exception ex)

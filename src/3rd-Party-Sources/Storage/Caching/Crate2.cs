@@ -1,12 +1,12 @@
-namespace fr
+namespace Storage.Caching
 {
     public class Crate2 : App.Entities.DeletableObject
     {
-        private Storage.Caching.BucketCache cache;
+        private BucketCache cache;
 
         private Buckets2.IBucket bucket;
 
-        public Crate2(Storage.Caching.BucketCache cache, Buckets2.IBucket bucket)
+        public Crate2(BucketCache cache, Buckets2.IBucket bucket)
         {
             this.cache = cache;
             this.bucket = bucket;
@@ -15,11 +15,6 @@ namespace fr
         public string RemoteRootItemName
         {
             get { return bucket.Name; }
-        }
-
-        public string azn()
-        {
-            return bucket.Name;
         }
 
         public string GetBucketName()

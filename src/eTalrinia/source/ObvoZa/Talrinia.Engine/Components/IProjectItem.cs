@@ -4,7 +4,7 @@ namespace Projects
     using Containers2;
     using Deletion;
     using Disposal;
-    using fr;
+    using Storage.Caching;
     using Keys;
     using Storage;
 

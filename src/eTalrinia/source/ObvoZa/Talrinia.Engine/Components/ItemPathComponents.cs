@@ -6,7 +6,7 @@ namespace Locations
     using App.Items2;
     using DriveItems;
     using FileCatalog;
-    using fr;
+    using Storage.Caching;
     using Projects;
     using Storage;
 
