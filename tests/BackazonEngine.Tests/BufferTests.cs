@@ -7,7 +7,6 @@ namespace BackazonEngine.Tests
     using System.Threading.Tasks;
     using App.Limits;
     using Buffering;
-    using ew;
     using ManagedThreading;
     using Memory;
     using Memory.Pooling;

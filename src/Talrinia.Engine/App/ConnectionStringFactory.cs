@@ -1,4 +1,4 @@
-namespace fy
+namespace App.FileStorage
 {
     public static class ConnectionStringFactory
     {

@@ -13,9 +13,6 @@ using App.Exceptions2;
 using App.Validation2;
 using Buckets;
 using Buckets2;
-using fy;
-using fz;
-using ga;
 using ObjectStorage;
 using PersistentObjects;
 

@@ -1,6 +1,6 @@
 using Exceptions;
 
-namespace fz
+namespace App.FileStorage
 {
     public class LicensingException : AppException
     {

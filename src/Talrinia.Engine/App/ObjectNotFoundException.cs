@@ -1,6 +1,6 @@
 using Exceptions;
 
-namespace ga
+namespace App.FileStorage
 {
     public class ObjectNotFoundException : AppException
     {

@@ -1,10 +1,9 @@
-namespace es
+namespace Jobs
 {
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Threading;
-    using an;
     using Execution;
     using Jobs.Factories;
     using Jobs4;

@@ -1,6 +1,6 @@
 using System.Threading;
 using Talrinia.Shared;
-using es;
+using Jobs;
 using SettingsData;
 using Stores;
 

@@ -1,4 +1,4 @@
-namespace es
+namespace Jobs
 {
     using System;
 

@@ -4,7 +4,6 @@ namespace Jobs
 	using SettingsData;
 	using Storage;
 	using Execution;
-	using es;
 	using Jobs4;
 	using Stores;
 	using System;

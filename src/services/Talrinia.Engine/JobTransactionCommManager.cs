@@ -5,7 +5,6 @@ namespace Buffering
     using Uploads;
 	using Streams.Growing;
 	using Buffering2;
-	using ew;
 
 	public class BufferedChannel : UploadRequestBase
 	{

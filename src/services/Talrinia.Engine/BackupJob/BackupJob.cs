@@ -3,7 +3,6 @@ namespace Jobs2
 	using System;
 	using System.IO;
 	using System.Threading;
-	using an;
 	using App.FileStorage;
 	using App.Limits;
 	using App.Serialization;

@@ -1,6 +1,6 @@
 namespace Jobs4
 {
-    using es;
+    using Jobs;
     using Execution;
 
     internal interface IJobHost

@@ -1,7 +1,6 @@
 namespace Execution
 {
     using System;
-    using an;
 
     internal interface IJobRunner : IDisposable
     {

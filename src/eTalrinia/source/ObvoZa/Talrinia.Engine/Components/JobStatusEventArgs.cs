@@ -1,4 +1,4 @@
-namespace an
+namespace Execution
 {
     using System;
 

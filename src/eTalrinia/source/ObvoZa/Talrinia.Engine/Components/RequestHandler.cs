@@ -1,4 +1,4 @@
-namespace ew
+namespace Uploads
 {
     public delegate void RequestHandler(byte[] data);
 }

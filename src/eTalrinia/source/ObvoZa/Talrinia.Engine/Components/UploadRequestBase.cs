@@ -5,7 +5,6 @@ namespace Uploads
     using App.Limits;
     using Buffering2;
     using Events;
-    using ew;
     using Memory.Pooling;
 
     // A write-only stream that fills buffers from CreateBuffer() and hands the contents of each full

@@ -1,7 +1,6 @@
 namespace Responses
 {
     using Buffering2;
-    using ew;
     using Streams.Chunked;
     using Uploads;
 
