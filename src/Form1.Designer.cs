@@ -391,7 +391,7 @@ namespace JobSelections {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCode()]
-            public string SecondaryText {
+            public string Path {
                 get {
                     return ((string)(this[this.tableSelections.SecondColumn]));
                 }
@@ -439,13 +439,13 @@ namespace JobSelections {
 
             private global::System.Data.DataColumn columnIncluded;
 
-            private ri rowChangingHandler;
+            private SelectionRowChangeEventHandler rowChangingHandler;
 
-            private ri rowChangedHandler;
+            private SelectionRowChangeEventHandler rowChangedHandler;
 
-            private ri rowDeletingHandler;
+            private SelectionRowChangeEventHandler rowDeletingHandler;
 
-            private ri rowDeletedHandler;
+            private SelectionRowChangeEventHandler rowDeletedHandler;
 
             [global::System.Diagnostics.DebuggerNonUserCode()]
             public SelectionTable() {
@@ -513,7 +513,7 @@ namespace JobSelections {
                 }
             }
             
-            public event SelectionDataSet.ri SelectionRowChanging {
+            public event SelectionDataSet.SelectionRowChangeEventHandler SelectionRowChanging {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
                     this.rowChangingHandler += value;
@@ -524,7 +524,7 @@ namespace JobSelections {
                 }
             }
             
-            public event SelectionDataSet.ri SelectionRowChanged {
+            public event SelectionDataSet.SelectionRowChangeEventHandler SelectionRowChanged {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
                     this.rowChangedHandler += value;
@@ -535,7 +535,7 @@ namespace JobSelections {
                 }
             }
             
-            public event SelectionDataSet.ri SelectionRowDeleting {
+            public event SelectionDataSet.SelectionRowChangeEventHandler SelectionRowDeleting {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
                     this.rowDeletingHandler += value;
@@ -546,7 +546,7 @@ namespace JobSelections {
                 }
             }
             
-            public event SelectionDataSet.ri SelectionRowDeleted {
+            public event SelectionDataSet.SelectionRowChangeEventHandler SelectionRowDeleted {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
                     this.rowDeletedHandler += value;
@@ -563,12 +563,12 @@ namespace JobSelections {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCode()]
-            public SelectionRow AddSelection(string source, string secondaryText, bool included) {
+            public SelectionRow AddSelection(string source, string path, bool included) {
                 SelectionRow row = ((SelectionRow)(this.NewRow()));
                 object[] values;
                 object[] columnValues = new object[3];
                 columnValues[0] = source;
-                columnValues[1] = secondaryText;
+                columnValues[1] = path;
                 columnValues[2] = included;
                 values = columnValues;
                 row.ItemArray = values;

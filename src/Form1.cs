@@ -2,6 +2,6 @@ using System.Windows.Forms;
 
 namespace JobSelections {
     partial class SelectionDataSet {
-        public delegate void ri(object sender, SelectionRowChangeEvent e);
+        public delegate void SelectionRowChangeEventHandler(object sender, SelectionRowChangeEvent e);
     }
 }

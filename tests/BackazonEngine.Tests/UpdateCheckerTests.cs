@@ -52,7 +52,7 @@ namespace BackazonEngine.Tests
             var settings = Stores.StoreHolder.GetStore();
             var table = settings.VersionTableProperty;
             bool add = table.Rows.Count == 0;
-            var row = add ? table.caf() : table[0];
+            var row = add ? table.NewProfileRow() : table[0];
             row.Label = label;
             row.Timestamp = time;
             if (add)

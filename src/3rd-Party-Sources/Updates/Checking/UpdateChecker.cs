@@ -74,7 +74,7 @@ namespace Updates.Checking
             SettingsData.GlobalSettingsDataSet.ProfileRow newRow, existingRow;
             if (settings.VersionTableProperty.Rows.Count == 0)
             {
-                newRow = settings.VersionTableProperty.caf();
+                newRow = settings.VersionTableProperty.NewProfileRow();
                 ApplyVersion(newRow, releaseVersion);
                 settings.VersionTableProperty.Rows.Add(newRow);
             }

@@ -129,7 +129,7 @@ namespace Jobs2
 					foreach (SelectionDataSet.SelectionRow row in jobSpecs.Selections.Selections)
 					{
 						if (row.Included && !IsInsideIncludedRow(row))
-							BackupPath(can, row.Source, row.SecondaryText);
+							BackupPath(can, row.Source, row.Path);
 					}
 				}
 			}
@@ -145,7 +145,7 @@ namespace Jobs2
 		{
 			foreach (SelectionDataSet.SelectionRow other in jobSpecs.Selections.Selections)
 			{
-				if (other != row && other.Included && other.Source == row.Source && row.SecondaryText.StartsWith(other.SecondaryText))
+				if (other != row && other.Included && other.Source == row.Source && row.Path.StartsWith(other.Path))
 					return true;
 			}
 			return false;

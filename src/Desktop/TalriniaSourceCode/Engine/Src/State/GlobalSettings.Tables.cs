@@ -622,7 +622,7 @@ namespace SettingsData {
             this.columnTimestamp = this.Columns["Timestamp"];
          }
 
-         public ProfileRow caf() {
+         public ProfileRow NewProfileRow() {
             return (ProfileRow)this.NewRow();
          }
 
