@@ -1,4 +1,3 @@
-using System.Threading;
 using Talrinia.Shared;
 using Jobs;
 using SettingsData;
@@ -15,9 +14,7 @@ namespace App.Jobs
         {
             if (context == null)
             {
-                object obj;
-                Monitor.Enter(obj = syncRoot);
-                try
+                lock (syncRoot)
                 {
                     if (context == null)
                     {
@@ -25,10 +22,6 @@ namespace App.Jobs
                         Initialize(created);
                         context = created;
                     }
-                }
-                finally
-                {
-                    Monitor.Exit(obj);
                 }
             }
             return context;

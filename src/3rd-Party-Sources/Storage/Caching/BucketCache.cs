@@ -52,15 +52,9 @@ namespace Storage.Caching
 
         private void AddCrate(Crate2 crate)
         {
-            object syncObject;
-            System.Threading.Monitor.Enter(syncObject = syncRoot);
-            try
+            lock (syncRoot)
             {
                 GetCrates().Add(crate);
-            }
-            finally
-            {
-                System.Threading.Monitor.Exit(syncObject);
             }
 
             crate.Deleted += new System.EventHandler(OnCrateDeleted);
@@ -68,15 +62,9 @@ namespace Storage.Caching
 
         private void OnCrateDeleted(object sender, System.EventArgs e)
         {
-            object syncObject;
-            System.Threading.Monitor.Enter(syncObject = syncRoot);
-            try
+            lock (syncRoot)
             {
                 GetCrates().Remove(sender as Crate2);
-            }
-            finally
-            {
-                System.Threading.Monitor.Exit(syncObject);
             }
         }
 
@@ -92,9 +80,7 @@ namespace Storage.Caching
 
         private Crate2 FindCrate(string bucketName)
         {
-            object syncObject;
-            System.Threading.Monitor.Enter(syncObject = syncRoot);
-            try
+            lock (syncRoot)
             {
                 foreach (Crate2 crate in GetCrates())
                 {
@@ -104,10 +90,6 @@ namespace Storage.Caching
                     }
                 }
             }
-            finally
-            {
-                System.Threading.Monitor.Exit(syncObject);
-            }
 
             return null;
         }
@@ -116,9 +98,7 @@ namespace Storage.Caching
         {
             if (crates == null)
             {
-                object syncObject;
-                System.Threading.Monitor.Enter(syncObject = syncRoot);
-                try
+                lock (syncRoot)
                 {
                     if (crates == null)
                     {
@@ -133,10 +113,6 @@ namespace Storage.Caching
                             throw ex;
                         }
                     }
-                }
-                finally
-                {
-                    System.Threading.Monitor.Exit(syncObject);
                 }
             }
 

@@ -39,9 +39,7 @@ namespace Transfers.Throttling
         {
             int usedBytes;
             ThrottledStream stream;
-            object syncObject;
-            System.Threading.Monitor.Enter(syncObject = syncRoot);
-            try
+            lock (syncRoot)
             {
                 usedBytes = 0;
                 foreach (ThrottledStream existing in streams)
@@ -60,25 +58,15 @@ namespace Transfers.Throttling
 
                 return null;
             }
-            finally
-            {
-                System.Threading.Monitor.Exit(syncObject);
-            }
         }
 
         private void OnStreamClosed(object sender, System.EventArgs e)
         {
             try
             {
-                object syncObject;
-                System.Threading.Monitor.Enter(syncObject = syncRoot);
-                try
+                lock (syncRoot)
                 {
                     streams.Remove((ThrottledStream)sender);
-                }
-                finally
-                {
-                    System.Threading.Monitor.Exit(syncObject);
                 }
 
                 streamReleased.Set();
