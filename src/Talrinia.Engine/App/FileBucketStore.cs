@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpo;
 using DevExpress.Xpo.DB;
@@ -43,7 +42,6 @@ namespace App.FileStorage
             dataLayer = new ThreadSafeDataLayer(xpDictionary, connectionProvider, new Assembly[0]);
         }
 
-        [SpecialName]
         private string GetDataStorePath()
         {
             return storageFolder + NativeLoader.DecodeBase64Unicode("QgBhAGMAawBhAHoAbwBuAEQAYQB0AGEAUwB0AG8AcgBlAC4AcwBkAGYA");
@@ -121,13 +119,9 @@ namespace App.FileStorage
             {
                 XPCollection<BucketFile> collection = FindFiles(unitOfWork, bucketName, namePrefix);
                 List<string> list = new List<string>();
-                using (IEnumerator<BucketFile> enumerator = ((IEnumerable<BucketFile>)collection).GetEnumerator())
+                foreach (BucketFile bucketFile in collection)
                 {
-                    while (enumerator.MoveNext())
-                    {
-                        BucketFile bucketFile = enumerator.Current;
-                        list.Add(bucketFile.ObjectKey.Substring(namePrefix.Length));
-                    }
+                    list.Add(bucketFile.ObjectKey.Substring(namePrefix.Length));
                 }
                 return list.ToArray();
             }
@@ -141,21 +135,17 @@ namespace App.FileStorage
             {
                 XPCollection<BucketFile> collection = FindFiles(unitOfWork, bucketName, namePrefix);
                 List<string> list = new List<string>();
-                using (IEnumerator<BucketFile> enumerator = ((IEnumerable<BucketFile>)collection).GetEnumerator())
+                foreach (BucketFile bucketFile in collection)
                 {
-                    while (enumerator.MoveNext())
+                    if (bucketFile.ObjectKey.Length > namePrefix.Length)
                     {
-                        BucketFile bucketFile = enumerator.Current;
-                        if (bucketFile.ObjectKey.Length > namePrefix.Length)
+                        int delimiterIndex = bucketFile.ObjectKey.IndexOf(delimiter, namePrefix.Length);
+                        string name = delimiterIndex == -1 ?
+                            bucketFile.ObjectKey.Substring(namePrefix.Length) :
+                            bucketFile.ObjectKey.Substring(namePrefix.Length, delimiterIndex - namePrefix.Length);
+                        if (!list.Contains(name))
                         {
-                            int num = bucketFile.ObjectKey.IndexOf(delimiter, namePrefix.Length);
-                            string str = num == -1 ?
-                                bucketFile.ObjectKey.Substring(namePrefix.Length) :
-                                bucketFile.ObjectKey.Substring(namePrefix.Length, num - namePrefix.Length);
-                            if (!list.Contains(str))
-                            {
-                                list.Add(str);
-                            }
+                            list.Add(name);
                         }
                     }
                 }
@@ -174,7 +164,7 @@ namespace App.FileStorage
         {
             NameValidator.ValidateBucketName(bucketName);
             NameValidator.ValidateObjectKey(name);
-            string obj;
+            string filePath;
             using (var uow = new UnitOfWork(dataLayer, new IDisposable[0]))
             {
                 var bucketRecord = FindBucket(uow, bucketName);
@@ -187,18 +177,18 @@ namespace App.FileStorage
                 bucketFile.ObjectKey = name;
                 bucketRecord.Files.Add(bucketFile);
                 uow.CommitChanges();
-                obj = GetFilePath(bucketFile);
+                filePath = GetFilePath(bucketFile);
             }
-            string directoryName = Path.GetDirectoryName(obj);
+            string directoryName = Path.GetDirectoryName(filePath);
             if (!Directory.Exists(directoryName))
             {
                 Directory.CreateDirectory(directoryName);
             }
-            var stream = new FileStream(obj, FileMode.Create, FileAccess.Write);
-            using (var BinaryWriter = new BinaryWriter(stream))
+            var stream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
+            using (var writer = new BinaryWriter(stream))
             {
-                BinaryWriter.Write(name);
-                BinaryWriter.Write(dataBytes);
+                writer.Write(name);
+                writer.Write(dataBytes);
             }
         }
 
@@ -210,16 +200,16 @@ namespace App.FileStorage
             string path = GetFilePath(FindFile(bucketName, name));
             EnsureFileExists(bucketName, name, path);
             var stream = new FileStream(path, FileMode.Open, FileAccess.Read);
-            using (var BinaryReader = new BinaryReader(stream))
+            using (var reader = new BinaryReader(stream))
             {
-                VerifyEmbeddedKey(path, BinaryReader, name);
+                VerifyEmbeddedKey(path, reader, name);
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
-                    byte[] array = new byte[16384];
+                    byte[] buffer = new byte[16384];
                     int count;
-                    while ((count = BinaryReader.Read(array, 0, array.Length)) > 0)
+                    while ((count = reader.Read(buffer, 0, buffer.Length)) > 0)
                     {
-                        memoryStream.Write(array, 0, count);
+                        memoryStream.Write(buffer, 0, count);
                     }
                     memoryStream.Capacity = (int)memoryStream.Length;
                     return memoryStream.GetBuffer();
@@ -235,14 +225,14 @@ namespace App.FileStorage
             string path = GetFilePath(FindFile(bucketName, name));
             EnsureFileExists(bucketName, name, path);
             var stream = new FileStream(path, FileMode.Open, FileAccess.Read);
-            using (var BinaryReader = new BinaryReader(stream))
+            using (var reader = new BinaryReader(stream))
             {
-                VerifyEmbeddedKey(path, BinaryReader, name);
-                byte[] array = new byte[16384];
+                VerifyEmbeddedKey(path, reader, name);
+                byte[] buffer = new byte[16384];
                 int count;
-                while ((count = BinaryReader.Read(array, 0, array.Length)) > 0)
+                while ((count = reader.Read(buffer, 0, buffer.Length)) > 0)
                 {
-                    destinationStream.Write(array, 0, count);
+                    destinationStream.Write(buffer, 0, count);
                 }
             }
         }
@@ -254,16 +244,12 @@ namespace App.FileStorage
             using (UnitOfWork uow = new UnitOfWork(dataLayer, new IDisposable[0]))
             {
                 var xPCollection = FindFiles(uow, bucketName, name);
-                using (IEnumerator<BucketFile> enumerator = ((IEnumerable<BucketFile>)xPCollection).GetEnumerator())
+                foreach (BucketFile bucketFile in xPCollection)
                 {
-                    while (enumerator.MoveNext())
+                    string path = GetFilePath(bucketFile);
+                    if (File.Exists(path))
                     {
-                        BucketFile bucketFile = enumerator.Current;
-                        string path = GetFilePath(bucketFile);
-                        if (File.Exists(path))
-                        {
-                            File.Delete(path);
-                        }
+                        File.Delete(path);
                     }
                 }
                 uow.Delete(xPCollection);
@@ -362,8 +348,7 @@ namespace App.FileStorage
             }
             if (disposableObjects != null)
             {
-                IDisposable[] array = disposableObjects;
-                foreach (IDisposable disposable in array)
+                foreach (IDisposable disposable in disposableObjects)
                 {
                     disposable.Dispose();
                 }

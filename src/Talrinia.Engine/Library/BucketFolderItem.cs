@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using App.Blocks.Crate;
 using Talrinia.DataBlock;
 using Containers;
@@ -53,21 +52,18 @@ namespace App.Items
             GetDataStore().ObjectDelete(ParentCrate.GetBucketName(), ItemKey.BuildText());
         }
 
-        [SpecialName]
         public string ItemToken()
         {
             EnsureLoaded();
             return header.Checksum;
         }
 
-        [SpecialName]
         public DateTime CreatedAt()
         {
             EnsureLoaded();
             return header.CreatedUtc;
         }
 
-        [SpecialName]
         public DateTime ModifiedAt()
         {
             EnsureLoaded();

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using App.Downloading;
 using App.Events;
 using App.Items;
@@ -58,7 +57,6 @@ namespace App.Transfers
             }
         }
 
-        [SpecialName]
         private bool IsCancelled()
         {
             return cancelled;
@@ -93,21 +91,21 @@ namespace App.Transfers
             {
                 return;
             }
-            var text = targetPath.TrimEnd(' ', Path.DirectorySeparatorChar);
+            var targetFolder = targetPath.TrimEnd(' ', Path.DirectorySeparatorChar);
             foreach (IProjectItem child in container.GetChildren())
             {
                 if (child is FileRecord)
                 {
                     var file = child as FileRecord;
-                    var folder = EnsureFolder(text, container.Name);
-                    var str = folder + Path.DirectorySeparatorChar + child.Name;
-                    DownloadFile(file, str);
+                    var folder = EnsureFolder(targetFolder, container.Name);
+                    var filePath = folder + Path.DirectorySeparatorChar + child.Name;
+                    DownloadFile(file, filePath);
                 }
                 else if (copySubdirectories && child is BucketFolderItem)
                 {
                     var subFolder = child as BucketFolderItem;
                     var folderName = container.Parent is StorageCan ? string.Empty : container.Name;
-                    var subTarget = EnsureFolder(text, folderName);
+                    var subTarget = EnsureFolder(targetFolder, folderName);
                     DownloadContainer(subFolder, subTarget);
                 }
                 if (IsCancelled())
