@@ -71,8 +71,7 @@ namespace JobSelections {
         public SelectionMatch CheckSelection(string source, string path) {
             string normalizedSource = this.NormalizePath(source);
             string normalizedPath = this.NormalizePath(path);
-            string searchPath = normalizedPath;
-            SelectionRow[] rows = this.FindRows(normalizedSource, searchPath);
+            SelectionRow[] rows = this.FindRows(normalizedSource, normalizedPath);
             bool included = false;
             if ((rows.Length == 1)) {
                 included = rows[0].Included;
@@ -565,13 +564,11 @@ namespace JobSelections {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             public SelectionRow AddSelection(string source, string path, bool included) {
                 SelectionRow row = ((SelectionRow)(this.NewRow()));
-                object[] values;
                 object[] columnValues = new object[3];
                 columnValues[0] = source;
                 columnValues[1] = path;
                 columnValues[2] = included;
-                values = columnValues;
-                row.ItemArray = values;
+                row.ItemArray = columnValues;
                 this.Rows.Add(row);
                 return row;
             }

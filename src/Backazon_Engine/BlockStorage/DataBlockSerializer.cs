@@ -17,10 +17,7 @@ namespace BlockStorage {
         }
         public override short[] VersionsSupported {
             get {
-                short[] versions = new short[1];
-                
-                versions[0] = 1;
-                return versions;
+                return new short[] { 1 };
             }
         }
         public override void Write(Stream stream, ObjectHeaderBlock header) {

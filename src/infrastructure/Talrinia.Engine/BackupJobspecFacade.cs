@@ -27,10 +27,10 @@ namespace Jobs
 
         public void Reinitialize()
         {
-			GlobalSettingsDataSet cs = StoreHolder.GetStore();
-			GlobalSettingsDataSet.JobEntry conn = cs.FindActiveSchedule(jobSpecs.JobSpecId);
-			conn.LastRunTime = GlobalSettingsDataSet.GetNextRunTime(conn);
-			cs.SaveMerge();
+			GlobalSettingsDataSet settings = StoreHolder.GetStore();
+			GlobalSettingsDataSet.JobEntry entry = settings.FindActiveSchedule(jobSpecs.JobSpecId);
+			entry.LastRunTime = GlobalSettingsDataSet.GetNextRunTime(entry);
+			settings.SaveMerge();
         }
 
         public IJobRunner ResolveJob(JobContext jobCtx)

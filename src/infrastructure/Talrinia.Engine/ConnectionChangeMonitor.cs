@@ -45,17 +45,17 @@ namespace FileWatch
 
         private FileSystemWatcher watcher;
 
-        private void OnSettingChanged (object a, EventArgs e)
+        private void OnSettingChanged (object sender, EventArgs e)
         {
             this.NotifyChanged();
         }
 
-        private void OnFileRenamed (object a, RenamedEventArgs e)
+        private void OnFileRenamed (object sender, RenamedEventArgs e)
         {
             this.NotifyChanged();
         }
 
-        private void OnFileChanged (object a, FileSystemEventArgs e)
+        private void OnFileChanged (object sender, FileSystemEventArgs e)
         {
             this.NotifyChanged();
         }
@@ -102,16 +102,16 @@ namespace FileWatch
 
         private LogDataSet LoadData()
         {
-            LogDataSet connections = new LogDataSet();
+            LogDataSet logData = new LogDataSet();
          
             // is the file there, if so, read it first
             if (System.IO.File.Exists(AppPaths2.GetAppFolderWithSeparator() + "AuditLog.txt"))
-                this.ReadFile(connections);
+                this.ReadFile(logData);
 
-            return connections;
+            return logData;
         }
 
-        private static void AddRow(LogDataSet data, GlobalSettingsDataSet appConfig, string[] parsedValue)
+        private static void AddRow(LogDataSet data, GlobalSettingsDataSet settings, string[] parsedValue)
         {
             LogDataSet.LogRow row = data.Entries.NewLogRow();
             row.Date = DateTime.Parse(parsedValue[0], null,
@@ -121,7 +121,7 @@ namespace FileWatch
 
             if (System.IO.File.Exists(AppPaths2.GetFolderForId(row.ProcessId)))
             {
-                GlobalSettingsDataSet.JobEntry specs = appConfig.ScheduleTableProperty.FindById(row.SourceId);
+                GlobalSettingsDataSet.JobEntry specs = settings.ScheduleTableProperty.FindById(row.SourceId);
                 row.Message = specs == null ? NativeLoader.DecodeBase64Unicode("KABqAG8AYgAgAHcAYQBzACAAZABlAGwAZQB0AGUAZAApAA==") : specs.Title;
                 data.Entries.AddLogRow(row);
             }
@@ -131,15 +131,14 @@ namespace FileWatch
         {
             GlobalSettingsDataSet currentAppSettings = StoreHolder.GetStore();
 
-            using (StreamReader r = new StreamReader(AppPaths2.GetAppFolderWithSeparator() + "AuditLog.txt"))
+            using (StreamReader reader = new StreamReader(AppPaths2.GetAppFolderWithSeparator() + "AuditLog.txt"))
             {
                 string line;
-                while ((line = r.ReadLine()) != null)
+                while ((line = reader.ReadLine()) != null)
                 {
                     try
                     {
-                        string allVals = line;
-                        string[] parsedValue = allVals.Split(',');
+                        string[] parsedValue = line.Split(',');
                         Guid id = new Guid(parsedValue[2]);
 
                         // make sure this wasn't updated already...
@@ -152,7 +151,7 @@ namespace FileWatch
                     {
                     }
                 }
-                r.Close();
+                reader.Close();
             }
         }
     }

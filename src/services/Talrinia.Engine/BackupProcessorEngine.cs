@@ -336,8 +336,8 @@ namespace Service
                     }
                     else
                     {
-                        ChannelDataStore s = ((System.Runtime.Remoting.Channels.Ipc.IpcServerChannel)(item)).ChannelData as ChannelDataStore;
-                        foreach (string uris in s.ChannelUris)
+                        ChannelDataStore channelData = ((System.Runtime.Remoting.Channels.Ipc.IpcServerChannel)(item)).ChannelData as ChannelDataStore;
+                        foreach (string uris in channelData.ChannelUris)
                         {
                             info.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture,
                                 NativeLoader.DecodeBase64Unicode("IABGAG8AdQBuAGQAIAB1AHIAaQA6ACAAewAwAH0A"), uris));
@@ -354,10 +354,10 @@ namespace Service
 
         private static void UnregisterEngineChannel()
         {
-            IChannel r = GetChannel();
-            if (r != null)
+            IChannel channel = GetChannel();
+            if (channel != null)
             {
-                ChannelServices.UnregisterChannel(r);
+                ChannelServices.UnregisterChannel(channel);
                 TraceLogger.LogEventWithMessage(NativeLoader.DecodeBase64Unicode("RQBuAGcAaQBuAGUA"), TraceEventType.Information, 510, NativeLoader.DecodeBase64Unicode("QwBoAGEAbgBuAGUAbAAgAFUAbgByAGUAZwBpAHMAdABlAHIAOgAgAFMAdQBjAGMAZQBzAHMAZgB1AGwA"));
             }
             else

@@ -62,10 +62,8 @@ namespace Storage.Buckets
                     deletion.Execute();
                 }
 
-                {
-                    BucketStore.BucketDeletion bucketDeletion = new BucketStore.BucketDeletion(connection, bucketName);
-                    bucketDeletion.Execute();
-                }
+                BucketStore.BucketDeletion bucketDeletion = new BucketStore.BucketDeletion(connection, bucketName);
+                bucketDeletion.Execute();
             }
             catch (System.Net.WebException ex)
             {

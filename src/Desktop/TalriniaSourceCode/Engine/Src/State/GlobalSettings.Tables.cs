@@ -9,20 +9,20 @@ namespace SettingsData {
       private void CreateTables() {
          this.DataSetName = "GlobalSettings";
          this.EnforceConstraints = true;
-         this.profileTable = new CredentialsTable();
-         this.Tables.Add( this.profileTable );
+         this.credentialsTable = new CredentialsTable();
+         this.Tables.Add( this.credentialsTable );
          this.scheduleTable = new SettingsTable();
          this.Tables.Add( this.scheduleTable );
-         this.profileTable2 = new JobSelectionTable();
-         this.Tables.Add( this.profileTable2 );
+         this.jobSelectionTable = new JobSelectionTable();
+         this.Tables.Add( this.jobSelectionTable );
          this.changeTable = new ChangeTable();
          this.Tables.Add( this.changeTable );
          this.reservationTable = new JobTable();
          this.Tables.Add( this.reservationTable );
-         this.listTable = new AccountTable();
-         this.Tables.Add( this.listTable );
-         this.detailTable = new ConfigTable();
-         this.Tables.Add( this.detailTable );
+         this.accountTable = new AccountTable();
+         this.Tables.Add( this.accountTable );
+         this.configTable = new ConfigTable();
+         this.Tables.Add( this.configTable );
          this.clientTable = new ClientTable();
          this.Tables.Add( this.clientTable );
          this.versionTable = new VersionTable();
@@ -34,22 +34,22 @@ namespace SettingsData {
       }
 
       internal void BindTables( bool bindColumns ) {
-         this.profileTable = this.Tables["CredentialsTable"] as CredentialsTable;
+         this.credentialsTable = this.Tables["CredentialsTable"] as CredentialsTable;
          this.scheduleTable = this.Tables["SettingsTable"] as SettingsTable;
-         this.profileTable2 = this.Tables["JobSelectionTable"] as JobSelectionTable;
+         this.jobSelectionTable = this.Tables["JobSelectionTable"] as JobSelectionTable;
          this.changeTable = this.Tables["ChangeTable"] as ChangeTable;
          this.reservationTable = this.Tables["JobTable"] as JobTable;
-         this.listTable = this.Tables["AccountTable"] as AccountTable;
-         this.detailTable = this.Tables["ConfigTable"] as ConfigTable;
+         this.accountTable = this.Tables["AccountTable"] as AccountTable;
+         this.configTable = this.Tables["ConfigTable"] as ConfigTable;
          this.clientTable = this.Tables["ClientTable"] as ClientTable;
          this.versionTable = this.Tables["VersionTable"] as VersionTable;
          if ( !bindColumns ) return;
-         if ( this.profileTable != null ) this.profileTable.BindColumns();
+         if ( this.credentialsTable != null ) this.credentialsTable.BindColumns();
          if ( this.scheduleTable != null ) this.scheduleTable.BindColumns();
          if ( this.changeTable != null ) this.changeTable.BindColumns();
          if ( this.reservationTable != null ) this.reservationTable.BindColumns();
-         if ( this.listTable != null ) this.listTable.BindColumns();
-         if ( this.detailTable != null ) this.detailTable.BindColumns();
+         if ( this.accountTable != null ) this.accountTable.BindColumns();
+         if ( this.configTable != null ) this.configTable.BindColumns();
          if ( this.versionTable != null ) this.versionTable.BindColumns();
       }
 

@@ -41,19 +41,19 @@ namespace SettingsData {
 
       private static string SettingsFilePath { get { return Path.Combine( AppPaths2.GetDataFolder(), "GlobalSettings.xml" ); } }
 
-      private CredentialsTable profileTable;
+      private CredentialsTable credentialsTable;
 
       private SettingsTable scheduleTable;
 
-      private JobSelectionTable profileTable2;
+      private JobSelectionTable jobSelectionTable;
 
       private ChangeTable changeTable;
 
       private JobTable reservationTable;
 
-      private AccountTable listTable;
+      private AccountTable accountTable;
 
-      private ConfigTable detailTable;
+      private ConfigTable configTable;
 
       private ClientTable clientTable;
 
@@ -264,11 +264,11 @@ namespace SettingsData {
 
 
       private void CopyDataSet( GlobalSettingsDataSet source, GlobalSettingsDataSet target ) {
-         using ( MemoryStream stream1 = new MemoryStream() ) {
-            source.WriteXml( stream1, XmlWriteMode.DiffGram );
+         using ( MemoryStream stream = new MemoryStream() ) {
+            source.WriteXml( stream, XmlWriteMode.DiffGram );
             target.Clear();
-            stream1.Position = 0;
-            target.ReadXml( stream1, XmlReadMode.DiffGram );
+            stream.Position = 0;
+            target.ReadXml( stream, XmlReadMode.DiffGram );
          }
       }
 
@@ -292,11 +292,11 @@ namespace SettingsData {
       private void SaveMerged() {
          if ( !HasChanges() ) return;
          if ( File.Exists( SettingsFilePath ) ) {
-            GlobalSettingsDataSet gs2 = new GlobalSettingsDataSet();
-            gs2.LoadWithRetry();
-            gs2.Merge( GetChanges() );
-            gs2.SaveToFile();
-            CopyDataSet( gs2, this );
+            GlobalSettingsDataSet merged = new GlobalSettingsDataSet();
+            merged.LoadWithRetry();
+            merged.Merge( GetChanges() );
+            merged.SaveToFile();
+            CopyDataSet( merged, this );
          } else {
             SaveToFile();
          }
@@ -581,7 +581,7 @@ namespace SettingsData {
       [global::System.ComponentModel.DesignerSerializationVisibility(global::System.ComponentModel.DesignerSerializationVisibility.Content)]
       public CredentialsTable SessionTableProperty {
          get {
-            return this.profileTable;
+            return this.credentialsTable;
          }
       }
 
@@ -599,7 +599,7 @@ namespace SettingsData {
       [global::System.ComponentModel.DesignerSerializationVisibility(global::System.ComponentModel.DesignerSerializationVisibility.Content)]
       public JobSelectionTable ProfileTableProperty {
          get {
-            return this.profileTable2;
+            return this.jobSelectionTable;
          }
       }
 
@@ -626,7 +626,7 @@ namespace SettingsData {
       [global::System.ComponentModel.DesignerSerializationVisibility(global::System.ComponentModel.DesignerSerializationVisibility.Content)]
       public AccountTable NotificationTableProperty {
          get {
-            return this.listTable;
+            return this.accountTable;
          }
       }
 
@@ -635,7 +635,7 @@ namespace SettingsData {
       [global::System.ComponentModel.DesignerSerializationVisibility(global::System.ComponentModel.DesignerSerializationVisibility.Content)]
       public ConfigTable LicenseTableProperty {
          get {
-            return this.detailTable;
+            return this.configTable;
          }
       }
 

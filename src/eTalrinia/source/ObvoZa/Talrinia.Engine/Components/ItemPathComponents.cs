@@ -18,15 +18,15 @@ namespace Locations
         private string parentItemLocalPath;
         private string parentItemLocalSubdirectory;
         private string itemDrive;
-        private string itemRelativeSubdirectpry;
+        private string itemRelativeSubdirectory;
         private string itemRemotePath;
         private FileRecord fileRecord;
         private string itemName;
-        private static string backslash = Path.DirectorySeparatorChar.ToString();
+        private static string separator = Path.DirectorySeparatorChar.ToString();
 
         public ItemLocation(IProjectItem item)
         {
-            this.Inititialize(item);
+            this.Initialize(item);
         }
 
         public IProjectItem GetItem()
@@ -76,7 +76,7 @@ namespace Locations
 
         public string GetRelativeDirectory()
         {
-            return this.itemRelativeSubdirectpry;
+            return this.itemRelativeSubdirectory;
         }
 
         private void ClearAll()
@@ -84,7 +84,7 @@ namespace Locations
             this.itemRemotePath = string.Empty;
             this.itemName = string.Empty;
             this.parentItemLocalPath = string.Empty;
-            this.itemRelativeSubdirectpry = string.Empty;
+            this.itemRelativeSubdirectory = string.Empty;
             this.itemDrive = string.Empty;
             this.parentItemLocalSubdirectory = string.Empty;
             this.crate = null;
@@ -93,7 +93,7 @@ namespace Locations
         }
 
         // Given an item, this method works out its local and remote paths, its name and the crate and can it belongs to.
-        private void Inititialize(IProjectItem item)
+        private void Initialize(IProjectItem item)
         {
             this.ClearAll();
             this.crate = item.ParentCrate;
@@ -104,9 +104,9 @@ namespace Locations
             {
                 this.parentItemLocalPath = (item as ItemBase).BuildFullPath();
 
-                if (!this.parentItemLocalPath.EndsWith(backslash))
+                if (!this.parentItemLocalPath.EndsWith(separator))
                 {
-                    this.parentItemLocalPath = this.parentItemLocalPath + backslash;
+                    this.parentItemLocalPath = this.parentItemLocalPath + separator;
                 }
             }
 
@@ -125,16 +125,16 @@ namespace Locations
 
                 if (subdirectory == null)
                 {
-                    this.itemRelativeSubdirectpry = backslash;
+                    this.itemRelativeSubdirectory = separator;
                 }
 
                 else if (subdirectory.Length > this.itemDrive.Length)
                 {
-                    this.itemRelativeSubdirectpry = subdirectory.Substring(this.itemDrive.Length);
+                    this.itemRelativeSubdirectory = subdirectory.Substring(this.itemDrive.Length);
 
-                    if (!this.itemRelativeSubdirectpry.EndsWith(backslash))
+                    if (!this.itemRelativeSubdirectory.EndsWith(separator))
                     {
-                        this.itemRelativeSubdirectpry = this.itemRelativeSubdirectpry + backslash;
+                        this.itemRelativeSubdirectory = this.itemRelativeSubdirectory + separator;
                     }
                 }
             }
@@ -142,13 +142,13 @@ namespace Locations
             // Construct local subdirectory.
             if (item is DriveItem)
             {
-                this.parentItemLocalSubdirectory = this.itemDrive + this.itemRelativeSubdirectpry;
+                this.parentItemLocalSubdirectory = this.itemDrive + this.itemRelativeSubdirectory;
             }
 
             else if (item is BucketFolderItem)
             {
                 var parts = this.parentItemLocalPath.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.None);
-                this.parentItemLocalSubdirectory = string.Join(backslash, parts, 0, parts.Length - 2) + backslash;
+                this.parentItemLocalSubdirectory = string.Join(separator, parts, 0, parts.Length - 2) + separator;
             }
 
             else if (item is FileRecord)
@@ -160,30 +160,30 @@ namespace Locations
                     this.parentItemLocalSubdirectory = Directory.GetDirectoryRoot(this.parentItemLocalPath);
                 }
 
-                if (!this.parentItemLocalSubdirectory.EndsWith(backslash))
+                if (!this.parentItemLocalSubdirectory.EndsWith(separator))
                 {
-                    this.parentItemLocalSubdirectory = this.parentItemLocalSubdirectory + backslash;
+                    this.parentItemLocalSubdirectory = this.parentItemLocalSubdirectory + separator;
                 }
             }
 
             // Construct remote path.
-            this.itemRemotePath = backslash + this.crate.RemoteRootItemName;
+            this.itemRemotePath = separator + this.crate.RemoteRootItemName;
 
             if (!(item is StorageCan))
             {
-                this.itemRemotePath = this.itemRemotePath + backslash + this.can.Name;
+                this.itemRemotePath = this.itemRemotePath + separator + this.can.Name;
             }
 
             if (this.parentItemLocalSubdirectory.Length > 0 && !(item is DriveItem))
             {
-                this.itemRemotePath = this.itemRemotePath + backslash + this.parentItemLocalSubdirectory.Trim(Path.DirectorySeparatorChar);
+                this.itemRemotePath = this.itemRemotePath + separator + this.parentItemLocalSubdirectory.Trim(Path.DirectorySeparatorChar);
             }
 
-            this.itemRemotePath = this.itemRemotePath + backslash + item.Name;
+            this.itemRemotePath = this.itemRemotePath + separator + item.Name;
 
             if (!(item is FileRecord))
             {
-                this.itemRemotePath = this.itemRemotePath + backslash;
+                this.itemRemotePath = this.itemRemotePath + separator;
             }
         }
     }

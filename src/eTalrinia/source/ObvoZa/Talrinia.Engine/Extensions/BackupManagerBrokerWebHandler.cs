@@ -13,9 +13,7 @@ namespace Responses
 
         protected override BufferedMemoryStream CreateBuffer()
         {
-            ChunkedMemoryStream rr = new ChunkedMemoryStream(this.MaxBufferSize);
-
-            return rr;
+            return new ChunkedMemoryStream(this.MaxBufferSize);
         }
     }
 }
