@@ -10,12 +10,12 @@ namespace BackazonEngine.Tests
 
     public class GlobalSettingsTests : IDisposable
     {
-        private static readonly string File1 = Path.Combine(AppPaths.AppPaths2.GetDataFolder(), "GlobalSettings.xml");
-        private readonly byte[] before = File.Exists(File1) ? File.ReadAllBytes(File1) : null;
+        private static readonly string SettingsFile = Path.Combine(AppPaths.AppPaths2.GetDataFolder(), "GlobalSettings.xml");
+        private readonly byte[] before = File.Exists(SettingsFile) ? File.ReadAllBytes(SettingsFile) : null;
 
         public void Dispose()
         {
-            if (before == null) File.Delete(File1); else File.WriteAllBytes(File1, before);
+            if (before == null) File.Delete(SettingsFile); else File.WriteAllBytes(SettingsFile, before);
         }
 
         private static GlobalSettingsDataSet Load()
@@ -37,7 +37,7 @@ namespace BackazonEngine.Tests
                     Guid id = settings.CreateSchedule();
                     settings.ScheduleTableProperty.FindById(id).Name = "job " + id;
                     settings.SaveMerge();
-                    Assert.Equal(encrypt, File.ReadAllBytes(File1)[0] != (byte)'<');
+                    Assert.Equal(encrypt, File.ReadAllBytes(SettingsFile)[0] != (byte)'<');
                     Assert.Equal("job " + id, Load().ScheduleTableProperty.FindById(id).Title);
                 }
                 finally
@@ -53,7 +53,7 @@ namespace BackazonEngine.Tests
             GlobalSettingsDataSet settings = Load();
             settings.ScheduleTableProperty.FindById(settings.CreateSchedule()).Name = "locked";
             settings.SaveMerge();
-            using (new FileStream(File1, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            using (new FileStream(SettingsFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
             {
                 Assert.Throws<IOException>(() => Load());
             }

@@ -542,9 +542,9 @@ namespace SettingsData {
                return after.AddHours( entry.Interval );
             case Category.Day:
                for ( int i = 0 ; i <= 1 ; i++ ) {
-                  DateTime dt = DateTime.Today.AddDays( i + entry.Period - 1 );
-                  DateTime dt2 = new DateTime( dt.Year, dt.Month, dt.Day, entry.StartTime.Hour, entry.StartTime.Minute, entry.StartTime.Second );
-                  if ( dt2 > after ) return dt2;
+                  DateTime date = DateTime.Today.AddDays( i + entry.Period - 1 );
+                  DateTime runAt = new DateTime( date.Year, date.Month, date.Day, entry.StartTime.Hour, entry.StartTime.Minute, entry.StartTime.Second );
+                  if ( runAt > after ) return runAt;
                }
                break;
             case Category.Week:
@@ -552,24 +552,24 @@ namespace SettingsData {
                if ( !enabled ) return DateTime.MaxValue;
                bool[] enabledDays = new bool[7] { entry.IsActive, entry.IsPaused, entry.IsHidden, entry.IsLocked, entry.IsVisible, entry.IsFixed, entry.IsArchived };
                for ( int i = 0 ; i <= 7 ; i++ ) {
-                  DateTime dt = DateTime.Today.AddDays( i );
-                  int dayOfWeek = (int)dt.DayOfWeek;
+                  DateTime date = DateTime.Today.AddDays( i );
+                  int dayOfWeek = (int)date.DayOfWeek;
                   if ( enabledDays[dayOfWeek] ) {
-                     DateTime dt2 = new DateTime( dt.Year, dt.Month, dt.Day, entry.StartTime.Hour, entry.StartTime.Minute, entry.StartTime.Second );
-                     if ( dt2 > after ) return dt2;
+                     DateTime runAt = new DateTime( date.Year, date.Month, date.Day, entry.StartTime.Hour, entry.StartTime.Minute, entry.StartTime.Second );
+                     if ( runAt > after ) return runAt;
                   }
                }
                break;
             case Category.Month:
                for ( int i = 0 ; i <= 4 ; i++ ) {
-                  DateTime dt = DateTime.Today.AddMonths( i );
-                  DateTime dt2;
+                  DateTime date = DateTime.Today.AddMonths( i );
+                  DateTime runAt;
                   try {
-                     dt2 = new DateTime( dt.Year, dt.Month, entry.Priority, entry.StartTime.Hour, entry.StartTime.Minute, entry.StartTime.Second );
+                     runAt = new DateTime( date.Year, date.Month, entry.Priority, entry.StartTime.Hour, entry.StartTime.Minute, entry.StartTime.Second );
                   } catch ( ArgumentException ) {
-                     dt2 = DateTime.MinValue;
+                     runAt = DateTime.MinValue;
                   }
-                  if ( dt2 > after ) return dt2;
+                  if ( runAt > after ) return runAt;
                }
                break;
          }
