@@ -6,9 +6,9 @@ namespace Errors
 	{
 		public readonly StorageCan Context;
 
-        public RequestException(StorageCan backupFile, string message) : base(message)
+        public RequestException(StorageCan can, string message) : base(message)
         {
-            this.Context = backupFile;
+            this.Context = can;
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Locations
             return this.itemRemotePath;
         }
 
-        public FileRecord GetFolder()
+        public FileRecord GetFileRecord()
         {
             return this.fileRecord;
         }
