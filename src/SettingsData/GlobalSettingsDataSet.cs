@@ -535,7 +535,7 @@ namespace SettingsData {
       }
 
       public static DateTime ComputeNextRunAt( JobEntry entry, DateTime after ) {
-         switch ( (Category)entry.Sequence ) {
+         switch ( entry.Sequence ) {
             case Category.Manual:
                return DateTime.MaxValue;
             case Category.Hourly:
